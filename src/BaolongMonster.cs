@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class BaolongMonster : SimpleMonster {
+
+	// Use this for initialization
+	private AnimationState animIdle;
+	private AnimationState animRun;
+	private AnimationState ainmAttack;
+	private void Start () {
+	    base.Start();
+		animIdle		= animation["idle 1"];
+		animRun			= animation["run"];
+		ainmAttack 		= animation["jump"];
+		
+		animIdle.wrapMode 	= WrapMode.Loop;
+		animRun.wrapMode 	= WrapMode.Loop;
+		ainmAttack.wrapMode = WrapMode.Default ;
+		if(animIdle!=null){
+			animation.Play(animIdle.name);
+		}
+	}
+	
+	/// <summary>
+	/// All trigger handling is left to SimpleMonster.
+	/// </summary>
+	void OnTriggerEnter(Collider other){
+		base.OnTriggerEnter(other);
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class CranePill : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+
+		// Only the listed characters can see this pill; for any other character, it and its parent
+		// are hidden.
+		if (Runner.id != "Feifei"&&Runner.id!="Panda_iron"&&Runner.id!="Panda_maonv")
+		{
+			this.gameObject.SetActive(false);
+			this.transform.parent.gameObject.SetActive (false);
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		transform.Rotate (0, Time.deltaTime*50, 0);
+
+	}
+	void OnTriggerEnter(Collider other)
+	{
+		if (other.CompareTag(TagManager.Runner))
+		{
+
+
+
+			// The whole parent holder is destroyed when the runner collects the pill.
+			Destroy(this.transform.parent.gameObject);
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class GhostBullet : MonoBehaviour {
+
+	public float speed = 0.5f;
+	
+	public float duration = 5.0f;
+	
+	private float elapsedTime;
+	
+	// Use this for initialization
+	void Start () {
+	
+		elapsedTime = 0.0f;
+		// Velocity is set once here along negative x and is not changed again in this class.
+		rigidbody.velocity = new Vector3(-speed, 0, 0);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+		elapsedTime += Time.deltaTime;
+		
+		// The lifetime cap removes the bullet after duration seconds even if it never hits the
+		// runner. Disabling it stops further Update calls before the destroy lands.
+		if( elapsedTime > duration )
+		{
+			collider.enabled = false;
+			Destroy(gameObject);
+			enabled	= false;
+		}
+	}
+	
+	void  OnCollisionEnter(Collision other) {
+
+		if(other.collider.CompareTag(TagManager.Runner)){
+			collider.enabled = false;
+			Destroy(gameObject);
+		}	
+	 }
+}

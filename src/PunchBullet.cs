@@ -1,0 +1,74 @@
+using UnityEngine;
+
+public class PunchBullet : MonoBehaviour {
+
+    public float maxTime;
+    public float moveDelta;
+    private float duration = 0;
+    /// <summary>
+    /// Moves moveDelta on x every physics step until maxTime, independent of the frame rate.
+    /// </summary>
+    void FixedUpdate () 
+    {
+        if (duration < maxTime)
+        {
+            duration += Time.fixedDeltaTime;
+            transform.position += new Vector3(moveDelta, 0, 0);
+        }
+        else
+        {
+            Destroy(this.gameObject);
+            // Disabling stops further steps during the frame before the object is removed.
+            this.enabled = false;
+        }
+	}
+
+
+    void OnCollisionEnter(Collision other)
+    {
+        // Monsters are destroyed along with the bullet; ground, bullets and oil tanks stop the
+        // bullet only.
+        if (other.collider.tag == TagManager.Monster)
+        {
+            HandleDestroyBlock(other.collider);
+        }
+        else if(other.collider.CompareTag(TagManager.Ground)
+            || other.collider.CompareTag(TagManager.Bullet) 
+            || other.collider.CompareTag(TagManager.OilTank))
+        {
+            HitBlock();
+        }
+    }
+
+    void HandleDestroyBlock(Collider other)
+    {
+        // The collider is disabled first so it cannot trigger again before the destroy takes
+        // effect.
+        other.enabled = false;
+        Destroy(other.gameObject);
+        Transform go = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
+        // The explosion is placed 0.1 above the centre and half the x width toward -z.
+        go.position = other.bounds.center + new Vector3(0, 0.1f, -other.bounds.size.x *  0.5f);
+        
+        Object effect = Resources.Load("Beasts/pengzhuang 1");
+        GameObject go2 = (GameObject)Instantiate(effect);
+        go2.transform.position =  this.collider.bounds.center;
+        
+        effect = null;
+
+        SoundManager.PlayExposionSound();
+        Destroy(this.gameObject);
+    }
+
+    void HitBlock()
+    {
+        Object effect = Resources.Load("Beasts/pengzhuang 1");
+        GameObject go = (GameObject)Instantiate(effect);
+        go.transform.position =  this.collider.bounds.center;
+        
+        effect = null;
+
+        SoundManager.PlayExposionSound();
+        Destroy(this.gameObject);
+    }
+}

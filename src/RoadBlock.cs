@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class RoadBlock : MonoBehaviour {
+
+    void OnCollisionEnter(Collision other){   
+    }
+
+    void HandleDestroyBlock()
+    {
+        collider.enabled = false;
+        // Destroy is deferred to the end of the frame, so the collider bounds below can still be
+        // read.
+        Destroy(this.gameObject);
+        Object obj = Resources.Load("Obstacles/baozha");
+        GameObject boomItem = (GameObject)Instantiate(obj);
+	 boomItem.transform.position = collider.bounds.center + new Vector3(0,0.1f,-collider.bounds.size.x * .5f);
+        obj = null;
+        SoundManager.PlayExposionSound();
+    }
+
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using PathologicalGames;
+using Holoville.HOTween;
+using Holoville.HOTween.Core;
+
+/// <summary>
+/// Spinning shield pickup that removes its parent on contact with the runner.
+/// </summary>
+public class Shield : MonoBehaviour {
+
+    // Update is called once per frame
+    void Update()
+    {
+        transform.Rotate(0, Time.deltaTime * 50, 0);
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.CompareTag(TagManager.Runner))
+        {
+            Destroy(transform.parent.gameObject);
+        }
+    }
+}

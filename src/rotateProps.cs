@@ -1,0 +1,10 @@
+using UnityEngine;
+public class RotateProps : MonoBehaviour {
+    public float rotationSpeed = 100;
+    void Start () {
+	}
+	void Update () {
+        // Spins around local Z by rotationSpeed degrees times the fixed time step on each frame.
+        transform.Rotate(new Vector3(0, 0, 1), Time.fixedDeltaTime * rotationSpeed);
+	}
+}
