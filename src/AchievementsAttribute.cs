@@ -46,7 +46,7 @@ public class AchievementsAttribute {
 			// back from storage.
 			ResetAttribute();
 			
-			curLevel = PlayerPrefs.GetInt(ACH_LEVEL_KEY_PREFIX + id.ToString(),-1);
+			level = PlayerPrefs.GetInt(ACH_LEVEL_KEY_PREFIX + id.ToString(),-1);
 			currentCount = PlayerPrefs.GetInt(ACH_CURRENT_KEY_PREFIX + id.ToString(), 0);
 		}
 	}

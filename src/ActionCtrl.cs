@@ -898,6 +898,7 @@ public class ActionCtrl : MonoBehaviour
                     }
                 }
                 
+                GameEventManager.TriggerLanded();
                 // A landing with no health left shows the weak pose instead of resuming the run.
                 if (Mathf.Approximately(GetComponent<Runner>().lifeHP, 0) || GetComponent<Runner>().lifeHP < 0)
                 {

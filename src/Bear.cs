@@ -68,6 +68,7 @@ public class Bear : MonoBehaviour
         timerId = timer.timerId;
         timer.Tick += StopShapeShifting;
         timer.Start();
+        GameEventManager.GameOver += GameOver;
 
         platformManager = GameObject.FindWithTag(TagManager.PlatformManager);
         platformManager.GetComponent<PlatformGenerator>().SetRunner(gameObject);

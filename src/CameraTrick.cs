@@ -281,7 +281,7 @@ public class CameraTrick : MonoBehaviour
 
     void FunnelTrick(Transform t)
     {
-        stopTrick += StopPentagramTrick;
+        stopTrick += StopFunnelTrick;
     }
 
     void StopFunnelTrick(UnityEngine.Object param)

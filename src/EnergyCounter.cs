@@ -19,8 +19,10 @@ public class EnergyCounter : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// Nothing refills while energy is 10 or more, and startTime is not reset then.
-		if(GameData.EnergyNum < 10){
+		// Nothing refills while energy is 10 or more, and the clock restarts then.
+		if(GameData.EnergyNum >= 10){
+			startTime = Time.realtimeSinceStartup;
+		}else{
 			interval = Time.realtimeSinceStartup - startTime;
 
 			// One point every 600 seconds (10 minutes) of real time, regardless of Time.timeScale.

@@ -561,7 +561,7 @@ public class FanpaiPanel : MonoBehaviour {
 				PetAttribute pet = PlayerConfig.GetPet(card1Goods.petlst[0]);
 				if(pet.isLocked)
 				{
-					pet.isLocked = true;
+					pet.isLocked = false;
 					pet.level = 1;
 					PlayerConfig.GetPetAttribute(card1Goods.petlst[0],1);
 				}
@@ -594,7 +594,7 @@ public class FanpaiPanel : MonoBehaviour {
 				PetAttribute pet = PlayerConfig.GetPet(card2Goods.petlst[0]);
 				if(pet.isLocked)
 				{
-					pet.isLocked = true;
+					pet.isLocked = false;
 					pet.level = 1;
 					PlayerConfig.GetPetAttribute(card2Goods.petlst[0],1);
 				}
@@ -627,7 +627,7 @@ public class FanpaiPanel : MonoBehaviour {
 				PetAttribute pet = PlayerConfig.GetPet(card3Goods.petlst[0]);
 				if(pet.isLocked)
 				{
-					pet.isLocked = true;
+					pet.isLocked = false;
 					pet.level = 1;
 					PlayerConfig.GetPetAttribute(card3Goods.petlst[0],1);
 				}
@@ -639,6 +639,7 @@ public class FanpaiPanel : MonoBehaviour {
 			}
 		}
 		
+		PlayerConfig.SavePlayerConfig();
 		int maxGuanka = GameData.MaxGuanka;
 		int nextGuanka = AdventureLevelData.iCurrentLevel = AdventureLevelData.iCurrentLevel + 1;
 		
@@ -688,7 +689,7 @@ public class FanpaiPanel : MonoBehaviour {
 				PetAttribute pet = PlayerConfig.GetPet(card1Goods.petlst[0]);
 				if(pet.isLocked)
 				{
-					pet.isLocked = true;
+					pet.isLocked = false;
 					pet.level = 1;
 					PlayerConfig.GetPetAttribute(card1Goods.petlst[0],1);
 				}
@@ -720,7 +721,7 @@ public class FanpaiPanel : MonoBehaviour {
 				PetAttribute pet = PlayerConfig.GetPet(card2Goods.petlst[0]);
 				if(pet.isLocked)
 				{
-					pet.isLocked = true;
+					pet.isLocked = false;
 					pet.level = 1;
 					PlayerConfig.GetPetAttribute(card2Goods.petlst[0],1);
 				}
@@ -752,7 +753,7 @@ public class FanpaiPanel : MonoBehaviour {
 				PetAttribute pet = PlayerConfig.GetPet(card3Goods.petlst[0]);
 				if(pet.isLocked)
 				{
-					pet.isLocked = true;
+					pet.isLocked = false;
 					pet.level = 1;
 					PlayerConfig.GetPetAttribute(card3Goods.petlst[0],1);
 				}
@@ -763,7 +764,8 @@ public class FanpaiPanel : MonoBehaviour {
 				}
 			}
 			
-			int maxGuanka = GameData.MaxGuanka;
+			PlayerConfig.SavePlayerConfig();
+		int maxGuanka = GameData.MaxGuanka;
 			int nextGuanka = AdventureLevelData.iCurrentLevel = AdventureLevelData.iCurrentLevel + 1;
 			
 			if(nextGuanka > maxGuanka)

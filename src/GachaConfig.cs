@@ -28,7 +28,7 @@ public class GachaConfig {
 			{
 				// Redraws while the result is an owned pet. The check uses the new index, so the
 				// loop exits as soon as a non-pet or an unowned pet comes up.
-				while(IsGachaOwnPet(goldeggGachaGoodCount[gachaIndex],ownPetId))
+				while(goldeggGachaGoodType[gachaIndex] == 4 && IsGachaOwnPet(goldeggGachaGoodCount[gachaIndex],ownPetId))
 				{
 					 gachaIndex = GetGoodIndex(goldeggGachaFactor);
 					ret.gacha_type = goldeggGachaGoodType[gachaIndex];
@@ -45,7 +45,7 @@ public class GachaConfig {
 			ret.gacha_value = lolipopGachaGoodCount[gachaIndex];
 			if(ret.gacha_type ==4) 
 			{
-				while(IsGachaOwnPet(lolipopGachaGoodCount[gachaIndex],ownPetId))
+				while(lolipopGachaGoodType[gachaIndex] == 4 && IsGachaOwnPet(lolipopGachaGoodCount[gachaIndex],ownPetId))
 				{
 					gachaIndex = GetGoodIndex(lolipopGachaFactor);
 					ret.gacha_type = lolipopGachaGoodType[gachaIndex];

@@ -283,11 +283,13 @@ public class GameData
         System.TimeSpan span = System.DateTime.Now - lastLogin;
         if (span.Days > 1) {
             PlayerPrefs.SetString("logintime", System.DateTime.Now.ToBinary().ToString());
+            PlayerPrefs.SetInt("currentday", 0);
             return 0;
         } else if (span.Days == 1){
             PlayerPrefs.SetString("logintime", System.DateTime.Now.ToBinary().ToString());
             currentDay ++;
             if (currentDay > 6) currentDay = 0;
+            PlayerPrefs.SetInt("currentday", currentDay);
             return currentDay;
         }
         return -1;

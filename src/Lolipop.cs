@@ -51,7 +51,7 @@ public class Lolipop : MonoBehaviour {
             }
             else if (this.gameObject.tag.Equals(TagManager.CandyRed))
             {
-                SoundManager.PlayBrimeviaCoin1();
+                SoundManager.PlayOnestudioCoin1();
             }
             else
             {

@@ -5,7 +5,7 @@ using Holoville.HOTween.Core;
 
 using System.Collections.Generic;
 
-public class MainSceneUI : MonoBehaviour {
+public partial class MainSceneUI : MonoBehaviour {
 	
 	//UI ROOT
 	GameObject uiRoot;
@@ -831,7 +831,7 @@ public class MainSceneUI : MonoBehaviour {
 			LibaoAttribute libao = LibaoConfig.GetLibao(LibaoAttribute.LIBAO_DAIMENG);
 			libao.OnLibaoRecieved();
 			UpdateJuesePanel();
-			if(GameState.iCurrentCharacter == 4 || GameState.iCurrentCharacter == 2)
+			if(GameState.iCurrentCharacter == 1 || GameState.iCurrentCharacter == 3)
 			{
 				unlockButton.gameObject.SetActive(false);
 				characterLockIcon.gameObject.SetActive(false);
@@ -843,7 +843,7 @@ public class MainSceneUI : MonoBehaviour {
 			libao.OnLibaoRecieved();
 			UpdateJuesePanel();
 			
-			if(GameState.iCurrentCharacter == 1 || GameState.iCurrentCharacter == 3)
+			if(GameState.iCurrentCharacter == 4 || GameState.iCurrentCharacter == 2)
 			{
 				unlockButton.gameObject.SetActive(false);
 				characterLockIcon.gameObject.SetActive(false);
@@ -2505,7 +2505,7 @@ public class MainSceneUI : MonoBehaviour {
 			return;
 		
 		ChoujiangMachine machine = gachaMachineBall.GetComponent<ChoujiangMachine>();
-		if(GameData.LolipopNum > 2000)
+		if(GameData.LolipopNum >= 2000)
 		{
 			StartCoroutine(PlayMachine());
 			
@@ -2536,7 +2536,7 @@ public class MainSceneUI : MonoBehaviour {
 		
 		ChoujiangMachine machine = gachaMachineBall.GetComponent<ChoujiangMachine>();
 		
-		if(GameData.GoldEggNum > 50)
+		if(GameData.GoldEggNum >= 50)
 		{
 			StartCoroutine(PlayMachine());
 			

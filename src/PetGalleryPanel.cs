@@ -269,7 +269,7 @@ public class PetGalleryPanel : MonoBehaviour
 
 	public void PlusEnergyClick(GameObject button) {
 		SoundManager.PlaySfxClickButton();
-		mainscene.OnPlusEggClick();
+		mainscene.OnPlusEnergyClick();
 		Destroy(gameObject);
 	}
 

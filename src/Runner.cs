@@ -386,11 +386,11 @@ public class Runner : MonoBehaviour {
                 }
                 else if (other.gameObject.name.Contains("diamond"))
                 {
-                    SoundManager.PlayBrimeviaCoin1();
+                    SoundManager.PlayOnestudioCoin1();
                 }
                 else
                 {
-                    SoundManager.PlayBrimeviaCoin1();
+                    SoundManager.PlayOnestudioCoin1();
                 }
 
                 // The candy is only deactivated, not destroyed, because pooled or level objects

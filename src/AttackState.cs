@@ -1,0 +1,5 @@
+public enum AttackState {
+	ShortRange,
+	LongRange,
+	OneHit,
+}

@@ -1,0 +1,118 @@
+// Stand-in for the SimpleJSON plug-in (JSON, JSONNode; global namespace): a read-only node view over LitJson's JsonData.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using LitJson;
+
+public static class JSON
+{
+    // Parses with LitJson. Text that LitJson cannot read (or empty text) gives null, so callers'
+    // later lookups fail as they would with an unusable result.
+    public static JSONNode Parse(string aJSON)
+    {
+        if (string.IsNullOrEmpty(aJSON)) return null;
+        try
+        {
+            return new JSONNode(JsonMapper.ToObject(aJSON), false);
+        }
+        catch (Exception)
+        {
+            return null;
+        }
+    }
+}
+
+public class JSONNode
+{
+    private readonly JsonData data;   // null for a JSON null or a missing entry
+    private readonly bool missing;
+
+    internal JSONNode(JsonData data, bool missing)
+    {
+        this.data = data;
+        this.missing = missing;
+    }
+
+    private static readonly JSONNode Missing = new JSONNode(null, true);
+
+    public bool IsMissing { get { return missing; } }
+    public bool IsNull { get { return !missing && data == null; } }
+    public bool IsObject { get { return data != null && data.IsObject; } }
+    public bool IsArray { get { return data != null && data.IsArray; } }
+
+    // Object member by key; a missing key (or a non-object) gives an empty, non-null node.
+    public JSONNode this[string aKey]
+    {
+        get
+        {
+            if (aKey == null || !IsObject || !((IDictionary)data).Contains(aKey)) return Missing;
+            return new JSONNode(data[aKey], false);
+        }
+    }
+
+    // Array element (or object member in insertion order); out of range gives an empty node.
+    public JSONNode this[int aIndex]
+    {
+        get
+        {
+            if ((!IsArray && !IsObject) || aIndex < 0 || aIndex >= data.Count) return Missing;
+            return new JSONNode(data[aIndex], false);
+        }
+    }
+
+    public int Count { get { return (IsArray || IsObject) ? data.Count : 0; } }
+
+    public IEnumerable<string> Keys
+    {
+        get { return IsObject ? (IEnumerable<string>)data.Keys : new string[0]; }
+    }
+
+    // Leaf: the bare value (strings unquoted). Object/array: its JSON text. Missing: "".
+    public override string ToString()
+    {
+        if (missing) return "";
+        if (data == null) return "null";
+        if (data.IsObject || data.IsArray) return data.ToJson();
+        if (data.IsString) return (string)data;
+        if (data.IsBoolean) return (bool)data ? "true" : "false";
+        if (data.IsDouble) return ((double)data).ToString("R", CultureInfo.InvariantCulture);
+        if (data.IsInt) return ((int)data).ToString(CultureInfo.InvariantCulture);
+        if (data.IsLong) return ((long)data).ToString(CultureInfo.InvariantCulture);
+        return data.ToJson();
+    }
+
+    public string Value { get { return ToString(); } }
+
+    public int AsInt
+    {
+        get
+        {
+            double d;
+            return double.TryParse(ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (int)d : 0;
+        }
+    }
+
+    public float AsFloat
+    {
+        get
+        {
+            float f;
+            return float.TryParse(ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : 0f;
+        }
+    }
+
+    public bool AsBool
+    {
+        get
+        {
+            bool b;
+            return bool.TryParse(ToString(), out b) ? b : AsInt != 0;
+        }
+    }
+
+    public static implicit operator string(JSONNode node)
+    {
+        return node == null ? null : node.ToString();
+    }
+}
