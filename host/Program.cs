@@ -73,6 +73,11 @@ public static class Program
     public static int Main(string[] args)
     {
         string data = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "data");
+        using Servers.GameServer game = new Servers.GameServer();
+        using Servers.LogServer log = new Servers.LogServer();
+        // The servers' addresses are settings: here they point at the stand-ins on this machine.
+        ClientConnect.host = game.Start() + "ggbond/index.php";
+        LogClientConnect.host = log.Start() + "ggbond_log/index.php";
         string scene = Run(data);
         Console.WriteLine("Tutorial run: " + GameState.isTutorialMode + ", clear-enemy: "
             + PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY).count + ", blood vial: "
