@@ -765,7 +765,7 @@ public class FanpaiPanel : MonoBehaviour {
 			}
 			
 			PlayerConfig.SavePlayerConfig();
-		int maxGuanka = GameData.MaxGuanka;
+			int maxGuanka = GameData.MaxGuanka;
 			int nextGuanka = AdventureLevelData.iCurrentLevel = AdventureLevelData.iCurrentLevel + 1;
 			
 			if(nextGuanka > maxGuanka)

@@ -173,11 +173,11 @@ public class ResultUI : MonoBehaviour {
 			pai_zhufu.bUse = false;
 			bUseKaijuBuf = true;
 		}
-		if (pai_zhufu.bufType == PowerupItemAttribute.POWERUP_ZHUFU_LOLIPOP) {
+		if (bUseKaijuBuf && pai_zhufu.bufType == PowerupItemAttribute.POWERUP_ZHUFU_LOLIPOP) {
 			bUseKaijuLoliBuf = true;
 			lolipopBuf += (float)pai_zhufu.bufValue;
 		}
-		else if (pai_zhufu.bufType == PowerupItemAttribute.POWERUP_ZHUFU_SCORE) {
+		else if (bUseKaijuBuf && pai_zhufu.bufType == PowerupItemAttribute.POWERUP_ZHUFU_SCORE) {
 			bUseKaijuScoreBuf = true;
 			scoreBuf += (float)pai_zhufu.bufValue;
 			scoreKaijuBuf = (float)pai_zhufu.bufValue;
