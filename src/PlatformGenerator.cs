@@ -1162,7 +1162,7 @@ public class PlatformGenerator : MonoBehaviour
 			
 			// After a wrap, the first two scenes of the order are skipped. With 5 scenes, position
 			// 5 wraps to 0, sceneLoopCount goes up, and play goes on at position 2.
-			if(iCurrentGameScendIndex < 2)
+			if(sceneLoopCount > 0 && iCurrentGameScendIndex < 2)
 			{
 				iCurrentGameScendIndex += 2;
 			}

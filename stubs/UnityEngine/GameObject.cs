@@ -151,10 +151,11 @@ namespace UnityEngine
             }
             string path = name.TrimStart('/');
             int slash = path.IndexOf('/');
-            string first = path.Substring(0, slash), rest = path.Substring(slash + 1);
+            string first = slash < 0 ? path : path.Substring(0, slash), rest = path.Substring(slash + 1);
             foreach (GameObject go in Engine.objects)
             {
                 if (go.destroyed || go.tr.parentT != null || go.name != first || !go.activeInHierarchy) continue;
+                if (slash < 0) return go;   // "/Name": a root object
                 Transform t = go.tr.Find(rest);
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
