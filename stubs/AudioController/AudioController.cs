@@ -22,7 +22,6 @@ public static class AudioController
 {
     // Sounds count as playing from Play until Stop (no clip lengths here).
     private static readonly List<AudioInstance> playing = new List<AudioInstance>();
-    private static readonly Dictionary<string, float> categoryVolumes = new Dictionary<string, float>();
 
     public static readonly List<string> History = new List<string>();   // every id passed to Play/PlayMusic
     public static AudioInstance CurrentMusic { get; private set; }
@@ -91,17 +90,8 @@ public static class AudioController
         MusicEnabled = b;
     }
 
-    public static bool IsMusicEnabled() { return MusicEnabled; }
-
     public static void SetCategoryVolume(string name, float volume)
     {
-        categoryVolumes[name] = System.Math.Max(0f, System.Math.Min(1f, volume));
-    }
-
-    public static float GetCategoryVolume(string name)
-    {
-        float v;
-        return categoryVolumes.TryGetValue(name, out v) ? v : 1f;
     }
 
     // Forgets everything recorded (for tests).
@@ -109,7 +99,6 @@ public static class AudioController
     {
         StopAll();
         History.Clear();
-        categoryVolumes.Clear();
         MusicEnabled = true;
     }
 }

@@ -14,23 +14,17 @@ public static class FingerGestures
 
     public class Finger
     {
-        public Finger() { }
         public Finger(int index) { Index = index; }
         public int Index { get; set; }
-        public Vector2 Position { get; set; }
-        public bool IsDown { get; set; }
     }
 
     public class FingerList
     {
         private readonly List<Finger> fingers = new List<Finger>();
 
-        public FingerList() { }
-        public FingerList(params Finger[] items) { fingers.AddRange(items); }
+        public FingerList(params Finger[] fingers) { this.fingers.AddRange(fingers); }
 
         public Finger this[int index] { get { return fingers[index]; } }
-        public int Count { get { return fingers.Count; } }
-        public void Add(Finger finger) { fingers.Add(finger); }
     }
 }
 
@@ -56,15 +50,11 @@ public class FingerEvent
 {
     public FingerGestures.Finger Finger { get; set; }
     public Vector2 Position { get; set; }
-    public GameObject Selection { get; set; }
 }
 
 public class FingerDownEvent : FingerEvent { }
 
-public class FingerUpEvent : FingerEvent
-{
-    public float TimeHeldDown { get; set; }
-}
+public class FingerUpEvent : FingerEvent { }
 
 public enum FingerMotionPhase
 {
@@ -85,8 +75,6 @@ public class Gesture
 {
     public FingerGestures.FingerList Fingers { get; set; } = new FingerGestures.FingerList();
     public Vector2 Position { get; set; }
-    public Vector2 StartPosition { get; set; }
-    public GameObject Selection { get; set; }
 }
 
 public enum ContinuousGesturePhase
@@ -105,13 +93,11 @@ public class ContinuousGesture : Gesture
 public class DragGesture : ContinuousGesture
 {
     public Vector2 DeltaMove { get; set; }
-    public Vector2 TotalMove { get; set; }
 }
 
 public class PinchGesture : ContinuousGesture
 {
     public float Delta { get; set; }
-    public float Gap { get; set; }
 }
 
 // ---- Recognizer components (presence is what the game checks) ----

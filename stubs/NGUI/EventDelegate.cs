@@ -1,4 +1,4 @@
-// Stand-in for NGUI (EventDelegate): callback lists such as UITweener.onFinished, with Add/Remove/Execute.
+// Stand-in for NGUI (EventDelegate): callback lists such as UITweener.onFinished, with Add/Execute.
 using System.Collections.Generic;
 
 /// <summary>One entry of a callback list. Equal entries (same target and method) are added only once.</summary>
@@ -11,10 +11,7 @@ public class EventDelegate
     /// <summary>When true the entry is removed from its list after it has run once.</summary>
     public bool oneShot;
 
-    public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
-
-    public bool isValid { get { return mCallback != null; } }
 
     /// <summary>Runs the callback; returns false when there is none.</summary>
     public bool Execute()
@@ -48,16 +45,6 @@ public class EventDelegate
         entry.oneShot = oneShot;
         list.Add(entry);
         return entry;
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; ++i)
-        {
-            if (list[i] != null && list[i].Equals(callback)) { list.RemoveAt(i); return true; }
-        }
-        return false;
     }
 
     /// <summary>Runs every entry of the list in order. Callbacks may change the list while it runs.</summary>

@@ -14,14 +14,6 @@ public static class NGUITools
         return go;
     }
 
-    /// <summary>Makes an empty child of parent.</summary>
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject("New Game Object");
-        Attach(parent, go);
-        return go;
-    }
-
     static void Attach(GameObject parent, GameObject go)
     {
         if (go == null || parent == null) return;
@@ -31,11 +23,6 @@ public static class NGUITools
         t.localRotation = Quaternion.identity;
         t.localScale = Vector3.one;
         go.layer = parent.layer;
-    }
-
-    public static void SetActive(GameObject go, bool state)
-    {
-        if (go != null) go.SetActive(state);
     }
 
     /// <summary>The first camera (Camera.main first) whose culling mask contains the layer, or null.</summary>

@@ -23,9 +23,6 @@ public abstract class UITweener : MonoBehaviour
     [System.NonSerialized] float mFactor;
     [System.NonSerialized] float mDirection = 1f;
 
-    /// <summary>Progress 0..1 (0 = from, 1 = to).</summary>
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); Sample(mFactor, false); } }
-
     protected void Update()
     {
         Step(ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);

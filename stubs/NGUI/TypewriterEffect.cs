@@ -19,9 +19,6 @@ public class TypewriterEffect : MonoBehaviour
     [System.NonSerialized] bool mReset = true;
     [System.NonSerialized] bool mActive;
 
-    /// <summary>True while characters are still being revealed.</summary>
-    public bool isActive { get { return mActive; } }
-
     protected void OnEnable() { mReset = true; }
 
     protected void Update() { Step(Time.unscaledDeltaTime); }
@@ -29,14 +26,6 @@ public class TypewriterEffect : MonoBehaviour
     public void ResetToBeginning()
     {
         mReset = true;
-        Step(0f);
-    }
-
-    /// <summary>Shows the whole text at once.</summary>
-    public void Finish()
-    {
-        if (!mActive) return;
-        mOffset = mFullText.Length;
         Step(0f);
     }
 

@@ -53,7 +53,6 @@ public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
 
-    public object parameter;
     public VoidDelegate onClick;
 
     void OnClick()

@@ -39,7 +39,7 @@ public class UIWidget : MonoBehaviour
 /// <summary>Common base of UISprite and UITexture: flip and fill amount.</summary>
 public abstract class UIBasicSprite : UIWidget
 {
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
+    public enum Flip { Nothing, Horizontally }
 
     Flip mFlip = Flip.Nothing;
     float mFillAmount = 1f;
@@ -58,8 +58,6 @@ public abstract class UIBasicSprite : UIWidget
 public class UISpriteData
 {
     public string name = "Sprite";
-    public int x;
-    public int y;
     public int width;
     public int height;
 }

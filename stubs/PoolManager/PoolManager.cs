@@ -28,9 +28,6 @@ namespace PathologicalGames
             }
             set { pools[key] = value; }
         }
-
-        public bool ContainsKey(string key) { return pools.ContainsKey(key); }
-        public void Clear() { pools.Clear(); }
     }
 
     public class SpawnPool
@@ -95,11 +92,6 @@ namespace PathologicalGames
                 despawned[name] = free;
             }
             if (!free.Contains(instance)) free.Add(instance);
-        }
-
-        public bool IsSpawned(Transform instance)
-        {
-            return instance != null && spawnedNames.ContainsKey(instance);
         }
 
         // Drops instances the game destroyed instead of despawning.

@@ -17,8 +17,6 @@ namespace Servers
         protected readonly object Sync = new object();
         /// <summary>"http://127.0.0.1:PORT/" once started. Any path is accepted (e.g. /ggbond/index.php).</summary>
         public string BaseUrl { get; private set; }
-        /// <summary>BaseUrl without the trailing slash, the form the game's "ip" fields take.</summary>
-        public string Origin => BaseUrl?.TrimEnd('/');
         public int Port { get; private set; }
 
         /// <summary>Starts on the given port, or on a free one when port is 0; returns BaseUrl.</summary>

@@ -34,8 +34,6 @@ namespace Servers
         /// <summary>Fields of each received request with this action, oldest first.</summary>
         public List<Dictionary<string, string>> ReceivedOf(string action) { lock (received) return received.Where(r => r.action == action).Select(r => r.fields).ToList(); }
 
-        public void ClearReceived() { lock (received) received.Clear(); }
-
         protected override object Handle(string action, Dictionary<string, string> fields)
         {
             lock (received) received.Add((action, fields));

@@ -36,8 +36,6 @@ public class JSONNode
 
     private static readonly JSONNode Missing = new JSONNode(null, true);
 
-    public bool IsMissing { get { return missing; } }
-    public bool IsNull { get { return !missing && data == null; } }
     public bool IsObject { get { return data != null && data.IsObject; } }
     public bool IsArray { get { return data != null && data.IsArray; } }
 
@@ -63,11 +61,6 @@ public class JSONNode
 
     public int Count { get { return (IsArray || IsObject) ? data.Count : 0; } }
 
-    public IEnumerable<string> Keys
-    {
-        get { return IsObject ? (IEnumerable<string>)data.Keys : new string[0]; }
-    }
-
     // Leaf: the bare value (strings unquoted). Object/array: its JSON text. Missing: "".
     public override string ToString()
     {
@@ -80,39 +73,5 @@ public class JSONNode
         if (data.IsInt) return ((int)data).ToString(CultureInfo.InvariantCulture);
         if (data.IsLong) return ((long)data).ToString(CultureInfo.InvariantCulture);
         return data.ToJson();
-    }
-
-    public string Value { get { return ToString(); } }
-
-    public int AsInt
-    {
-        get
-        {
-            double d;
-            return double.TryParse(ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (int)d : 0;
-        }
-    }
-
-    public float AsFloat
-    {
-        get
-        {
-            float f;
-            return float.TryParse(ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : 0f;
-        }
-    }
-
-    public bool AsBool
-    {
-        get
-        {
-            bool b;
-            return bool.TryParse(ToString(), out b) ? b : AsInt != 0;
-        }
-    }
-
-    public static implicit operator string(JSONNode node)
-    {
-        return node == null ? null : node.ToString();
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 public enum AccountType
 {
     ANONYMOUS = 0,
-    REGISTERED = 1,
 }
 
 public static class TalkingDataGA

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
     public class AnimationClip : Object
     {
@@ -27,8 +27,6 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public AnimationCurve() : this(new Keyframe[0]) { }
-        public int length => keys.Length;
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         public float Evaluate(float time)
@@ -57,7 +55,6 @@ namespace UnityEngine
         public float time { get; set; }
         public float weight { get; set; } = 1f;
         public int layer { get; set; }
-        public bool enabled { get => playing; set => playing = value; }
         public float length => clip != null ? clip.length : 1f;
         public float normalizedTime { get => length > 0f ? time / length : 0f; set => time = value * length; }
     }
@@ -70,7 +67,6 @@ namespace UnityEngine
         readonly List<string> queue = new List<string>();
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool playAutomatically { get; set; } = true;
 
         public AnimationState this[string name]
         {
@@ -86,15 +82,10 @@ namespace UnityEngine
             }
         }
         public IEnumerator GetEnumerator() => new List<AnimationState>(states.Values).GetEnumerator();
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            states[newName] = new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode };
-        }
 
         public bool isPlaying { get { foreach (var s in states.Values) if (s.playing) return true; return false; } }
         public bool IsPlaying(string name) => name != null && states.TryGetValue(name, out var s) && s.playing;
 
-        public bool Play() => clip != null && Play(clip.name);
         public bool Play(string animation)
         {
             AnimationState st = this[animation];
@@ -117,15 +108,6 @@ namespace UnityEngine
         }
         public AnimationState CrossFadeQueued(string animation) => PlayQueued(animation);
         public AnimationState CrossFadeQueued(string animation, float fadeLength) => PlayQueued(animation);
-        public void Stop()
-        {
-            queue.Clear();
-            foreach (var s in states.Values) { s.playing = false; s.time = 0f; }
-        }
-        public void Stop(string name)
-        {
-            if (name != null && states.TryGetValue(name, out var s)) { s.playing = false; s.time = 0f; }
-        }
 
         internal void Tick(float dt)
         {

@@ -49,7 +49,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteKey(string key) { if (values.Remove(key)) Save(); }
         public static void DeleteAll() { values.Clear(); Save(); }
     }
@@ -74,7 +73,6 @@ namespace UnityEngine
             if (o != null) cache[key] = o;
             return o;
         }
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
         static Object Make(string path, Type type)
         {
@@ -115,9 +113,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this(new byte[0]) { }
         internal TextAsset(byte[] data) { this.data = data; }
-        public byte[] bytes => (byte[])data.Clone();
         public string text => new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
         public override string ToString() => text;
     }
@@ -130,14 +126,12 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public class Shader : Object
     {
         public bool isSupported => true;
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
@@ -156,17 +150,11 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
         public bool HasProperty(string propertyName) => props.ContainsKey(propertyName) || propertyName == "_MainTex" || propertyName == "_Emission";
         public Color GetColor(string propertyName) => props.TryGetValue(propertyName, out var v) && v is Color c ? c : new Color(0f, 0f, 0f, 0f);
         public void SetColor(string propertyName, Color color) => props[propertyName] = color;
-        public Texture GetTexture(string propertyName) => props.TryGetValue(propertyName, out var v) ? v as Texture : null;
         public void SetTexture(string propertyName, Texture texture) => props[propertyName] = texture;
         public void SetMatrix(string propertyName, Matrix4x4 matrix) => props[propertyName] = matrix;
-        public void SetFloat(string propertyName, float value) => props[propertyName] = value;
-        public float GetFloat(string propertyName) => props.TryGetValue(propertyName, out var v) && v is float f ? f : 0f;
     }
 }

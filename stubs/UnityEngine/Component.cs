@@ -15,13 +15,8 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string tag) => go.CompareTag(tag);
 
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 
         public Animation animation => go.GetComponent<Animation>();
         public Rigidbody rigidbody => go.GetComponent<Rigidbody>();
@@ -32,8 +27,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) => go.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -78,16 +71,9 @@ namespace UnityEngine
             object r = Engine.Call(this, m, m.GetParameters().Length == 0 ? null : new[] { value });
             return r is IEnumerator e ? Engine.StartCoroutine(this, e, methodName) : null;
         }
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.CancelInvokes(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
     }
 }

@@ -442,20 +442,16 @@ namespace UnityEngine
             foreach (Invocation inv in invokes)
                 if (inv.owner == (object)mb && (name == null || inv.name == name)) inv.dead = true;
         }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string name) =>
-            invokes.Exists(inv => !inv.dead && inv.owner == (object)mb && (name == null || inv.name == name));
     }
 
     public static class Time
     {
-        internal static double timeD, realtime, unscaledTimeD;
+        internal static double timeD, realtime;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledTimeD;
         public static float realtimeSinceStartup => (float)realtime;
         public static int frameCount { get; private set; }
 
@@ -464,14 +460,13 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = dt;
             realtime += dt;
-            unscaledTimeD += dt;
             deltaTime = dt * timeScale;
             timeD += deltaTime;
         }
 
         internal static void ResetState()
         {
-            timeD = realtime = unscaledTimeD = 0;
+            timeD = realtime = 0;
             deltaTime = unscaledDeltaTime = 0f;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
@@ -504,9 +499,7 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string loadedLevelName { get; internal set; } = "";
         public static string persistentDataPath { get; private set; } = DefaultDataPath();
-        public static string dataPath => AppContext.BaseDirectory;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
         // Set by Quit(); the program is not ended.
         public static bool quitRequested { get; private set; }
         public static event Action<string, string, LogType> logMessageReceived;
@@ -545,11 +538,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(message, LogType.Log);
-        public static void Log(object message, Object context) => Write(message, LogType.Log);
         public static void LogWarning(object message) => Write(message, LogType.Warning);
-        public static void LogWarning(object message, Object context) => Write(message, LogType.Warning);
         public static void LogError(object message) => Write(message, LogType.Error);
-        public static void LogError(object message, Object context) => Write(message, LogType.Error);
         public static void LogException(Exception exception) => Write(exception, LogType.Exception);
 
         static void Write(object message, LogType type)

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool inScene, dontDestroy, activeSelfRaw = true;
         Transform tr;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool scene)
         {
@@ -78,11 +77,6 @@ namespace UnityEngine
                 if (c is T t) list.Add(t);
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default;
-        }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -110,8 +104,6 @@ namespace UnityEngine
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
         public Collider collider => GetComponent<Collider>();
         public Renderer renderer => GetComponent<Renderer>();
-        public Camera camera => GetComponent<Camera>();
-        public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
@@ -168,7 +160,5 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.objects.FindAll(go => !go.destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public static class Input
     {
@@ -12,10 +12,8 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => touches[index];
         public static Vector3 mousePosition { get; set; }
         public static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
-        public static readonly HashSet<int> mouseButtonsHeld = new HashSet<int>();
         public static readonly HashSet<int> mouseButtonsReleased = new HashSet<int>();
         public static bool GetKey(KeyCode key) => keysHeld.Contains(key);
-        public static bool GetMouseButton(int button) => mouseButtonsHeld.Contains(button);
         public static bool GetMouseButtonUp(int button) => mouseButtonsReleased.Contains(button);
     }
 }

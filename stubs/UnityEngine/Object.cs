@@ -33,7 +33,6 @@ namespace UnityEngine
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (!Dead(obj)) Engine.ScheduleDestroy(obj, t); }
         public static void DestroyObject(Object obj) => Destroy(obj, 0f);
-        public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
         public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (!Dead(obj)) Engine.DestroyNow(obj, true); }
 
@@ -65,7 +64,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) { var all = Find(type, true); return all.Count > 0 ? all[0] : null; }
         public static T[] FindObjectsOfType<T>() where T : Object => Find(typeof(T), false).ConvertAll(o => (T)o).ToArray();
-        public static Object[] FindObjectsOfType(Type type) => Find(type, false).ToArray();
         static List<Object> Find(Type type, bool first)
         {
             var found = new List<Object>();

@@ -9,9 +9,7 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionX = 2, FreezePositionY = 4
     }
 
     // Nothing is simulated: rays hit nothing; ignored layer pairs and collider pairs are remembered.
@@ -19,7 +17,6 @@ namespace UnityEngine
     {
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         static readonly HashSet<(int, int)> ignoredColliders = new HashSet<(int, int)>();
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         internal static void ResetState() { ignoredLayers.Clear(); ignoredColliders.Clear(); }
         static (int, int) Pair(int a, int b) => a < b ? (a, b) : (b, a);
@@ -40,21 +37,13 @@ namespace UnityEngine
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = default; return false; }
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
-        {
-            hitInfo = default;
-            return false;
-        }
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
         public RigidbodyConstraints constraints { get; set; }
 
@@ -76,7 +65,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
         // World-space axis-aligned box around a local box.
@@ -119,9 +107,7 @@ namespace UnityEngine
     {
         public Collider collider { get; set; }
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
-        public Vector3 relativeVelocity { get; set; }
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 }

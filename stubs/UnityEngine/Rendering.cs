@@ -26,7 +26,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
 
     // Nothing is emitted, so a system is never alive.
@@ -42,11 +41,9 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public int cullingMask { get; set; } = -1;
-        public float depth { get; set; }
 
         // The first enabled camera on an active object tagged "MainCamera".
         public static Camera main
@@ -123,7 +120,6 @@ namespace UnityEngine
     {
         public static Color color { get; set; } = Color.white;
         public static bool Button(Rect position, string text) => false;
-        public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
     }
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -51,7 +50,6 @@ namespace UnityEngine
         public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (ReferenceEquals(newParent, parentT)) return;
@@ -79,7 +77,6 @@ namespace UnityEngine
         internal void SetWorld(Vector3 p, Quaternion r) { position = p; rotation = r; }
         internal void CopyLocal(Transform s) { lpos = s.lpos; lrot = s.lrot; lscale = s.lscale; }
 
-        public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
@@ -88,10 +85,6 @@ namespace UnityEngine
             for (Transform t = this; t != null; t = t.parentT)
                 if (t == parent) return true;
             return false;
-        }
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray()) c.parent = null;
         }
 
         // Walks "a/b/c" one direct child at a time; inactive children are found too.
@@ -127,14 +120,11 @@ namespace UnityEngine
             position = q * (position - point) + point;
             rotation = q * rotation;
         }
-        public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             Vector3 d = worldPosition - position;
             if (d.sqrMagnitude > 1E-10f) rotation = Quaternion.LookRotation(d, worldUp);
         }
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
     }
 }

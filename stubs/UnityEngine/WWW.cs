@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
     }
 
     // Starts at once; a coroutine that yields it resumes on the first frame after it has finished.
@@ -56,7 +55,6 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone => task.IsCompleted;
-        public float progress => isDone ? 1f : 0f;
         public string error => isDone ? err : null;
         public byte[] bytes => isDone ? body : new byte[0];
         public string text => isDone ? new UTF8Encoding(false).GetString(body).TrimStart('\uFEFF') : "";

@@ -8,9 +8,6 @@ namespace Vectrosity
     public enum EndCap
     {
         None,
-        Front,
-        Back,
-        Both,
     }
 
     public class VectorLine
@@ -51,11 +48,6 @@ namespace Vectrosity
 
         public VectorLine(bool usePoints, string lineName, Vector3[] linePoints, Color color, Material lineMaterial, float width)
             : this(usePoints, lineName, lineMaterial, width) { points3 = linePoints; this.colors = Fill(color, Length(linePoints)); }
-
-        public int pointCount
-        {
-            get { return points2 != null ? points2.Length : Length(points3); }
-        }
 
         // Nothing is rendered; the call is only counted.
         public void Draw()
@@ -109,12 +101,6 @@ namespace Vectrosity
         public static void VisibilityRemove(int objectNumber)
         {
             if (objectNumber >= 0 && objectNumber < entries.Count) entries[objectNumber] = null;
-        }
-
-        public static VectorLine GetLine(int objectNumber)
-        {
-            return objectNumber >= 0 && objectNumber < entries.Count && entries[objectNumber] != null
-                ? entries[objectNumber].line : null;
         }
     }
 }
