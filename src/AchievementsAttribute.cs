@@ -42,8 +42,8 @@ public class AchievementsAttribute {
 		}
 		else
 		{
-			// Tier tables and desp are always rebuilt from code. Here only currentCount is read
-			// back from storage.
+			// Tier tables and desp are always rebuilt from code. Here the tier and currentCount are
+			// read back from storage.
 			ResetAttribute();
 			
 			level = PlayerPrefs.GetInt(ACH_LEVEL_KEY_PREFIX + id.ToString(),-1);
