@@ -23,6 +23,14 @@ public abstract class GameTest : IDisposable
         return Program.Run(Data);
     }
 
+    /// <summary>The object at path under root, made with its parents where missing.</summary>
+    internal static GameObject Node(GameObject root, string path)
+    {
+        Transform t = root.transform;
+        foreach (string part in path.Split('/')) t = t.Find(part) ?? Program.Make(part, t).transform;
+        return t.gameObject;
+    }
+
     public void Dispose()
     {
         Engine.Reset(Data);

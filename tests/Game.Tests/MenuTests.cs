@@ -27,8 +27,7 @@ public class MenuTests : GameTest, IDisposable
         foreach (string entry in spec.Split(';'))
         {
             string[] pc = entry.Split(':');
-            Transform t = root;
-            foreach (string part in pc[0].Split('/')) t = t.Find(part) ?? Program.Make(part, t).transform;
+            Transform t = Node(root.gameObject, pc[0]).transform;
             foreach (char c in pc.Length > 1 ? pc[1] : "")
                 t.gameObject.AddComponent(c == 'L' ? typeof(UILabel) : c == 'S' ? typeof(UISprite) : c == 'B' ? typeof(UIButton)
                     : c == 'G' ? typeof(UIGrid) : typeof(UISlider));

@@ -8,19 +8,6 @@ using Xunit;
 /// <summary>J9 achievements and daily tasks, J10 settings and quit, J11 energy, J12 pre-run boosts.</summary>
 public class ProgressTests : GameTest
 {
-    // Finds or makes the objects of a path under root.
-    internal static GameObject Node(GameObject root, string path)
-    {
-        Transform t = root.transform;
-        foreach (string part in path.Split('/'))
-        {
-            Transform c = t.FindChild(part);
-            if (c == null) { c = new GameObject(part).transform; c.parent = t; }
-            t = c;
-        }
-        return t.gameObject;
-    }
-
     static readonly Dictionary<string, Type> Types = new Dictionary<string, Type>();
 
     // Builds a panel as its prefab holds it: the objects of "path:Component,Component" specs, then T on the root,
