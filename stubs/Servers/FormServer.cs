@@ -15,7 +15,7 @@ namespace Servers
         HttpListener listener;
         /// <summary>Held while Handle runs; requests are served one at a time.</summary>
         protected readonly object Sync = new object();
-        /// <summary>"http://127.0.0.1:PORT/" once started. Any path is accepted (e.g. /ggbond/index.php).</summary>
+        /// <summary>"http://127.0.0.1:PORT/" once started. Any path is accepted (the clients keep their own).</summary>
         public string BaseUrl { get; private set; }
         public int Port { get; private set; }
 

@@ -70,7 +70,7 @@ public class BeastTests : RunSceneTest
     [Fact]
     public void PillOfAnotherCharacterIsHiddenAndCountsAsCandy()
     {
-        Runner runner = RunScene(0, adventure: false, tutorial: false);   // GGBond
+        Runner runner = RunScene(0, adventure: false, tutorial: false);   // the first character
         Assert.False(Pill<BearPill>(TagManager.BearPill).transform.parent.gameObject.activeSelf);
         int gems = GameData.GemPerGame, candy = GameData.LolipopPerGame;
         Touch(runner.gameObject, Item(TagManager.DeerPill));
