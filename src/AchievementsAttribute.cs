@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One achievement with three tiers. level indexes price and totalCount (0..2), and progress is
-/// stored in PlayerPrefs under prefix plus id.
+/// One achievement with three tiers. level indexes price and totalCount (0..2); level 3 means the
+/// gold tier is claimed. Progress is stored in PlayerPrefs under prefix plus id.
 /// </summary>
 public class AchievementsAttribute {
 	
@@ -53,40 +53,42 @@ public class AchievementsAttribute {
 	
 	public void SetDesp()
 	{
+		// After the gold tier is claimed, the gold tier is shown.
+		int tier = Mathf.Min(level, totalCount.Length - 1);
 		if(id == ACH_COLLECT_SHIELD)
 		{
-			desp = "累计得到"+totalCount[level]+"个无敌盾";
+			desp = "累计得到"+totalCount[tier]+"个无敌盾";
 		}
 		else if(id == ACH_COLLECT_MAGNETIC)
 		{
-			desp = "累计得到"+totalCount[level]+"个磁铁";
+			desp = "累计得到"+totalCount[tier]+"个磁铁";
 		}
 		else if(id == ACH_LOGIN_DAYS)
 		{
-			desp = "累计登录"+totalCount[level]+"天";
+			desp = "累计登录"+totalCount[tier]+"天";
 		}
 		else if(id == ACH_PLAY_GAMES)
 		{
-			desp = "累计进行"+totalCount[level]+"局游戏";
+			desp = "累计进行"+totalCount[tier]+"局游戏";
 		}
 		else if(id == ACH_COLLECT_LOLIPOP)
 		{
-			desp = "累计得到"+totalCount[level]+"个棒棒糖";
+			desp = "累计得到"+totalCount[tier]+"个棒棒糖";
 		}
 		else if(id == ACH_CONSUME_LOLIPOP)
 		{
-			desp = "累计消费"+totalCount[level]+"个棒棒糖";
+			desp = "累计消费"+totalCount[tier]+"个棒棒糖";
 		}
 		else if(id == ACH_KILL_MONSTER)
 		{
-			desp = "累计打击"+totalCount[level]+"个怪物";
+			desp = "累计打击"+totalCount[tier]+"个怪物";
 		}
 	}
 	
 	public bool IsSatisfied() 
 	{
-		// level must stay in 0..2, or the array index throws.
-		if(currentCount>= totalCount[level])
+		// Nothing is left to claim once the gold tier is claimed (level 3).
+		if(level < totalCount.Length && currentCount>= totalCount[level])
 		{
 			return true;
 		}

@@ -414,11 +414,13 @@ public partial class MainSceneUI : MonoBehaviour {
 		{
 			Debug.Log("update rank no default");
 			List<Rank_info> rank = GameData.LoadRankInfo(false);
+			UpdateRankPanelData(rank);
 		}
 		else
 		{
 			Debug.Log("update rank default");
 			List<Rank_info> rank = GameData.LoadRankInfo(true);
+			UpdateRankPanelData(rank);
 		}
 					
 		escapetime = Time.realtimeSinceStartup;
@@ -782,6 +784,7 @@ public partial class MainSceneUI : MonoBehaviour {
 			PetAttribute pet = PlayerConfig.GetPet(iCurrentUpgradePetId);
 			pet.level = pet.maxLevel;
 			PetAttribute nPetAttrib = PlayerConfig.GetPetAttribute(pet.id, pet.level);
+			PlayerConfig.SavePlayerConfig();
 
 			UpdatePetPanel();
 			UpdatePetUpgradePanel(iCurrentUpgradePetId, false);
@@ -3841,8 +3844,10 @@ public partial class MainSceneUI : MonoBehaviour {
 			GameObject item = NGUITools.AddChild(achievementGrid, Resources.Load("UI/Mainscene/Achievement Item") as GameObject);
 			item.name = "achievement item" + i;			
 			item.transform.FindChild("Desp").GetComponent<UILabel>().text = achievement.desp;
-			item.transform.FindChild("Number").GetComponent<UILabel>().text = achievement.currentCount.ToString() + "/" + achievement.totalCount[achievement.level].ToString();
-			item.transform.FindChild("Progress Bar").GetComponent<UISlider>().value = (float)achievement.currentCount/(float)achievement.totalCount[achievement.level];
+			// A claimed gold tier (level 3) is shown at its gold tier.
+			int tier = Mathf.Min(achievement.level, 2);
+			item.transform.FindChild("Number").GetComponent<UILabel>().text = achievement.currentCount.ToString() + "/" + achievement.totalCount[tier].ToString();
+			item.transform.FindChild("Progress Bar").GetComponent<UISlider>().value = (float)achievement.currentCount/(float)achievement.totalCount[tier];
 			
 			GameObject button = item.transform.FindChild("button").gameObject;
 			UIEventListener.Get(button).onClick = OnAchievementTaskBtnClick;
@@ -3854,7 +3859,7 @@ public partial class MainSceneUI : MonoBehaviour {
 			}else if(achievement.level == 1){
 				item.transform.FindChild("rank").GetComponent<UISprite>().spriteName = "chengjiu_rank_silver";
 				priceStr = "X10";
-			}else if(achievement.level == 2){
+			}else if(tier == 2){
 				item.transform.FindChild("rank").GetComponent<UISprite>().spriteName = "chengjiu_rank_gold";
 				priceStr = "X20";
 			}

@@ -359,13 +359,14 @@ public class PetGalleryPanel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets the pet straight to max level; unlike the paid upgrade, no save is made here.
+	/// Sets the pet straight to max level and saves it, as the paid upgrade does.
 	/// </summary>
 	void OnPaySuccess(string id){
 		if (id.Contains ("112")) {
 			PetAttribute attribute = PlayerConfig.GetPet (iPetId);
 			attribute.level = attribute.maxLevel;
 			PetAttribute newPetAttribute = PlayerConfig.GetPetAttribute (attribute.id, attribute.level);			
+			PlayerConfig.SavePlayerConfig ();
 			mainscene.UpdatePetPanel ();
 			UpdatePetContent (iPetId);
 		}

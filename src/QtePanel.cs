@@ -303,6 +303,9 @@ public class QtePanel : MonoBehaviour
 	
 	void OnLeftArrowClick(GameObject button)
 	{
+		// Taps after the last correct arrow are ignored until the mode is left.
+		if(bPressComplete)
+			return;
 		// A wrong press anywhere in the sequence sends progress back to the first arrow, and all
 		// arrows are redrawn 0.1 s later.
 		if(qteSequence[iCurrentIdx] == 0)
@@ -347,6 +350,8 @@ public class QtePanel : MonoBehaviour
 	
 	void OnRightArrowClick(GameObject button)
 	{
+		if(bPressComplete)
+			return;
 		if(qteSequence[iCurrentIdx] == 1)
 		{
 			bPressRight = true;

@@ -301,6 +301,11 @@ public class Runner : MonoBehaviour {
             AchievementsAttribute magnetAch = AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_COLLECT_MAGNETIC);
             magnetAch.currentCount++;
             magnetAch.SaveAttribute();
+            DailyTaskAttribute dtMagnet = DailyTaskConfig.GetDailyTask(DailyTaskAttribute.DT_COLLECT_MAGNET);
+            if (dtMagnet != null) {
+                dtMagnet.currentCount++;
+                dtMagnet.SaveAttribute();
+            }
 	    
 	    } else if(other.tag == TagManager.Protection) {  
             Destroy(other.gameObject);
@@ -310,6 +315,11 @@ public class Runner : MonoBehaviour {
             AchievementsAttribute shieldAch = AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_COLLECT_SHIELD);
             shieldAch.currentCount++;
             shieldAch.SaveAttribute();
+            DailyTaskAttribute dtShield = DailyTaskConfig.GetDailyTask(DailyTaskAttribute.DT_COLLECT_SHIELD);
+            if (dtShield != null) {
+                dtShield.currentCount++;
+                dtShield.SaveAttribute();
+            }
 	    
 	    } else if(other.tag == TagManager.Sprint) {
             Destroy(other.gameObject);

@@ -151,6 +151,7 @@ public class BeastTests : RunSceneTest
         QtePanel panel = Qte(out Runner runner);
         QteDuhuane boss = UnityEngine.Object.FindObjectOfType<QteDuhuane>();
         for (int i = 0; i < 4; i++) Press(panel, i, right: true);
+        foreach (string button in new[] { "Left Button", "Right Button" }) panel.transform.Find(button).SendMessage("OnClick");   // taps after the win
         Engine.Run(1f);
         Assert.True(boss.animation.IsPlaying("hurt"));
         Assert.True(runner.lifeHP > 30);                   // the win heals the runner

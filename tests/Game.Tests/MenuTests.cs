@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -12,8 +13,9 @@ public class MenuTests : GameTest, IDisposable
         + "Main Panel/Side Bar/Juese Button:BS;Main Panel/Side Bar/Bianshen Button:BS;Main Panel/Side Bar/Achievement Button:BS;"
         + "Main Panel/Side Bar/Shop Button:BS;Main Panel/Side Bar/Setting Button:BS;Main Panel/Right Top Area;Main Panel/Play Button;"
         + "Main Panel/Adventure Button:BS;Main Panel/Adventure Button/Adventure Button-XP;Main Panel/Lolipop/Lolipop Number:L;"
-        + "Main Panel/Goldegg/Goldegg Number:L;Main Panel/Energy/Energy Number:L;Rank Panel;Juese Panel;Pet Panel/Scroll View/Grid:G;"
-        + "Achievements Panel;Setting Panel;Setting SideBar;Upgrade Popup Panel/Panelbg";
+        + "Main Panel/Goldegg/Goldegg Number:L;Main Panel/Energy/Energy Number:L;Rank Panel/Scroll View/Grid:G;Juese Panel;Pet Panel/Scroll View/Grid:G;"
+        + "Achievements Panel/Scroll View/Grid:G;Achievements Panel/Scroll View/Daily Grid:G;Achievements Panel/Swith Button:S;"
+        + "Setting Panel;Setting SideBar;Upgrade Popup Panel/Panelbg";
 
     const string GalleryPanel = "Back Button;Content/Name:L;Content/Class:S;Content/Level Container/Level Progress Bar:P;"
         + "Content/Level Container/Low Level Text:L;Content/Level Container/High Level Text:L;Content/Skill Container/Skill Progress Bar:P;"
@@ -38,13 +40,17 @@ public class MenuTests : GameTest, IDisposable
     // The scripts load their prefabs as Object, so that cache entry is the one to fill.
     internal static Transform Prefab(string path) => ((GameObject)Resources.Load(path)).transform;
 
-    /// <summary>The main menu: its UI Root, the daily award panel's prefab and MainSceneUI on "GameGUI", the pay callbacks' target.</summary>
+    /// <summary>The main menu: its UI Root, the prefabs of the daily award panel, the rank rows and the
+    /// achievement rows, and MainSceneUI on "GameGUI", the pay callbacks' target.</summary>
     internal static MainSceneUI Menu()
     {
         Build(Program.Make("UI Root").transform, MenuScene);
         string daily = "Button;caidai";
         for (int i = 1; i <= 7; i++) daily += string.Format(";Item{0}/DangTian;Item{0}/Not Get Bg;Item{0}/Get Bg;Item{0}/Info Container;Item{0}/Stamp", i);
         Build(Prefab("UI/Mainscene/DailyAward Panel"), daily);
+        foreach (string row in new[] { "RankItem_num1", "RankItem_num2", "RankItem_num3", "RankItem" })
+            Build(Prefab("UI/" + row), "Player Rank:L;Player Name:L;Player Score:L;Player Icon:S;Player Level:L");
+        Build(Prefab("UI/Mainscene/Achievement Item"), "Desp:L;Number:L;Progress Bar:P;Progress Bar/Foreground:S;rank:S;button:BS;button/Normal:L;button/Gray:L");
         MainSceneUI ui = Program.Make("GameGUI").AddComponent<MainSceneUI>();
         ui.characterArray = new GameObject[5];
         for (int i = 0; i < 5; i++) ui.characterArray[i] = Program.Make("Character" + i);
@@ -86,8 +92,15 @@ public class MenuTests : GameTest, IDisposable
         {
             if (day > 0) MoveLoginBack(1);
             Restart();
+            if (day == 1) // the ranks that a game-server login saves
+            {
+                GameData.UpdatedRankInfo();
+                GameData.SaveRankInfo(new List<Rank_info> { new Rank_info { rank = 2, nick_name = "Saved", week_score = 9 } });
+            }
             Menu();
-            Engine.Frame(); // MainSceneUI.Start asks GameData.GetDay and fills the award panel
+            Engine.Frame(); // MainSceneUI.Start asks GameData.GetDay, fills the award panel and the rank panel
+            Assert.Equal(day == 0 ? 1 : 30, UI("Rank Panel/Scroll View/Grid").transform.childCount);
+            Assert.Equal(day == 0 ? "小灰机" : "Saved", Text("Rank Panel/Scroll View/Grid/RankItem" + (day == 0 ? 1 : 2) + "/Player Name"));
             for (int d = 0; d < day; d++) Assert.True(UI("DailyAward Panel/Item" + (d + 1) + "/Stamp").activeSelf);
             Assert.True(UI("DailyAward Panel/Item" + (day + 1) + "/DangTian").activeSelf);
             Click("DailyAward Panel/Button");
@@ -176,6 +189,11 @@ public class MenuTests : GameTest, IDisposable
         Assert.Equal("20", Text(gallery + "Content/Upgrade Button/Price"));
         Assert.Equal("0", Text("Main Panel/Goldegg/Goldegg Number"));
 
+        Click(gallery + "Scroll View/Grid/Pet Gallery Item0");
+        AnyPaySDK.PayToolkit.GetInstance().test_pay = true;
+        try { Click(gallery + "Content/Max Button"); } // "UI Root/Pet Gallery Panel(Clone)|OnPaySuccess|112"
+        finally { AnyPaySDK.PayToolkit.GetInstance().test_pay = false; }
+
         Click(gallery + "Energy/Energy Plus"); // opens the shop on its energy table
         Assert.True(UI("Shopping Panel/Energy Table").activeSelf);
         Assert.False(UI("Shopping Panel/Goldegg Table").activeSelf);
@@ -184,6 +202,7 @@ public class MenuTests : GameTest, IDisposable
         PetAttribute pet = PlayerConfig.GetPet(8);
         Assert.Equal(new object[] { false, 2, 1.25f, 8 }, new object[] { pet.isLocked, pet.level, pet.curExtraGem, PlayerConfig.iCurUsedPet });
         Assert.Equal(0, GameData.GoldEggNum);
+        Assert.Equal(PlayerConfig.GetPet(0).maxLevel, PlayerConfig.GetPet(0).level);
     }
 
     [Fact]

@@ -12,9 +12,9 @@ public class ProgressTests : GameTest
 
     // Builds a panel as its prefab holds it: the objects of "path:Component,Component" specs, then T on the root,
     // set up before it wakes.
-    internal static T Prefab<T>(string name, string[] specs, Action<T, GameObject> setup = null) where T : MonoBehaviour
+    internal static T Prefab<T>(string name, string[] specs, Action<T, GameObject> setup = null, GameObject root = null) where T : MonoBehaviour
     {
-        GameObject root = new GameObject(name);
+        root = root ?? new GameObject(name);
         root.SetActive(false);
         foreach (string[] spec in specs.Select(s => s.Split(':')))
         {
@@ -35,69 +35,82 @@ public class ProgressTests : GameTest
         go.GetComponent<UIEventListener>().onClick(go);
     }
 
-    static MedalPanel Medal() => Prefab<MedalPanel>("Achievements Medal Panel", new[] { "Medal:UITexture", "Confirm Button",
-        "Text Bg/Label:UILabel", "Guang", "star:ParticleSystem,Renderer", "guangxian:ParticleSystem,Renderer",
-        "guangxian/glow4:ParticleSystem,Renderer", "yanhua:ParticleSystem,Renderer" });
-
-    // What MainSceneUI.OnAchievementTaskBtnClick does with a satisfied achievement, then the medal's confirm.
-    static void Claim(AchievementsAttribute ach)
+    /// <summary>The main menu with the medal prefab that a claim opens, its achievement panel filled.</summary>
+    static MainSceneUI AchievementMenu()
     {
-        MedalPanel medal = Medal();
-        medal.SetMedal(ach.level, 0);
-        ach.level++;
-        ach.SaveAttribute();
-        Click(medal, "Confirm Button");
+        MainSceneUI ui = MenuTests.Menu();
+        Prefab<MedalPanel>(null, new[] { "Medal:UITexture", "Confirm Button", "Text Bg/Label:UILabel", "Guang",
+            "star:ParticleSystem,Renderer", "guangxian:ParticleSystem,Renderer", "guangxian/glow4:ParticleSystem,Renderer",
+            "yanhua:ParticleSystem,Renderer" }, root: MenuTests.Prefab("UI/Mainscene/Achievements Medal Panel").gameObject);
+        Engine.Frame();
+        ui.UpdateAchievementPanel(false);
+        return ui;
+    }
+
+    /// <summary>Clicks the claim button of a row of the achievement panel ("Grid/achievement item7", "Daily Grid/daily item4"),
+    /// then the confirm of the medal it opens, if any.</summary>
+    static void Claim(string row)
+    {
+        Click(MenuTests.UI("Achievements Panel/Scroll View").transform, row + "/button");
+        GameObject medal = GameObject.Find("UI Root/Achievements Medal Panel(Clone)");
+        if (medal != null) Click(medal.transform, "Confirm Button");
+        Engine.Frame();   // the medal and the panel's old rows go
     }
 
     [Fact]
-    public void Achievement_tier_claimed_through_the_medal_stays_claimed_after_a_restart()
+    public void Achievement_tiers_need_their_counts_pay_their_prices_and_stay_claimed_after_a_restart()
     {
         Start();
-        AchievementsAttribute ach = AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_PLAY_GAMES);
-        ach.currentCount = 100;
-        ach.SaveAttribute();
-        Assert.True(ach.IsSatisfied());
-        int eggs = GameData.GoldEggNum;
-        Claim(ach);
-        Assert.Equal(eggs + 5, GameData.GoldEggNum);
-
-        Start();
-        ach = AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_PLAY_GAMES);
-        Assert.Equal(new[] { 1, 100 }, new[] { ach.level, ach.currentCount });
-        Assert.False(ach.IsSatisfied());
-        Assert.Equal(eggs + 5, GameData.GoldEggNum);
-    }
-
-    [Fact]
-    public void Each_tier_needs_its_count_and_its_medal_pays_its_price_and_a_daily_task_pays_two_once()
-    {
-        Start();
+        MainSceneUI ui = AchievementMenu();
         AchievementsAttribute ach = AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_KILL_MONSTER);
+        string row = "Grid/achievement item" + ach.id;
         int[] needs = { 200, 500, 1200 }, pays = { 5, 10, 20 };
         for (int tier = 0; tier < 3; tier++)
         {
-            ach.currentCount = needs[tier] - 1;
-            Assert.False(ach.IsSatisfied());
-            ach.currentCount = needs[tier];
-            Assert.True(ach.IsSatisfied());
-            Assert.Equal(pays[tier], ach.price[ach.level]);
             int eggs = GameData.GoldEggNum;
-            Claim(ach);
+            ach.currentCount = needs[tier] - 1;
+            Claim(row);
+            Assert.Equal(eggs, GameData.GoldEggNum);
+            ach.currentCount = needs[tier];
+            ach.SaveAttribute();
+            Claim(row);
             Assert.Equal(eggs + pays[tier], GameData.GoldEggNum);
         }
 
-        DailyTaskConfig.ResetDailyTasks();
+        // After the gold tier: the row shows it with its claim button off, and it pays no more, also after a restart.
+        foreach (bool restart in new[] { false, true })
+        {
+            if (restart)
+            {
+                Start();
+                ui = AchievementMenu();
+            }
+            int eggs = GameData.GoldEggNum;
+            Claim(row);
+            Assert.Equal(eggs, GameData.GoldEggNum);
+            Transform item = MenuTests.UI("Achievements Panel/Scroll View/" + row).transform;
+            Assert.Equal("chengjiu_rank_gold", item.Find("rank").GetComponent<UISprite>().spriteName);
+            Assert.False(item.Find("button").GetComponent<UIButton>().enabled);
+            Assert.Equal(("1200/1200", "X20"), (item.Find("Number").GetComponent<UILabel>().text, item.Find("button/Gray").GetComponent<UILabel>().text));
+            Assert.Contains("1200", item.Find("Desp").GetComponent<UILabel>().text);
+        }
+        Assert.Equal(3, AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_KILL_MONSTER).level);
+    }
+
+    [Fact]
+    public void A_daily_task_pays_two_once()
+    {
+        Start();
+        MainSceneUI ui = AchievementMenu();
         DailyTaskAttribute task = DailyTaskConfig.GetDailyTask(DailyTaskConfig.GetDailyTaskIDs()[0]);
-        task.currentCount = task.totalCount - 1;
-        Assert.False(task.IsSatisfied());
-        task.currentCount = task.totalCount;
-        Assert.True(task.IsSatisfied() && !task.IsCollected());
+        string row = "Daily Grid/daily item" + task.id;
         int before = GameData.GoldEggNum;
-        MedalPanel medal = Medal();
-        medal.SetMedal(MedalPanel.MEDAL_GOLD, 1);
-        task.iCollect = 1;
-        task.SaveAttribute();
-        Click(medal, "Confirm Button");
+        task.currentCount = task.totalCount - 1;
+        Claim(row);
+        Assert.Equal(before, GameData.GoldEggNum);
+        task.currentCount = task.totalCount;
+        Claim(row);
+        Claim(row);
         Assert.Equal(before + 2, GameData.GoldEggNum);
         Assert.True(task.IsCollected());
     }

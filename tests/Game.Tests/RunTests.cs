@@ -226,6 +226,8 @@ public class RunTests : RunSceneTest
         runner.GetComponent<ActionCtrl>().StartRun();   // the pre-run panel's Go
         Engine.Run(0.5f);
         Assert.True(GameObject.Find("PlatformManager").transform.childCount > 1);   // the track is laid
+        PlayerPrefs.SetString("dtc_ids", "4,5,1");   // a day that drew the magnet and shield tasks
+        DailyTaskConfig.LoadDailyTasks();
 
         GameObject magnet = Item(TagManager.Magnet);
         Touch(runner.gameObject, magnet);
@@ -247,6 +249,9 @@ public class RunTests : RunSceneTest
         Hit(runner.gameObject, Item(TagManager.RoadBlock), Vector3.back);
         Assert.Equal(hp - 20, runner.lifeHP);
         Assert.True(Gui.redBlood.activeSelf);
+        Touch(runner.gameObject, Item(TagManager.Protection));
+        Assert.Equal(new[] { 1, 1 }, new[] { DailyTaskAttribute.DT_COLLECT_MAGNET, DailyTaskAttribute.DT_COLLECT_SHIELD }
+            .Select(id => DailyTaskConfig.GetDailyTask(id).currentCount));
 
         runner.transform.position = new Vector3(runner.transform.position.x, -6, 1);   // into a pit
         Engine.Run(1.5f);
