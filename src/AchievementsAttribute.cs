@@ -51,10 +51,17 @@ public class AchievementsAttribute {
 		}
 	}
 	
+	/// <summary>
+	/// The tier to show: level, or the gold tier once it is claimed (level 3).
+	/// </summary>
+	public int GetShownTier()
+	{
+		return Mathf.Min(level, totalCount.Length - 1);
+	}
+	
 	public void SetDesp()
 	{
-		// After the gold tier is claimed, the gold tier is shown.
-		int tier = Mathf.Min(level, totalCount.Length - 1);
+		int tier = GetShownTier();
 		if(id == ACH_COLLECT_SHIELD)
 		{
 			desp = "累计得到"+totalCount[tier]+"个无敌盾";

@@ -3844,8 +3844,7 @@ public partial class MainSceneUI : MonoBehaviour {
 			GameObject item = NGUITools.AddChild(achievementGrid, Resources.Load("UI/Mainscene/Achievement Item") as GameObject);
 			item.name = "achievement item" + i;			
 			item.transform.FindChild("Desp").GetComponent<UILabel>().text = achievement.desp;
-			// A claimed gold tier (level 3) is shown at its gold tier.
-			int tier = Mathf.Min(achievement.level, 2);
+			int tier = achievement.GetShownTier();
 			item.transform.FindChild("Number").GetComponent<UILabel>().text = achievement.currentCount.ToString() + "/" + achievement.totalCount[tier].ToString();
 			item.transform.FindChild("Progress Bar").GetComponent<UISlider>().value = (float)achievement.currentCount/(float)achievement.totalCount[tier];
 			

@@ -36,7 +36,7 @@ public class ProgressTests : GameTest
     }
 
     /// <summary>The main menu with the medal prefab that a claim opens, its achievement panel filled.</summary>
-    static MainSceneUI AchievementMenu()
+    static void AchievementMenu()
     {
         MainSceneUI ui = MenuTests.Menu();
         Prefab<MedalPanel>(null, new[] { "Medal:UITexture", "Confirm Button", "Text Bg/Label:UILabel", "Guang",
@@ -44,7 +44,6 @@ public class ProgressTests : GameTest
             "yanhua:ParticleSystem,Renderer" }, root: MenuTests.Prefab("UI/Mainscene/Achievements Medal Panel").gameObject);
         Engine.Frame();
         ui.UpdateAchievementPanel(false);
-        return ui;
     }
 
     /// <summary>Clicks the claim button of a row of the achievement panel ("Grid/achievement item7", "Daily Grid/daily item4"),
@@ -61,7 +60,7 @@ public class ProgressTests : GameTest
     public void Achievement_tiers_need_their_counts_pay_their_prices_and_stay_claimed_after_a_restart()
     {
         Start();
-        MainSceneUI ui = AchievementMenu();
+        AchievementMenu();
         AchievementsAttribute ach = AchievementsConfig.GetAchievement(AchievementsAttribute.ACH_KILL_MONSTER);
         string row = "Grid/achievement item" + ach.id;
         int[] needs = { 200, 500, 1200 }, pays = { 5, 10, 20 };
@@ -83,7 +82,7 @@ public class ProgressTests : GameTest
             if (restart)
             {
                 Start();
-                ui = AchievementMenu();
+                AchievementMenu();
             }
             int eggs = GameData.GoldEggNum;
             Claim(row);
@@ -101,7 +100,7 @@ public class ProgressTests : GameTest
     public void A_daily_task_pays_two_once()
     {
         Start();
-        MainSceneUI ui = AchievementMenu();
+        AchievementMenu();
         DailyTaskAttribute task = DailyTaskConfig.GetDailyTask(DailyTaskConfig.GetDailyTaskIDs()[0]);
         string row = "Daily Grid/daily item" + task.id;
         int before = GameData.GoldEggNum;
