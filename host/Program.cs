@@ -76,8 +76,8 @@ public static class Program
         using Servers.GameServer game = new Servers.GameServer();
         using Servers.LogServer log = new Servers.LogServer();
         // The servers' addresses are settings: here they point at the stand-ins on this machine.
-        ClientConnect.host = game.Start() + new Uri(ClientConnect.host).AbsolutePath.Substring(1);
-        LogClientConnect.host = log.Start() + new Uri(LogClientConnect.host).AbsolutePath.Substring(1);
+        ClientConnect.host = game.AddressFor(ClientConnect.host);
+        LogClientConnect.host = log.AddressFor(LogClientConnect.host);
         string scene = Run(data);
         Console.WriteLine("Tutorial run: " + GameState.isTutorialMode + ", clear-enemy: "
             + PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_CLEARENEMY).count + ", blood vial: "

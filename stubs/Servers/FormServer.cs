@@ -19,6 +19,9 @@ namespace Servers
         public string BaseUrl { get; private set; }
         public int Port { get; private set; }
 
+        /// <summary>A client's address moved onto this server (started if need be): its path kept.</summary>
+        public string AddressFor(string clientUrl) => Start() + new Uri(clientUrl).AbsolutePath.Substring(1);
+
         /// <summary>Starts on the given port, or on a free one when port is 0; returns BaseUrl.</summary>
         public string Start(int port = 0)
         {

@@ -14,8 +14,8 @@ public class ServerClientTests : GameTest, IDisposable
 
     public ServerClientTests()
     {
-        ClientConnect.host = game.Start() + new Uri(ClientConnect.host).AbsolutePath.Substring(1);
-        LogClientConnect.host = logs.Start() + new Uri(LogClientConnect.host).AbsolutePath.Substring(1);
+        ClientConnect.host = game.AddressFor(ClientConnect.host);
+        LogClientConnect.host = logs.AddressFor(LogClientConnect.host);
         Application.logMessageReceived += OnLog;
     }
 
@@ -79,10 +79,10 @@ public class ServerClientTests : GameTest, IDisposable
         GameEventManager.NetworkResult += listen;
         try
         {
-            using (GameServer closed = new GameServer()) ClientConnect.host = closed.Start() + new Uri(ClientConnect.host).AbsolutePath.Substring(1);
+            using (GameServer closed = new GameServer()) ClientConnect.host = closed.AddressFor(ClientConnect.host);
             client.Login("other", "ch", 0, 0);
             Assert.True(Until(() => Logged("error is :") > 0));
-            ClientConnect.host = game.BaseUrl + new Uri(ClientConnect.host).AbsolutePath.Substring(1);
+            ClientConnect.host = game.AddressFor(ClientConnect.host);
             game.LoginCreatesPlayers = false;
             Answered("login", () => client.Login("other", "ch", 0, 0));
             Answered("register", () => client.Register("known", "ch", "dev", 0, 0));
