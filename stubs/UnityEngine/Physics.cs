@@ -65,7 +65,9 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        // Empty, at the origin, while the collider is disabled or its object inactive, as in the engine.
+        public Bounds bounds => enabled && gameObject.activeInHierarchy ? Box : new Bounds(Vector3.zero, Vector3.zero);
+        protected virtual Bounds Box => new Bounds(transform.position, Vector3.zero);
 
         // World-space axis-aligned box around a local box.
         internal Bounds WorldBox(Vector3 center, Vector3 size)
@@ -83,14 +85,14 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        public override Bounds bounds => WorldBox(center, size);
+        protected override Bounds Box => WorldBox(center, size);
     }
 
     public class SphereCollider : Collider
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
-        public override Bounds bounds => WorldBox(center, Vector3.one * (radius * 2f));
+        protected override Bounds Box => WorldBox(center, Vector3.one * (radius * 2f));
     }
 
     public class CharacterController : Collider
@@ -99,7 +101,7 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public override Bounds bounds => WorldBox(center, new Vector3(radius * 2f, height, radius * 2f));
+        protected override Bounds Box => WorldBox(center, new Vector3(radius * 2f, height, radius * 2f));
     }
 
     // Built by tests that call OnCollisionEnter/Exit themselves.
