@@ -16,15 +16,16 @@ public class DiChi : MonoBehaviour {
 		 }	
 	 }
 	/// <summary>
-	/// The collider is disabled and destruction requested first. Destroy takes effect at frame end,
-	/// so the bounds are still readable for placing the explosion.
+	/// Destruction is requested first. Destroy takes effect at frame end, so the bounds are still
+	/// readable for placing the explosion. The collider is disabled after they are read, as a
+	/// disabled collider's bounds are empty.
 	/// </summary>
 	void HandleDestroyBlock() {
-		collider.enabled = false;
 		Object.Destroy(gameObject);
 		
 		Transform exposion		 = PoolManager.Pools["ParticlePool"].Spawn("baozha");
 		exposion.position 		 = collider.bounds.center + new Vector3(0,0.1f,-collider.bounds.size.x*0.5f);
+		collider.enabled = false;
 		SoundManager.PlayExposionSound();		
 	}
 	

@@ -28,9 +28,9 @@ public class Ghost : SimpleMonster {
 	{
 		animation.CrossFade(animAttack.name);
 		
-		// Waits animAttack.time divided by speed, plus 0.2 s. For example, time 1.0 at speed 2.0
-		// waits 0.7 s.
-		yield return new WaitForSeconds(animAttack.time/animAttack.speed+0.2f);
+		// Waits the attack clip's length divided by speed, plus 0.2 s. For example, length 1.0 at
+		// speed 2.0 waits 0.7 s.
+		yield return new WaitForSeconds(animAttack.length/animAttack.speed+0.2f);
 		Object prefab = Resources.Load("Enemies/GhostBullet");
 		GameObject bullet = (GameObject)Instantiate(prefab);
 		

@@ -96,10 +96,10 @@ public class Lolipop : MonoBehaviour {
                 float standardScreenWidth = 1920;
                 float standardScreenHeight = 1080;
                 Vector3 uiPos = Camera.main.WorldToViewportPoint(runnerPos);
-                // Viewport coordinates in the range 0 to 1 are scaled to half of a 1920x1080
-                // reference; x = 0.75 gives 720, and x = 0.25 gives -240.
-                uiPos.x = uiPos.x > 0.5f ? uiPos.x * standardScreenWidth / 2 : -uiPos.x * standardScreenWidth / 2;
-                uiPos.y = uiPos.y > 0.5f ? uiPos.y * standardScreenHeight / 2 : -uiPos.y * standardScreenHeight / 2;
+                // Viewport coordinates in the range 0 to 1 are moved to the screen centre and scaled
+                // to a 1920x1080 reference; x = 0.75 gives 480, and x = 0.25 gives -480.
+                uiPos.x = (uiPos.x - 0.5f) * standardScreenWidth;
+                uiPos.y = (uiPos.y - 0.5f) * standardScreenHeight;
                 go2.transform.parent = uiRoot.transform;
                 go2.transform.localPosition = new Vector3(uiPos.x, uiPos.y, 0);
 

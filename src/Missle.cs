@@ -63,7 +63,6 @@ public class Missle : MonoBehaviour {
 
     public void HandleDestroyBlock()
     {
-        collider.enabled = false;
         Destroy(this.gameObject);
         // The explosion comes from the "ParticlePool" pool rather than a fresh instance, so that
         // pool must be set up in the scene.
@@ -71,6 +70,7 @@ public class Missle : MonoBehaviour {
         // Placed at the collider's centre, nudged up 0.1 and pulled toward the camera by half its
         // width.
         t.position = collider.bounds.center + new Vector3(0, 0.1f, -collider.bounds.size.x * .5f);
+        collider.enabled = false;
         SoundManager.PlayExposionSound();
     }
 

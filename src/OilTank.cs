@@ -16,12 +16,12 @@ public class OilTank : MonoBehaviour {
   }
 
   private void DestroyItself(){    
-    // The collider is turned off first so that a second contact cannot spawn another explosion
-    // while the animation plays.
-    collider.enabled = false;
     Object obj = Resources.Load("Obstacles/baozha");
     GameObject boomItem = (GameObject)Instantiate(obj);
 	 boomItem.transform.position = collider.bounds.center + new Vector3(0,0,-collider.bounds.size.x * .5f);
+    // The collider is turned off once the explosion is placed (a disabled collider's bounds are
+    // empty), so that a second contact cannot spawn another explosion while the animation plays.
+    collider.enabled = false;
     obj = null;
     animation.Play(bomb.name);
     SoundManager.PlayExposionSound();

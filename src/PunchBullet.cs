@@ -42,13 +42,13 @@ public class PunchBullet : MonoBehaviour {
 
     void HandleDestroyBlock(Collider other)
     {
-        // The collider is disabled first so it cannot trigger again before the destroy takes
-        // effect.
-        other.enabled = false;
         Destroy(other.gameObject);
         Transform go = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
         // The explosion is placed 0.1 above the centre and half the x width toward -z.
         go.position = other.bounds.center + new Vector3(0, 0.1f, -other.bounds.size.x *  0.5f);
+        // The collider is disabled once its bounds are read, so it cannot trigger again before the
+        // destroy takes effect.
+        other.enabled = false;
         
         Object effect = Resources.Load("Beasts/pengzhuang 1");
         GameObject go2 = (GameObject)Instantiate(effect);

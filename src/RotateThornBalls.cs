@@ -33,9 +33,9 @@ public class RotateThornBalls : MonoBehaviour {
         {
             bRotated = true;
 
-            // Rotates this object, not rotateObject; the rotation is relative and restarts each
-            // loop, and -1 loops forever.
-            HOTween.To(transform, duration,
+            // Rotates rotateObject; the rotation is relative and restarts each loop, and -1 loops
+            // forever.
+            HOTween.To(rotateObject, duration,
                        new TweenParms().Prop("rotation", rotateAngle, true)
                            .Loops(loops, LoopType.Restart)
                            .Ease(EaseType.EaseInSine));

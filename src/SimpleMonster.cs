@@ -60,12 +60,12 @@ public class SimpleMonster : MonoBehaviour {
 	
 	public void HandleDestroyBlock( )
 	{
-		collider.enabled = false;
 		Destroy(this.gameObject);
 		
 		Transform exploeeff = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn( "baozha" ) ;
 		// Lifts the effect 0.1 and pulls it toward -z by half the width; a width of 2 gives -1.
 		exploeeff.position = collider.bounds.center  + new Vector3(0,0.1f,-collider.bounds.size.x*0.5f) ;
+		collider.enabled = false;
 		SoundManager.PlayExposionSound() ;
 	}
 	

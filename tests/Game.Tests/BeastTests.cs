@@ -68,6 +68,29 @@ public class BeastTests : RunSceneTest
     }
 
     [Fact]
+    public void BearLandingSmashBlowsUpEachThingWhereItStood()
+    {
+        Swallow<BearPill>(4, TagManager.BearPill, "Bear", typeof(Bear));
+        Prefab("ColliderBox/BearHitBox", go => { go.AddComponent<BoxCollider>(); go.AddComponent<BearHitBox>(); });
+        Bear bear = UnityEngine.Object.FindObjectOfType<Bear>();
+        bear.SendMessage("OnFingerDown", new FingerDownEvent());
+        Engine.Frame();                                     // the jump
+        Hit(bear.gameObject, Item(TagManager.Ground), Vector3.up);
+        GameObject box = UnityEngine.Object.FindObjectOfType<BearHitBox>().gameObject;
+        Type[] things = { typeof(RoadBlock), typeof(ThornBall), typeof(DiChi), typeof(SimpleMonster), typeof(Missle) };
+        for (int i = 0; i < things.Length; i++)
+        {
+            GameObject thing = Item(things[i] == typeof(SimpleMonster) ? TagManager.Monster : TagManager.RoadBlock, things[i].Name);
+            thing.AddComponent<Animation>();
+            thing.AddComponent(things[i]);
+            thing.transform.position = bear.transform.position + new Vector3(2 + i, 0, 0);
+            Touch(box, thing);
+            Assert.True(Blasted(thing.transform.position + new Vector3(0, 0.1f, -0.5f)), things[i].Name);
+        }
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
     public void PillOfAnotherCharacterIsHiddenAndCountsAsCandy()
     {
         Runner runner = RunScene(0, adventure: false, tutorial: false);   // the first character

@@ -111,6 +111,10 @@ public abstract class RunSceneTest : GameTest, IDisposable
         a.SendMessage("OnCollisionEnter", new Collision { collider = b.GetComponent<Collider>(), contacts = new[] { contact } });
     }
 
+    /// <summary>Whether an explosion ("baozha", pooled or loaded) stands at the point.</summary>
+    protected static bool Blasted(Vector3 at) =>
+        UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.name.StartsWith("baozha") && (t.position - at).magnitude < 1e-3f);
+
     /// <summary>The character prefab GameLogic spawns for the id.</summary>
     protected static void Character(string id)
     {
@@ -321,6 +325,67 @@ public class RunTests : RunSceneTest
         Assert.Contains(wrap, new[] { 4, 5 });
         Assert.All(worlds, w => Assert.InRange(w, 1, 5));
         Assert.Equal(worlds.Skip(2).Take(worlds.Count - wrap), worlds.Skip(wrap));
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void OilTankAndPunchedMonsterBlowUpWhereTheyStood()
+    {
+        Runner runner = RunScene(0, adventure: false, tutorial: false);
+        GameObject tank = Item(TagManager.OilTank, "tank");
+        tank.AddComponent<Animation>();
+        tank.AddComponent<OilTank>();
+        tank.transform.position = new Vector3(6, 0.5f, 1);
+        Engine.Frame();
+        Hit(tank, runner.gameObject, Vector3.left);
+        Assert.True(Blasted(new Vector3(6, 0.5f, 0.5f)));
+
+        GameObject monster = Item(TagManager.Monster, "monster");
+        monster.transform.position = new Vector3(8, 0.5f, 1);
+        GameObject punch = Item(TagManager.Untagged, "punch");
+        punch.AddComponent<PunchBullet>();
+        Hit(punch, monster, Vector3.right);
+        Assert.True(Blasted(new Vector3(8, 0.6f, 0.5f)));
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void GhostFiresAfterItsAttackAndTheBallTrapSpinsItsBalls()
+    {
+        Runner runner = RunScene(0, adventure: false, tutorial: false);
+        GameObject ghost = Item(TagManager.Monster, "ghost");
+        ghost.AddComponent<Animation>();
+        ghost.AddComponent<Ghost>();
+        GameObject trap = Item(TagManager.Untagged, "trap");
+        Transform balls = new GameObject("balls").transform;
+        trap.AddComponent<RotateThornBalls>().rotateObject = balls;
+        Engine.Frame();
+        Touch(runner.gameObject, ghost);
+        Touch(runner.gameObject, trap);
+        Engine.Run(0.4f);
+        Assert.Null(GameObject.Find("GhostBullet(Clone)"));   // the 1 s attack at double speed still plays
+        Engine.Run(0.4f);
+        Assert.NotNull(GameObject.Find("GhostBullet(Clone)"));
+        Assert.True(balls.eulerAngles.y > 10);
+        Assert.Equal(Quaternion.identity, trap.transform.rotation);
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void CandyStarFliesFromWhereTheRunnerIsOnScreen()
+    {
+        Runner runner = RunScene(0, adventure: false, tutorial: false);
+        GameObject ui = GameObject.Find("UI Root");
+        Node(ui, "ScoreBg");
+        GameObject candy = Item(TagManager.CandyYellow, "candy");
+        candy.AddComponent<Lolipop>();
+        Engine.Frame();
+        Camera cam = Cam.GetComponent<Camera>();
+        runner.transform.position = cam.ViewportToWorldPoint(new Vector3(0.25f, 0.75f, cam.WorldToViewportPoint(runner.transform.position).z));
+        Touch(candy, runner.gameObject);                  // at a gold total of 0, a multiple of 50
+        Vector3 star = ui.transform.Find("nengliangshouji(Clone)").localPosition;
+        Assert.Equal(-480f, star.x, 1);                   // of the 1920x1080 reference, from its centre
+        Assert.Equal(270f, star.y, 1);
         Assert.Empty(Exceptions);
     }
 
