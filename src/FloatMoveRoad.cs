@@ -20,7 +20,7 @@ public class FloatMoveRoad : MonoBehaviour {
             // Aims at the road's current position plus deltaDist, so every trigger pushes the road
             // further by the same amount.
             Vector3 targetPos = road.transform.position + deltaDist;
-            iTween.MoveTo(road, iTween.Hash("time", moveDuration, "position", targetPos, "easytype", iTween.EaseType.easeOutSine));
+            iTween.MoveTo(road, iTween.Hash("time", moveDuration, "position", targetPos, "easetype", iTween.EaseType.easeOutSine));
         }
     }
 }

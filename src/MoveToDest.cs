@@ -16,11 +16,11 @@ public class MoveToDest : MonoBehaviour {
     {
         if(dest != null&& moveObject != null)
         {
-           Vector3 d = dest.position - transform.position;
+           Vector3 d = dest.position - moveObject.position;
            
            SphereCollider sc = moveObject.GetComponent<SphereCollider>();
-           // The number of turns is based on the distance from this trigger to dest, not from the
-           // ball's own position.
+           // The number of turns is based on the distance the ball travels from its own position
+           // to dest.
            circleCount = d.magnitude / (sc.radius * 3.1415926f * 2);
         }
 

@@ -11,10 +11,10 @@ public class ThreeEyeMonster : SimpleMonster {
 		animIdle		   = animation["idle"];
 		animAttack		   = animation["attack"];
 		
-		animIdle.wrapMode  = WrapMode.Loop;
+		if(animIdle!=null) animIdle.wrapMode  = WrapMode.Loop;
 		// Attack loops, so once triggered it keeps playing. Nothing in this class returns it to
 		// idle.
-		animAttack.wrapMode = WrapMode.Loop;
+		if(animAttack!=null) animAttack.wrapMode = WrapMode.Loop;
 		if(animIdle!=null){
 			animation.Play(animIdle.name);
 		}
