@@ -945,9 +945,9 @@ public class ActionCtrl : MonoBehaviour
         }
         else if (col.collider.CompareTag(TagManager.OilTank))
         {
-            col.collider.enabled = false;
             Transform explosion = PoolManager.Pools["ParticlePool"].Spawn("baozha");
             explosion.position = col.collider.bounds.center + new Vector3(0, 0.1f, -col.collider.bounds.size.x * 0.5f);
+            col.collider.enabled = false;
             SoundManager.PlayExposionSound();
             col.gameObject.SetActive(false);
             Hurt(col);

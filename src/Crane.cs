@@ -118,12 +118,12 @@ public class Crane : MonoBehaviour
         else
         {
             // Any non-ground object the crane hits is destroyed and counted as a monster kill.
-            other.collider.enabled = false;
             Destroy(other.gameObject);
             Transform particleTransform = PoolManager.Pools["ParticlePool"].Spawn("baozha");
             // Effect is placed at the hit object's centre, 0.1 up and half its x size toward the
             // camera.
             particleTransform.position = other.collider.bounds.center + new Vector3(0, 0.1f, -other.collider.bounds.size.x*0.5f);
+            other.collider.enabled = false;
 
             SoundManager.PlayCraneCollisionSound();
             GameData.MonsterNum++;

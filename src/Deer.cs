@@ -137,11 +137,11 @@ public class Deer : MonoBehaviour {
 			// Stomping from above destroys the monster outright, while a hit from any other side
 			// knocks it away through OnImpact. Both count as a kill.
 			if(side == "up") {
-				other.collider.enabled = false;
             	Destroy(other.gameObject);
 				// spawn particle: explosion
 				Transform baozha = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
         		baozha.position = other.collider.bounds.center + new Vector3 (0, 0.1f, -other.collider.bounds.size.x * 0.5f);
+				other.collider.enabled = false;
 				
 				SoundManager.PlayExposionSound();
             	GameData.MonsterNum++;
@@ -310,12 +310,12 @@ public class Deer : MonoBehaviour {
 	#endregion
 
 	private void OnImpact(Transform other) {
-		other.collider.enabled = false;
 		Object pengzhuangPrefab;
 		pengzhuangPrefab = Resources.Load("Beasts/pengzhuang");
 		GameObject pengzhuangInstance = (GameObject)Instantiate(pengzhuangPrefab);
 		// The effect is offset by the deer's own bounds, not the monster's.
 		pengzhuangInstance.transform.position = other.collider.bounds.center + new Vector3(0f, collider.bounds.size.y/2f, collider.bounds.size.x/2f);
+		other.collider.enabled = false;
 		pengzhuangPrefab = null;
 		// Both values are relative: the monster is flung 10 right and 6 up and spun -3600 degrees,
 		// ten turns, over one second, then destroyed.

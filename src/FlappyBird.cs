@@ -115,11 +115,11 @@ public class FlappyBird : MonoBehaviour {
 		else{
 			// Anything not tagged Ground is destroyed on contact from any side, and each such
 			// contact adds one to MonsterNum.
-			other.collider.enabled = false;
 			Destroy(other.gameObject);
 			// spawn particle: explosion
 			Transform baozha = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
 			baozha.position = other.collider.bounds.center + new Vector3 (0, 0.1f, -other.collider.bounds.size.x * 0.5f);
+			other.collider.enabled = false;
 			
 			SoundManager.PlayCraneCollisionSound();
 			GameData.MonsterNum++;

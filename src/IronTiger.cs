@@ -224,10 +224,10 @@ public class IronTiger : MonoBehaviour
 		{
 			if( s == "up")		//踩死小动物
 			{
-				other.collider.enabled = false;
 				Destroy(other.gameObject);
 				Transform t = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
 				t.position = other.collider.bounds.center + new Vector3(0, 0.1f, -other.collider.bounds.size.x*0.5f);
+				other.collider.enabled = false;
 				SoundManager.PlayExposionSound();
 			}
 			else

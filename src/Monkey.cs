@@ -150,10 +150,10 @@ public class Monkey : MonoBehaviour
 			//碰撞到障碍物
 			if( s == "up")		//踩死小动物
 			{
-				other.collider.enabled = false;
 				Destroy(other.gameObject);
 				Transform t = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
 				t.position = other.collider.bounds.center + new Vector3(0, 0.1f, -other.collider.bounds.size.x*0.5f);
+				other.collider.enabled = false;
 				SoundManager.PlayExposionSound();
 
 				GameData.MonsterNum++;
@@ -357,8 +357,6 @@ public class Monkey : MonoBehaviour
 	#region 撞击处理
 	void OnImpact(Transform other)
 	{
-		//关闭小动物的碰撞器
-		other.collider.enabled = false;
 		//碰撞瞬间的特效	
 
 		GameObject o;
@@ -367,6 +365,8 @@ public class Monkey : MonoBehaviour
 		o = (GameObject)Instantiate(a);
 		// The effect is placed at the hit object's center, raised by half this body's height.
 		o.transform.position = other.collider.bounds.center + new Vector3(0, collider.bounds.size.y/2, collider.bounds.size.x/2);
+		//关闭小动物的碰撞器
+		other.collider.enabled = false;
 		a = null;
 		
 		HOTween.To (other, 1f, new TweenParms().Prop("position", new Vector3(10, 6, 0), true).

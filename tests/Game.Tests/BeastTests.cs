@@ -97,7 +97,9 @@ public class BeastTests : RunSceneTest
 
         int kills = GameData.MonsterNum;
         GameObject monster = Item(TagManager.Monster);
+        monster.transform.position = bird.transform.position + new Vector3(3, 0, 0);
         Hit(bird.gameObject, monster, Vector3.back);
+        Assert.Equal(monster.transform.position.x, GameObject.Find("baozha").transform.position.x, 3);   // bursts where it was
         Engine.Frame();
         Assert.True(monster == null);
         Assert.Equal(kills + 1, GameData.MonsterNum);
@@ -107,6 +109,31 @@ public class BeastTests : RunSceneTest
         Assert.False(bird.gameObject.activeSelf);
         Assert.False(runner.IsStated(RunnerState.Crane));
         Assert.Equal(at + new Vector3(0, 0.5f, 0), runner.transform.position);
+        Assert.Empty(Exceptions);
+    }
+
+    [Theory]
+    [InlineData("Crane")]
+    [InlineData("Deer")]
+    [InlineData("Monkey")]
+    public void BeastBurstsTheMonstersItStompsOrRamsWhereTheyStood(string beast)
+    {
+        Type script = beast == "Crane" ? typeof(Crane) : beast == "Deer" ? typeof(Deer) : typeof(Monkey);
+        if (beast == "Crane") Swallow<CranePill>(1, TagManager.CranePill, beast, script);
+        else if (beast == "Deer") Swallow<DeerPill>(3, TagManager.DeerPill, beast, script);
+        else Swallow<MonkeyPill>(2, TagManager.MonkeyPill, beast, script);
+        GameObject form = ((Component)UnityEngine.Object.FindObjectOfType(script)).gameObject;
+        Vector3 at = form.transform.position + new Vector3(3, 0, 0);
+        GameObject stomped = Item(TagManager.Monster), rammed = Item(TagManager.Monster);
+        stomped.transform.position = rammed.transform.position = at;
+
+        Hit(form, stomped, Vector3.up);
+        Assert.Equal(at.x, GameObject.Find("baozha").transform.position.x, 3);
+        if (beast != "Crane")                               // the crane bursts whatever it meets
+        {
+            Hit(form, rammed, Vector3.back);
+            Assert.Equal(at.x, GameObject.Find("pengzhuang(Clone)").transform.position.x, 3);
+        }
         Assert.Empty(Exceptions);
     }
 
