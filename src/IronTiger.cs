@@ -136,12 +136,16 @@ public class IronTiger : MonoBehaviour
 			{
 				float normalTime = animRun.normalizedTime;
 				float t = normalTime - Mathf.Floor(normalTime);
-				// The tiger branch never sets footIdx, so this fires on every frame that falls
-				// inside the 0.5 to 0.6 window.
+				// One step a loop: footIdx is set in the 0.5 to 0.6 window and cleared outside it.
 				if(footIdx != 1 && t > 0.5f && t < 0.6f)
 				{
+					footIdx = 1;
 					DoShakeTiger();
 					SoundManager.PlayBearFootSound();
+				}
+				else if(t <= 0.5f || t >= 0.6f)
+				{
+					footIdx = 0;
 				}
 			}
 		}

@@ -137,6 +137,18 @@ public class BeastTests : RunSceneTest
         Assert.Empty(Exceptions);
     }
 
+    [Fact]
+    public void TigerStampsOnceInEachStrideOfItsRun()
+    {
+        Swallow<TigerPill>(0, TagManager.TigerPill, "IronTiger", typeof(IronTiger));
+        IronTiger tiger = UnityEngine.Object.FindObjectOfType<IronTiger>();
+        Hit(tiger.gameObject, Item(TagManager.Ground), Vector3.up);   // lands: the run clip starts
+        AudioController.History.Clear();
+        Engine.Run(2f);
+        Assert.Equal(2, AudioController.History.FindAll(id => id == "footbig").Count);
+        Assert.Empty(Exceptions);
+    }
+
     /// <summary>An endless run at the QTE depth until the fourth piece opens the QTE panel and, 3 s
     /// later, its arrows.</summary>
     QtePanel Qte(out Runner runner)
