@@ -52,6 +52,8 @@ public class ActionCtrl : MonoBehaviour
     private bool useGravity = false;
     
     private Collision frontCollider = null;
+    // The side the last monster was touched on, taken at the touch: its parting has no contact points.
+    private string monsterSide = string.Empty;
     private ActionState actionState = ActionState.Stop;
     
     private Runner runner;
@@ -925,6 +927,7 @@ public class ActionCtrl : MonoBehaviour
         {
             // Monster contact is resolved on exit, not here; this pair stops colliding so the
             // character passes through.
+            monsterSide = SideOfCube(col);
             Physics.IgnoreCollision(collider, col.collider);
         }
         else if (col.collider.CompareTag(TagManager.Car))
@@ -1021,7 +1024,7 @@ public class ActionCtrl : MonoBehaviour
     {
         // A monster touched from above hurts at once. One touched from behind hurts after the
         // delay. Other sides do nothing.
-        string side = SideOfCube(col);
+        string side = monsterSide;
         if (side == "up")
         {
             Hurt(col);

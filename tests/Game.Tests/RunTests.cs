@@ -284,6 +284,25 @@ public class RunTests : RunSceneTest
     }
 
     [Fact]
+    public void MonsterPartedFromHurtsAndAnOilTankBurstsWhereItStood()
+    {
+        Runner runner = RunScene(0, adventure: false, tutorial: false);
+        runner.GetComponent<ActionCtrl>().StartRun();
+        float hp = runner.lifeHP;
+        GameObject monster = Item(TagManager.Monster);
+        Hit(runner.gameObject, monster, Vector3.back);
+        runner.SendMessage("OnCollisionExit", new Collision { collider = monster.GetComponent<Collider>() });   // no contact points
+        Engine.Run(0.3f);
+        Assert.Equal(hp - 20, runner.lifeHP);
+
+        GameObject tank = Item(TagManager.OilTank);
+        tank.transform.position = runner.transform.position + new Vector3(3, 0, 0);
+        Hit(runner.gameObject, tank, Vector3.back);
+        Assert.Equal(tank.transform.position.x, GameObject.Find("baozha").transform.position.x, 3);
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
     public void FunnelSpringEndsWithoutThePentagramCameraMove()
     {
         Runner runner = RunScene(0, adventure: false, tutorial: false);
