@@ -325,13 +325,15 @@ public class AnimController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Freezes X movement for 0.1 s. XOR only clears the flag if it is still set. If
-	/// FreezePositionX was already set before the OR, this XOR removes it.
+	/// Freezes X movement for 0.1 s. A freeze that was already set before the hurt is kept.
 	/// </summary>
 	private IEnumerator HurtStop () {
+		bool frozen = (rigidbody.constraints & RigidbodyConstraints.FreezePositionX) != 0;
 		rigidbody.constraints |= RigidbodyConstraints.FreezePositionX;
 		yield return new WaitForSeconds(0.1f);
-		rigidbody.constraints ^= RigidbodyConstraints.FreezePositionX;
+		if (!frozen) {
+			rigidbody.constraints &= ~RigidbodyConstraints.FreezePositionX;
+		}
 	}
 
 
@@ -555,9 +557,8 @@ public class AnimController : MonoBehaviour {
 
 	protected void Idled () {
 		string[] tmp = {"idle A01", "idle B02", "idle C03", "idle D04"};
-		// Random.Range with int arguments excludes the upper bound, so with four names this picks
-		// index 0 to 2 and "idle D04" is never chosen.
-		int nextIdx = Random.Range (0, tmp.Length - 1);
+		// Random.Range with int arguments excludes the upper bound, so this picks any of the four.
+		int nextIdx = Random.Range (0, tmp.Length);
 		lastAnim = tmp [nextIdx];
 		animation.CrossFade (lastAnim);
 		idled = animation [lastAnim];

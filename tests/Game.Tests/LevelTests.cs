@@ -97,6 +97,21 @@ public class LevelTests : RunSceneTest
     }
 
     [Fact]
+    public void ShotAfterTheFinishLeavesTheRunnerStopped()
+    {
+        AdventureLevelData.SetLevel(1, 1);
+        Runner runner = RunScene(0, adventure: true, tutorial: false);
+        TouchScreen();
+        Touch(runner.gameObject, Item(TagManager.StopCamera));   // the level's end holds the runner
+        float hp = runner.lifeHP;
+        Hit(runner.gameObject, Item(TagManager.Bullet), Vector3.back);
+        Engine.Run(0.5f);
+        Assert.Equal(hp - 20, runner.lifeHP);
+        Assert.True((runner.rigidbody.constraints & RigidbodyConstraints.FreezePositionX) != 0);
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
     public void EveryLevelHasGoalsAndAChunkOrderWithinItsPieces()
     {
         MethodInfo pieces = typeof(PlatformGenerator).GetMethod("GetCurrentLevelTrunk", BindingFlags.Instance | BindingFlags.NonPublic);
