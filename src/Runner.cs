@@ -18,6 +18,7 @@ public class Runner : MonoBehaviour {
     private int protectionTimerId;
     private int magnetTimerId;
     private int sprintTimerId;
+    private int hurtlessTimerId;
     public float magnetDuration = 5.0f;
     public float protectionDuration = 5.0f;
     public float hurtlessDuration = 5.0f;
@@ -599,11 +600,15 @@ public class Runner : MonoBehaviour {
         //reset the hurtless timer
         AppendState(RunnerState.Hurtless);
         
-        // A new timer is made on every pickup with no id kept, so an earlier timer can end
-        // Hurtless before a later pickup's time runs out.
+        // A new pickup stops the earlier pickup's timer, so Hurtless lasts the new pickup's time.
+        Timer last = TimerManager.GetInstance().GetTimer(hurtlessTimerId);
+        if(last != null) {
+            last.Stop();
+        }
         Timer timer = TimerManager.GetInstance().CreateTimer(duration);
         timer.Tick += StopHurtless;
         timer.Start();
+        hurtlessTimerId = timer.timerId;
     }
     
     private void StopMagnet() {
