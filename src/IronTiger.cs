@@ -136,12 +136,16 @@ public class IronTiger : MonoBehaviour
 			{
 				float normalTime = animRun.normalizedTime;
 				float t = normalTime - Mathf.Floor(normalTime);
-				// The tiger branch never sets footIdx, so this fires on every frame that falls
-				// inside the 0.5 to 0.6 window.
+				// One step a loop: footIdx is set in the 0.5 to 0.6 window and cleared outside it.
 				if(footIdx != 1 && t > 0.5f && t < 0.6f)
 				{
+					footIdx = 1;
 					DoShakeTiger();
 					SoundManager.PlayBearFootSound();
+				}
+				else if(t <= 0.5f || t >= 0.6f)
+				{
+					footIdx = 0;
 				}
 			}
 		}
@@ -224,10 +228,10 @@ public class IronTiger : MonoBehaviour
 		{
 			if( s == "up")		//踩死小动物
 			{
-				other.collider.enabled = false;
 				Destroy(other.gameObject);
 				Transform t = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
 				t.position = other.collider.bounds.center + new Vector3(0, 0.1f, -other.collider.bounds.size.x*0.5f);
+				other.collider.enabled = false;
 				SoundManager.PlayExposionSound();
 			}
 			else
