@@ -98,6 +98,7 @@ public class FanpaiPanel : MonoBehaviour {
 	private GameObject[] restCards;
 	
 	private bool bCardClicked = false;
+	private bool bClaimed = false;
 	private int iClickedCardId = 1;
 	
 	
@@ -538,6 +539,8 @@ public class FanpaiPanel : MonoBehaviour {
 	
 	public void OnLingquBtnClick(GameObject btn)
 	{
+		if(bClaimed) return;
+		bClaimed = true;
 		SoundManager.PlaySfxClickButton();
 		if(iClickedCardId == 1)
 		{

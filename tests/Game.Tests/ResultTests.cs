@@ -170,6 +170,7 @@ public class ResultTests : GameTest
             pet = PlayerConfig.pets.FirstOrDefault(p => p.isLocked && "fc_" + p.imagename == Icon(panel, 1));
         }
         Click(panel, "Lingqu Btn");
+        Click(panel, "Lingqu Btn");                         // a second tap before the scene changes claims nothing more
         Assert.False(pet.isLocked);
         Assert.Equal(1, pet.level);
         Assert.Contains(pet.id, PlayerConfig.GetOwnedPetId());
