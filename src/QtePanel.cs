@@ -303,8 +303,9 @@ public class QtePanel : MonoBehaviour
 	
 	void OnLeftArrowClick(GameObject button)
 	{
-		// Taps after the last correct arrow are ignored until the mode is left.
-		if(bPressComplete)
+		// Taps after the last correct arrow, or after the time ran out, are ignored until the mode
+		// is left.
+		if(bCompleteOnce)
 			return;
 		// A wrong press anywhere in the sequence sends progress back to the first arrow, and all
 		// arrows are redrawn 0.1 s later.
@@ -350,7 +351,7 @@ public class QtePanel : MonoBehaviour
 	
 	void OnRightArrowClick(GameObject button)
 	{
-		if(bPressComplete)
+		if(bCompleteOnce)
 			return;
 		if(qteSequence[iCurrentIdx] == 1)
 		{
@@ -439,7 +440,8 @@ public class QtePanel : MonoBehaviour
 
 		yield return new WaitForSeconds(1f);
 
-        DestroyImmediate(entrygroup.gameObject);
+        if(entrygroup != null)
+            DestroyImmediate(entrygroup.gameObject);
 
 		alphaTween.PlayReverse();
 		yield return new WaitForSeconds(0.8f);

@@ -172,6 +172,7 @@ public class BeastTests : RunSceneTest
         Assert.All(new[] { 0, 1, 2, 3 }, i => Assert.EndsWith("_normal", Arrow(panel, i)));
         Engine.Run(6f);
         Assert.Equal(0f, panel.transform.Find("Progress Group/back/Fore").GetComponent<UISprite>().fillAmount);
+        for (int i = 0; i < 4; i++) Press(panel, i, right: true);   // the whole sequence, after the time ran out
         Engine.Run(3f);
         Assert.True(panel == null);
         Assert.True(runner.lifeHP < 30);                   // no win, no heal
