@@ -172,10 +172,13 @@ public class LabelEffect : MonoBehaviour
     {
         if( m_PlayTween )
         {
-            // The frame that passes EndTime applies no tween values, so the last applied pose is
-            // from the frame before.
+            // The frame that passes EndTime applies the pose at EndTime.
             if( Time.time > EndTime )
             {
+                m_BeginTime = Time.time - TweenTime;
+                UpdatePos();
+                UpdateRot();
+                UpdateScale();
                 m_PlayTween = false;
 
                 // In ping-pong mode the direction flips and the tween restarts, so the callback is

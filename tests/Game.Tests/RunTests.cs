@@ -325,6 +325,26 @@ public class RunTests : RunSceneTest
     }
 
     [Fact]
+    public void LabelEffectEndsOnItsEndPose()
+    {
+        new GameObject("UI Root").AddComponent<UIRoot>();
+        LabelEffect effect = new GameObject("label").AddComponent<LabelEffect>();
+        effect.UseTweenPos = effect.PosSpeedCurve = effect.UseTweenScale = effect.UseTweenRot = true;
+        effect.PosCurve = effect.ScaleCurve = effect.RotCurve = AnimationCurve.Linear(0, 0, 1, 1);
+        effect.m_EndPos = new Vector3(0, 100, 0);
+        effect.m_EndScale = new Vector3(2, 2, 2);
+        effect.m_EndRot = new Vector3(0, 0, 90);
+        effect.TweenTime = 0.5f;                            // ends between two frames
+        bool ended = false;
+        effect.Play(Vector3.zero, callback: () => ended = true);
+        Engine.Run(0.6f);
+        Assert.True(ended);
+        Assert.Equal(100f, effect.transform.localPosition.y, 2);
+        Assert.Equal(2f, effect.transform.localScale.x, 2);
+        Assert.Equal(90f, effect.transform.localEulerAngles.z, 1);
+    }
+
+    [Fact]
     public void TimersFireByTheirRules()
     {
         var log = new List<(string, float)>();
