@@ -3014,8 +3014,8 @@ public partial class MainSceneUI : MonoBehaviour {
 		iCurrentPanel.transform.localEulerAngles = new Vector3 (0,180,0);
 		
 		TweenParms param2 = new TweenParms();
-		param.Prop("rotation",new Vector3(0,0,0)).Ease(EaseType.EaseOutBack).OnComplete(OnCurrentPanelComplete);
-		HOTween.To(iCurrentPanel.transform, 0.5f, param);
+		param2.Prop("rotation",new Vector3(0,0,0)).Ease(EaseType.EaseOutBack).OnComplete(OnCurrentPanelComplete);
+		HOTween.To(iCurrentPanel.transform, 0.5f, param2);
 	}
 	
 	void OnCurrentPanelComplete()
