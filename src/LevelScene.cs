@@ -107,7 +107,8 @@ public class LevelScene : MonoBehaviour
         }
     }
 
-    void FixedUpdate()
+    // Once a frame, so a touch or click released in a frame is picked exactly once.
+    void LateUpdate()
     {
         if (Application.platform == RuntimePlatform.OSXEditor ||
             Application.platform == RuntimePlatform.WindowsEditor)

@@ -73,8 +73,9 @@ public class PinchZoom : MonoBehaviour
     /// <summary>
     /// Drag pans toward idealPos within moveArea. Pinch and idle only ease toward idealPos. Taps
     /// are checked only when neither gesture is active, so a drag release never picks a level.
+    /// Runs once a frame, so a touch or click released in a frame is picked exactly once.
     /// </summary>
-    void FixedUpdate()
+    void Update()
     {
         // Nothing responds until SetIdealPos has been called, or while a tip dialog is open.
         if (!bCanOperate || TipConfig.bShowTipDialog)
@@ -110,7 +111,7 @@ public class PinchZoom : MonoBehaviour
 	        // smoothing ?
 	        if (smoothSpeed > 0)
 	        {
-	            transform.position = Vector3.Lerp(transform.position, idealPos, Time.fixedDeltaTime * smoothSpeed);
+	            transform.position = Vector3.Lerp(transform.position, idealPos, Time.deltaTime * smoothSpeed);
 	        }
 	        else
 	        {
@@ -118,7 +119,7 @@ public class PinchZoom : MonoBehaviour
 	        }
         }else if(operationIdx == OperationState.PinchZoom || operationIdx == OperationState.None)
         {
-            transform.position = Vector3.Lerp(transform.position, idealPos, Time.fixedDeltaTime * smoothSpeed); 
+            transform.position = Vector3.Lerp(transform.position, idealPos, Time.deltaTime * smoothSpeed); 
         }
 
         if (operationIdx != OperationState.DragMap && operationIdx != OperationState.PinchZoom)
@@ -184,7 +185,7 @@ public class PinchZoom : MonoBehaviour
 
 
         // adjust ideal position (close to camera if zooming in, far from camera if zooming out)
-        Vector3 pos = this.transform.position + delta * this.transform.forward;
+        Vector3 pos = idealPos + delta * this.transform.forward;
 		// Limits height to the band set in SetIdealPos, since moving along forward also changes y.
 		pos.y = Mathf.Clamp(pos.y,minPosY,maxPosY);
         idealPos = pos;
