@@ -528,11 +528,11 @@ public class GameGUI : MonoBehaviour
         bool ret = !(position.x >= rectPauseRect.xMin && 
                         position.x <= rectPauseRect.xMax && 
                         position.y <= rectPauseRect.yMax && 
-                        position.y >= rectPauseRect.yMin &&
+                        position.y >= rectPauseRect.yMin ||
                         position.x >= rectBianshenRect.xMin && 
                         position.x <= rectBianshenRect.xMax &&
                         position.y <= rectBianshenRect.yMax &&
-                        position.y >= rectBianshenRect.yMin &&
+                        position.y >= rectBianshenRect.yMin ||
                         position.x >= rectXuepingRect.xMin &&
                         position.x <= rectXuepingRect.xMax &&
                         position.y <= rectXuepingRect.yMax &&

@@ -97,6 +97,7 @@ public class TutorialPanel : MonoBehaviour
     {
         if (Time.realtimeSinceStartup > pauseTimePoint + 2f)
         {
+            UIEventListener.Get(go).onClick = null;
             DismissPanel();
         }
     }
