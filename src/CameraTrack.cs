@@ -86,7 +86,7 @@ public class CameraTrack : MonoBehaviour
 		//当targetZ不是0，也就是溶洞后视角的伸出
 		if( targetZ != 0)
 		{
-			iTween.MoveTo(gameObject, iTween.Hash("y", targetY, "z", targetZ, "time", duration, "easetype", iTween.EaseType.linear));
+			iTween.MoveTo(gameObject, iTween.Hash("y", targetY, "z", targetZ, "delay", delay, "time", duration, "easetype", iTween.EaseType.linear));
 		}
 		else
 		{

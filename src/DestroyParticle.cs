@@ -11,9 +11,8 @@ public class DestroyParticle : MonoBehaviour {
     {
         if (time > 0)
         {
-            // With a positive time the object always dies after 1.5 s, no matter what time is set
-            // to.
-            Invoke("Dismiss", 1.5f);
+            // With a positive time the object dies after that many seconds.
+            Invoke("Dismiss", time);
             return; 
         }
         if (particles.Length <= 0)
@@ -46,10 +45,10 @@ public class DestroyParticle : MonoBehaviour {
 	        }
         }
 
+        // Counted afresh each frame: the systems still alive.
+        particleCount = particles.Length;
         foreach (ParticleSystem p in particles)
         {
-            // A system that is already dead is counted again on every frame, so the count can
-            // reach zero before all systems have finished.
             if (!p.IsAlive())
             {
                 particleCount--;

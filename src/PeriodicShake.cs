@@ -13,6 +13,7 @@ public class PeriodicShake : MonoBehaviour
 	private bool enableZ;
 
 	private bool isInShake;
+	private Vector3 originalCamPos;
 
 	public void PlayShakeHorizontally()
 	{
@@ -38,9 +39,8 @@ public class PeriodicShake : MonoBehaviour
 			return;
 		}
 
-		// Restarting stops any running shake, and that shake's own restore never runs. The new one
-		// records the already shaken position as its home.
-		StopAllCoroutines();
+		// Restarting puts a running shake's object back first, so the new one records the same home.
+		StopShake();
 		isInShake = true;
 		StartCoroutine("Shake");
 	}
@@ -48,6 +48,11 @@ public class PeriodicShake : MonoBehaviour
 	public void StopShake()
 	{
 		StopAllCoroutines();
+		if(isInShake)
+		{
+			transform.position = originalCamPos;
+			isInShake = false;
+		}
 	}
 
 	// Update is called once per frame
@@ -68,9 +73,9 @@ public class PeriodicShake : MonoBehaviour
 		float randomStartY = Random.Range(-1000.0f, 1000.0f);
 		float randomStartZ = Random.Range(-1000.0f, 1000.0f);
 		
-		// The position is put back here when the shake ends; StopShake skips this, so the offset
-		// stays.
-		Vector3 originalCamPos = (transform).position;
+		// The position is put back here when the shake ends, or by StopShake; each frame's offset is
+		// taken from it.
+		originalCamPos = (transform).position;
 		
 		while (elapsed < duration) 
 		{
@@ -92,31 +97,31 @@ public class PeriodicShake : MonoBehaviour
 
 			if(enableHorizontal && !enableVertical && !enableZ)
 			{
-				(transform).position += new Vector3(x, 0 , 0);
+				(transform).position = originalCamPos + new Vector3(x, 0 , 0);
 			}
 			else if(!enableHorizontal && enableVertical && !enableZ)
 			{
-				(transform).position += new Vector3(0, y , 0);
+				(transform).position = originalCamPos + new Vector3(0, y , 0);
 			}
 			else if(enableHorizontal && enableVertical && !enableZ)
 			{
-				(transform).position += new Vector3(x, y , 0);
+				(transform).position = originalCamPos + new Vector3(x, y , 0);
 			}
 			else if(enableHorizontal && !enableVertical && enableZ)
 			{
-				(transform).position += new Vector3(x, 0 , z);
+				(transform).position = originalCamPos + new Vector3(x, 0 , z);
 			}
 			else if(!enableHorizontal && enableVertical && enableZ)
 			{
-				(transform).position += new Vector3(0, y , z);
+				(transform).position = originalCamPos + new Vector3(0, y , z);
 			}
 			else if(!enableHorizontal && !enableVertical && enableZ)
 			{
-				(transform).position += new Vector3(0, 0 , z);
+				(transform).position = originalCamPos + new Vector3(0, 0 , z);
 			}
 			else if(enableHorizontal && enableVertical && enableZ)
 			{
-				(transform).position += new Vector3(x, y , z);
+				(transform).position = originalCamPos + new Vector3(x, y , z);
 			}
 			yield return null;
 		}

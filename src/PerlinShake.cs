@@ -8,9 +8,16 @@ public class PerlinShake : MonoBehaviour
     public float duration = 0.5f;
     public float speed = 1.0f;
     public float magnitude = 0.1f;
+    private bool isInShake;
+    private Vector3 originalCamPos;
     public void PlayShake() 
     {
         StopAllCoroutines();
+        // A running shake's camera is put back first, so the new one records the same home.
+        if(isInShake)
+        {
+            Camera.main.transform.position = originalCamPos;
+        }
         StartCoroutine("Shake");
     }
     
@@ -28,7 +35,8 @@ public class PerlinShake : MonoBehaviour
     {
         float elapsed = 0.0f;
         
-        Vector3 originalCamPos = Camera.main.transform.position;
+        originalCamPos = Camera.main.transform.position;
+        isInShake = true;
 
         float randomStart= Random.Range(-1000.0f, 1000.0f);
 
@@ -49,10 +57,11 @@ public class PerlinShake : MonoBehaviour
             y *= magnitude * damper;
             
             Vector3 pos = new Vector3(x, y, 0);
-            Camera.main.transform.position += pos;
+            Camera.main.transform.position = originalCamPos + pos;
             yield return null;
         }
         
         Camera.main.transform.position = originalCamPos;
+        isInShake = false;
     }
 }

@@ -8,9 +8,15 @@ public class RandomShake : MonoBehaviour {
 	public bool test = false;
 	public float duration = 0.5f;
 	public float magnitude = 0.1f;
+	private bool isInShake;
+	private Vector3 originalCamPos;
 	
 	public void PlayShake () {
 		StopAllCoroutines ();
+		// A running shake's camera is put back first, so the new one records the same home.
+		if(isInShake){
+			Camera.main.transform.position = originalCamPos;
+		}
 		StartCoroutine ("Shake");
 	}
 
@@ -21,12 +27,13 @@ public class RandomShake : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Each frame adds a fresh random offset on top of the last, so the camera wanders until the
-	/// saved position is restored at the end.
+	/// Each frame puts the camera at a fresh random offset from the saved position, which is
+	/// restored at the end.
 	/// </summary>
 	IEnumerator Shake() {
 		float elapsed = 0.0f;
-		Vector3 originalCamPos = Camera.main.transform.position;
+		originalCamPos = Camera.main.transform.position;
+		isInShake = true;
 		
 		while (elapsed < duration) {
 			elapsed += Time.deltaTime;          
@@ -42,11 +49,12 @@ public class RandomShake : MonoBehaviour {
 			
 			Vector3 pos = new Vector3(x,y,0);
 			
-			Camera.main.transform.position += pos;
+			Camera.main.transform.position = originalCamPos + pos;
 
 			yield return null;
 		}
 		
 		Camera.main.transform.position = originalCamPos;
+		isInShake = false;
 	}
 }

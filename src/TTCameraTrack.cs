@@ -156,6 +156,7 @@ public class TTCameraTrack : MonoBehaviour {
     Vector3 targetPosToView;
     Vector3 highestTemp;
     Vector3 lowestTemp;
+    float newy;
 
     void FixedUpdate()
     {
@@ -180,10 +181,12 @@ public class TTCameraTrack : MonoBehaviour {
         if (bMoveVertically)
         {
             targetPosToView = camera.WorldToViewportPoint(target.position);
-            // Eases the target's viewport height toward 0.2; the vertical move stops once it gets
-            // there.
-            float newy = Mathf.Lerp(targetPosToView.y, 0.2f, 20 * Time.deltaTime);
-            Vector3 delta = camera.ViewportToWorldPoint(new Vector3(0f, newy, 0f));
+            // Eases the target's viewport height toward 0.2 from where the last step left it; the
+            // vertical move stops once it gets there.
+            newy = Mathf.Lerp(newy, 0.2f, 20 * Time.deltaTime);
+            // The camera shifts by the world height between the target and the eased point, at the
+            // target's depth.
+            Vector3 delta = camera.ViewportToWorldPoint(new Vector3(0f, newy, targetPosToView.z)) - camera.ViewportToWorldPoint(new Vector3(0f, targetPosToView.y, targetPosToView.z));
             
 	        goalPosition -= delta;
             transform.position = goalPosition;
@@ -207,6 +210,7 @@ public class TTCameraTrack : MonoBehaviour {
 	{
         print("view position " + targetPosToView.x + " y " + targetPosToView.y);
 		bMoveVertically = true;
+		newy = targetPosToView.y;
 
 	}
 

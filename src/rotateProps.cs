@@ -4,7 +4,7 @@ public class RotateProps : MonoBehaviour {
     void Start () {
 	}
 	void Update () {
-        // Spins around local Z by rotationSpeed degrees times the fixed time step on each frame.
-        transform.Rotate(new Vector3(0, 0, 1), Time.fixedDeltaTime * rotationSpeed);
+        // Spins around local Z by rotationSpeed degrees per second.
+        transform.Rotate(new Vector3(0, 0, 1), Time.deltaTime * rotationSpeed);
 	}
 }

@@ -28,13 +28,13 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer { }
 
-    // Nothing is emitted, so a system is never alive.
+    // Nothing is emitted, so a system is alive only while it plays.
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public bool IsAlive() => false;
+        public bool IsAlive() => isPlaying;
     }
 
     public class Camera : Behaviour

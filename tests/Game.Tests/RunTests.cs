@@ -306,6 +306,70 @@ public class RunTests : RunSceneTest
     }
 
     [Fact]
+    public void CameraShakesStayAroundTheirPlaceAndARestartEndsThere()
+    {
+        RunScene(0, adventure: false, tutorial: false);
+        Vector3 home = Cam.transform.position;
+        PeriodicShake periodic = Cam.GetComponent<PeriodicShake>();
+        RandomShake random = Cam.AddComponent<RandomShake>();
+        PerlinShake perlin = Cam.AddComponent<PerlinShake>();
+        periodic.duration = random.duration = perlin.duration = 2f;
+        foreach (Action play in new Action[] { () => periodic.PlayShake(), random.PlayShake, perlin.PlayShake })
+        {
+            float far = 0;
+            play();
+            for (int i = 0; i < 200; i++)
+            {
+                if (i == 30) play();                      // again while it runs
+                Engine.Frame();
+                far = Mathf.Max(far, Vector3.Distance(home, Cam.transform.position));
+            }
+            Assert.InRange(far, 0f, 0.15f);               // within the magnitude of its place
+            Assert.Equal(home, Cam.transform.position);
+        }
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void TrackingCameraEasesTheRunnerDownTheViewThenEndsTheMove()
+    {
+        GameObject runner = Item(TagManager.Runner, "runner");
+        runner.transform.position = new Vector3(10, 2, 0);
+        GameObject go = new GameObject("tracking camera");
+        Camera cam = go.AddComponent<Camera>();
+        TTCameraTrack track = go.AddComponent<TTCameraTrack>();
+        track.cameraattribute = new TTCameraTrack.CameraAttribute { distance = 15, offsetHeight = 3, point = 0.2f, minDistance = 10, maxDistance = 20 };
+        Engine.Frame();
+        track.MoveCameraVertically();
+        float low = 1;
+        for (int i = 0; i < 60; i++)
+        {
+            Engine.Frame();
+            low = Mathf.Min(low, cam.WorldToViewportPoint(runner.transform.position).y);
+        }
+        Assert.Equal(0.2f, low, 3);                       // eased down to a fifth of the view
+        Assert.Equal(runner.transform.position + new Vector3(0.5f, 0, -2.5f), go.transform.position);   // and back: the move ended
+    }
+
+    [Fact]
+    public void ParticleEffectGoesAfterItsTimeOrWhenItsLastSystemEnds()
+    {
+        GameObject timed = new GameObject("timed effect");
+        timed.AddComponent<DestroyParticle>().time = 3f;
+        GameObject effect = new GameObject("effect");
+        ParticleSystem[] systems = { Node(effect, "spark", typeof(ParticleSystem)).GetComponent<ParticleSystem>(), Node(effect, "smoke", typeof(ParticleSystem)).GetComponent<ParticleSystem>() };
+        foreach (ParticleSystem p in systems) p.Play();
+        effect.AddComponent<DestroyParticle>().particles = new ParticleSystem[0];   // found among its children
+        Engine.Run(2f);
+        systems[0].Stop();
+        Engine.Run(0.5f);
+        Assert.True(timed != null && effect != null);
+        systems[1].Stop();
+        Engine.Run(0.6f);
+        Assert.True(timed == null && effect == null);
+    }
+
+    [Fact]
     public void EndlessTrackGoesThroughEachWorldOnceThenLoopsFromTheThird()
     {
         Runner runner = RunScene(0, adventure: false, tutorial: false);
