@@ -105,9 +105,11 @@ public class RunAssetsBundle : MonoBehaviour
 			ZipEntry theEntry;
 			while ((theEntry = s.GetNextEntry()) != null)
 			{
-				// Every entry is written under persistentDataPath using its full entry name.
+				// Every entry is written under persistentDataPath using its full entry name; a name
+				// that leads outside that folder is skipped.
 				string directoryName = "asset";
 				string fileName = Path.GetFileName(theEntry.Name);
+				string filePath = Path.GetFullPath(Path.Combine(Application.persistentDataPath, theEntry.Name));
 
 
 				print("directoryName:" + directoryName);
@@ -117,10 +119,10 @@ public class RunAssetsBundle : MonoBehaviour
 					Debug.Log ("contain dir fileName:"+dir);
 					Directory.CreateDirectory(Application.persistentDataPath+"/"+directoryName);
 					
-					if (fileName != String.Empty)
+					if (fileName != String.Empty && filePath.StartsWith(Path.GetFullPath(Application.persistentDataPath + "/")))
 					{
 						Debug.Log("file name" + Path.GetFullPath(fileName));
-						using (FileStream writer = File.Create(Application.persistentDataPath + "/" + theEntry.Name))
+						using (FileStream writer = File.Create(filePath))
 						{
 							int size = 2048;
 							byte[] data = new byte[2048];
