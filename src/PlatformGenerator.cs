@@ -6,15 +6,14 @@ using Holoville.HOTween;
 public class PlatformGenerator : MonoBehaviour
 {
 	//walk TRUNK顺序
-	int[] iceworldEasyTrunkOrder1;
-	int[] iceworldEasyTrunkOrder2;
-	int[] forestNormalTrunkOrder1;
-	int[] forestNormalTrunkOrder2;
+	int[] iceworldEasyTrunkOrder1 = new int[]{2,15,3,5,4,11};
+	int[] iceworldEasyTrunkOrder2 = new int[]{3,15,14,13,2,11};
+	int[] forestNormalTrunkOrder1 = new int[]{9,13,11,4,12};
+	int[] forestNormalTrunkOrder2 = new int[]{12,13,9,4,11};
 	int[] desertNormalTrunkOrder2;
-	int[] forestHardTrunkOrder1;
-	int[] foresthardTrunkOrder2;
-	int[] iceworldHardTrunkOrder1;
-	int[] iceworldHardTrunkOrder2;	
+	int[] forestHardTrunkOrder1 = new int[]{13,3,7,4,10,11};
+	int[] iceworldHardTrunkOrder1 = new int[]{15,6,7,5,8,9};
+	int[] iceworldHardTrunkOrder2 = new int[]{15,10,12,13,6,7};	
 	string[] strShapeShiftTrunks;
 	string[] strCurrentAdventureTrunkArray;
 	int[] iCurrentSceneOrder ;
@@ -597,7 +596,7 @@ public class PlatformGenerator : MonoBehaviour
 			}
 			else
 			{
-				hardOrder = foresthardTrunkOrder2;
+				hardOrder = forestHardTrunkOrder2;
 			}
 			
 			iCurrentTrunkArray = strForestTrunkArray;

@@ -325,6 +325,34 @@ public class RunTests : RunSceneTest
     }
 
     [Fact]
+    public void EndlessTrackOfTheBuildWithTheIceWorldLaysEachWorldAtEachDifficulty()
+    {
+        Start();
+        GameState.isAdventureMode = GameState.isTutorialMode = false;
+        PrepareRun(0);
+        GameData.bXMEanble = true;                          // six worlds in a random order, the pandas' roster
+        Character("Panda");
+        try
+        {
+            Engine.LoadScene("EndlessScene");
+            Engine.Run(0.2f);
+            Transform runner = GameObject.FindWithTag(TagManager.Runner).transform;
+            runner.position = new Vector3(0.5f, 0.44f, 0f);   // off the QTE lane
+            var worlds = new List<int> { GameState.iCurrentGameScene };
+            for (int i = 0; i < 4000 && worlds.Count < 9 && Exceptions.Count == 0; i++)
+            {
+                runner.position += new Vector3(2, 0, 0);
+                Engine.Frame();
+                if (GameState.iCurrentGameScene != worlds[^1]) worlds.Add(GameState.iCurrentGameScene);
+            }
+            Assert.Empty(Exceptions);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, worlds.Take(6).OrderBy(w => w));   // past a wrap, every world is hard
+            Assert.Equal(9, worlds.Count);
+        }
+        finally { GameData.bXMEanble = false; }
+    }
+
+    [Fact]
     public void TimersFireByTheirRules()
     {
         var log = new List<(string, float)>();
