@@ -6,7 +6,9 @@ public class TransformTheme : MonoBehaviour
     public GameObject nextBackground;
     public float transformDuration = 0.2f;
 
-    GameObject lastBackground;
+    // Shared by the scene's theme triggers, so each one fades out the background the last swap
+    // brought in.
+    static GameObject lastBackground;
     Renderer[] oldBgs;
     Renderer[] newBgs;
 
@@ -22,7 +24,8 @@ public class TransformTheme : MonoBehaviour
     {
         if (other.tag.Contains(TagManager.Runner))
         {
-            // The renderers to fade are taken from the background tagged at Start.
+            // The renderers to fade are taken from the background tagged at Start, or the one the
+            // last swap of any trigger brought in.
             oldBgs = lastBackground.GetComponentsInChildren<Renderer>();
             newBackground = (GameObject)Instantiate(nextBackground);
             newBackground.transform.parent = Camera.main.transform;
@@ -85,9 +88,9 @@ public class TransformTheme : MonoBehaviour
 
     void OnComplete()
     {
-        // Only the first swap's background is removed; lastBackground is never moved to the new
-        // one.
+        // The old background goes and the new one becomes the one the next swap fades out.
         Destroy(lastBackground);
+        lastBackground = newBackground;
         ScrollPicture[] scrollPics = newBackground.GetComponentsInChildren<ScrollPicture>();
         foreach (ScrollPicture scroll in scrollPics)
         {

@@ -353,6 +353,32 @@ public class RunTests : RunSceneTest
     }
 
     [Fact]
+    public void EachThemeTriggerFadesOutTheBackgroundTheLastSwapBroughtIn()
+    {
+        Runner runner = RunScene(0, adventure: false, tutorial: false);
+        GameObject first = Node(Cam, "first bg");
+        first.tag = TagManager.CameraBackground;
+        Node(first, "sky", typeof(Renderer));
+        var triggers = new List<GameObject>();
+        foreach (string theme in new[] { "Desert", "Dungeon" })   // two triggers on the track, both started
+        {
+            Prefab("Themes/" + theme, go => Node(go, "sky", typeof(Renderer)));
+            triggers.Add(Item("Untagged", theme));
+            triggers[^1].AddComponent<TransformTheme>().nextBackground = (GameObject)Resources.Load("Themes/" + theme, typeof(GameObject));
+        }
+        Engine.Frame();
+        foreach (GameObject trigger in triggers)
+        {
+            Touch(runner.gameObject, trigger);
+            Engine.Run(0.5f);
+        }
+        Assert.True(first == null);
+        Assert.Null(Cam.transform.Find("Desert(Clone)"));
+        Assert.Equal(1f, Cam.transform.Find("Dungeon(Clone)/sky").GetComponent<Renderer>().material.GetColor("_Color").a);
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
     public void TimersFireByTheirRules()
     {
         var log = new List<(string, float)>();
