@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Drives one run in the current scene. Every pause path caches timeScale and fixedDeltaTime before
-/// zeroing them, and resume paths restore from that cache, so a second pause before a resume
-/// overwrites the cached values with zeros.
+/// zeroing them, and resume paths restore from that cache; the pause button keeps the cache when
+/// time is already stopped.
 /// </summary>
 public class GameLogic : MonoBehaviour {
 	
@@ -252,9 +252,11 @@ public class GameLogic : MonoBehaviour {
 			gamegui.ShowPausePanel ();			
 		} else {
 		}
-		//Caching Time
-		oldTimeScale = Time.timeScale;
-		oldFixedDeltaTime = Time.fixedDeltaTime;
+		//Caching Time, unless time is already stopped and cached by an earlier pause
+		if (Time.timeScale > 0) {
+			oldTimeScale = Time.timeScale;
+			oldFixedDeltaTime = Time.fixedDeltaTime;
+		}
 		
 		//the game is currently using timeScale for speed.
 		Time.timeScale = 0;

@@ -379,6 +379,28 @@ public class RunTests : RunSceneTest
     }
 
     [Fact]
+    public void PauseTappedAgainWhilePausedStillResumesAfterTheCountdown()
+    {
+        Runner runner = RunScene(0, adventure: false, tutorial: false, () => Prefab("UI/Gamescene/CountDownPanel", go =>
+        {
+            Node(go, "Content", typeof(TweenAlpha));
+            foreach (string part in new[] { "OutBorder", "InnerBorder", "Saoguang", "Num3", "Num2", "Num1" })
+                Node(go, "Content/" + part, typeof(TweenAlpha));
+        }));
+        runner.GetComponent<ActionCtrl>().StartRun();
+        Engine.Run(0.5f);
+        float scale = Time.timeScale;
+        GameLogic logic = GameObject.Find("GameLogic").GetComponent<GameLogic>();
+        logic.OnPauseButtonClick();
+        logic.OnPauseButtonClick();                         // tapped again while paused
+        Assert.Equal(0f, Time.timeScale);
+        logic.OnContinueButtonClick();
+        Engine.Run(5f);                                     // the countdown, in real time
+        Assert.Equal(scale, Time.timeScale);
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
     public void TimersFireByTheirRules()
     {
         var log = new List<(string, float)>();
