@@ -323,12 +323,12 @@ public class LogClientConnect : MonoBehaviour {
 					Gift_info g_info = new Gift_info();
 					string info = data ["gifts_info"][i].ToString();
 					JSONNode gift = JSON.Parse(info);
-					g_info.gift_name = gift["gift_name"].ToString();
-					g_info.gift_title = gift["gift_title"].ToString();
-					g_info.gift_content = gift["gift_content"].ToString();
+					g_info.gift_name = gift["gift_name"].Value;
+					g_info.gift_title = gift["gift_title"].Value;
+					g_info.gift_content = gift["gift_content"].Value;
 					
-					string gift_value=gift["gift_value"].ToString();
-					Debug.Log("value = "+ gift["gift_value"].ToString());
+					string gift_value=gift["gift_value"].Value;
+					Debug.Log("value = "+ gift["gift_value"].Value);
 					List<Gift_value> gifts_value = new List<Gift_value>();//gifts_value
 					string[] strs = gift_value.Split(';');
 					Debug.Log("array " + gift_value+" name "+ g_info.gift_name +" title "+ g_info.gift_title +" content " + g_info.gift_content+ " strs length "+strs.Length );

@@ -62,12 +62,15 @@ public class JSONNode
     public int Count { get { return (IsArray || IsObject) ? data.Count : 0; } }
 
     // Leaf: the bare value (strings unquoted). Object/array: its JSON text. Missing: "".
+    public string Value { get { return data != null && data.IsString ? (string)data : ToString(); } }
+
+    // Leaf: its JSON text (a string keeps its quotes, as in SimpleJSON). Object/array: its JSON text. Missing: "".
     public override string ToString()
     {
         if (missing) return "";
         if (data == null) return "null";
         if (data.IsObject || data.IsArray) return data.ToJson();
-        if (data.IsString) return (string)data;
+        if (data.IsString) return data.ToJson();
         if (data.IsBoolean) return (bool)data ? "true" : "false";
         if (data.IsDouble) return ((double)data).ToString("R", CultureInfo.InvariantCulture);
         if (data.IsInt) return ((int)data).ToString(CultureInfo.InvariantCulture);

@@ -158,6 +158,7 @@ public class ServerClientTests : GameTest, IDisposable
         Assert.Equal("6", logs.ReceivedOf("log_pay").Single()["order_value"]);
         Assert.Equal(payed + 6, GameData.RMBPayed);
         Assert.Equal((1, 1), (Logged("value = 2|1000;3|10"), Logged("value = 3|20")));
+        Assert.Equal(1, Logged("array 2|1000;3|10 name welcome title Welcome content A gift"));   // the gift's texts without quotes
         Assert.Equal(0, Logged("!"));
     }
 }
