@@ -89,15 +89,15 @@ namespace AnyPaySDK
 
 		public float GetVirtualCurrency(string pointId){
 			float count = 0;
-			// Only the ids "101" to "104" are recognised, giving 68, 158, 268 and 468. Any other
-			// id returns 0.
-			if (string.Compare ("101", pointId) == 0) {
+			// Only this channel's GoldEggs codes are recognised, giving 68, 158, 268 and 468. Any
+			// other id returns 0.
+			if (string.Compare ("30000910550801", pointId) == 0) {
 				count = 68f;
-			} else if (string.Compare ("102", pointId) == 0) {
+			} else if (string.Compare ("30000910550802", pointId) == 0) {
 				count = 158f;
-			} else if (string.Compare ("103", pointId) == 0) {
+			} else if (string.Compare ("30000910550803", pointId) == 0) {
 				count = 268f;
-			} else if (string.Compare ("104", pointId) == 0) {
+			} else if (string.Compare ("30000910550804", pointId) == 0) {
 				count = 468f;
 			} 
 			return count;

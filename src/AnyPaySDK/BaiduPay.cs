@@ -88,14 +88,14 @@ namespace AnyPaySDK
 
 		public float GetVirtualCurrency(string pointId){
 			float count = 0;
-			// Only "101" to "104" give currency (68, 158, 268, 468). Every other id gives 0.
-			if (string.Compare ("101", pointId) == 0) {
+			// Only "5152" to "5155" give currency (68, 158, 268, 468). Every other id gives 0.
+			if (string.Compare ("5152", pointId) == 0) {
 				count = 68f;
-			} else if (string.Compare ("102", pointId) == 0) {
+			} else if (string.Compare ("5153", pointId) == 0) {
 				count = 158f;
-			} else if (string.Compare ("103", pointId) == 0) {
+			} else if (string.Compare ("5154", pointId) == 0) {
 				count = 268f;
-			} else if (string.Compare ("104", pointId) == 0) {
+			} else if (string.Compare ("5155", pointId) == 0) {
 				count = 468f;
 			} 
 			return count;

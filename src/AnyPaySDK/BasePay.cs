@@ -95,14 +95,14 @@ namespace AnyPaySDK
 
 		public float GetVirtualCurrency(string pointId){
 			float count = 0;
-			// Only "101" to "104" are recognised. An id such as "001" returns 0.
-			if (string.Compare ("101", pointId) == 0) {
+			// Only "001" to "004" are recognised. An id such as "1" returns 0.
+			if (string.Compare ("001", pointId) == 0) {
 				count = 68f;
-			} else if (string.Compare ("102", pointId) == 0) {
+			} else if (string.Compare ("002", pointId) == 0) {
 				count = 158f;
-			} else if (string.Compare ("103", pointId) == 0) {
+			} else if (string.Compare ("003", pointId) == 0) {
 				count = 268f;
-			} else if (string.Compare ("104", pointId) == 0) {
+			} else if (string.Compare ("004", pointId) == 0) {
 				count = 468f;
 			} 
 			return count;

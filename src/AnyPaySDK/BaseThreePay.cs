@@ -89,15 +89,15 @@ namespace AnyPaySDK
 
 		public float GetVirtualCurrency(string pointId){
 			float count = 0;
-			// Only the ids "101" to "104" yield currency (68, 158, 268, 468). Anything else yields
+			// Only the ids "001" to "004" yield currency (68, 158, 268, 468). Anything else yields
 			// 0.
-			if (string.Compare ("101", pointId) == 0) {
+			if (string.Compare ("001", pointId) == 0) {
 				count = 68f;
-			} else if (string.Compare ("102", pointId) == 0) {
+			} else if (string.Compare ("002", pointId) == 0) {
 				count = 158f;
-			} else if (string.Compare ("103", pointId) == 0) {
+			} else if (string.Compare ("003", pointId) == 0) {
 				count = 268f;
-			} else if (string.Compare ("104", pointId) == 0) {
+			} else if (string.Compare ("004", pointId) == 0) {
 				count = 468f;
 			} 
 			return count;

@@ -54,24 +54,23 @@ public class PackAndPayTests : GameTest, IDisposable
     {
         PayToolkit pay = PayToolkit.GetInstance();
         ChannelID was = pay.ChannelID;
-        var rows = new (ChannelID, string, string, ProductName, float)[] {
-            (ChannelID.KeepMeOffline, "QY00031CA002", "56 GoldEggs", ProductName.GoldEggs02, 500f),
-            (ChannelID.MMStoreOffline, "109", "DiscountGoodyBags", ProductName.SuperGoodyBags, 30f),
-            (ChannelID.KeepMeOnline, "111", "BigGoodyBags", ProductName.DiscountGoodyBags, 0.01f),
-            (ChannelID.BasePay, "016", "DaimengBags", ProductName.WulingSuo, 6f),
-            (ChannelID.BaiduPay, "5739", "WulingSuo", ProductName.ZhuangbBags, 18f),
-            (ChannelID.BaiduMMPay, "30000910550806", "LinquAll", ProductName.MaxUpgrade, 12f),
-            (ChannelID.BaseThree, "017", "ZhuangbBags", ProductName.CRQ, 10f),
-            (ChannelID.MMStoreOnline, "102", "", ProductName.GoldEggs01, 0f) }; // no channel class: nothing
+        var rows = new (ChannelID, string, string, ProductName, float, string)[] {   // the last: the channel's GoldEggs02 code
+            (ChannelID.KeepMeOffline, "QY00031CA002", "56 GoldEggs", ProductName.GoldEggs02, 500f, "QY00031CA002"),
+            (ChannelID.MMStoreOffline, "109", "DiscountGoodyBags", ProductName.SuperGoodyBags, 30f, "102"),
+            (ChannelID.KeepMeOnline, "111", "BigGoodyBags", ProductName.DiscountGoodyBags, 0.01f, "102"),
+            (ChannelID.BasePay, "016", "DaimengBags", ProductName.WulingSuo, 6f, "002"),
+            (ChannelID.BaiduPay, "5739", "WulingSuo", ProductName.ZhuangbBags, 18f, "5153"),
+            (ChannelID.BaiduMMPay, "30000910550806", "LinquAll", ProductName.MaxUpgrade, 12f, "30000910550802"),
+            (ChannelID.BaseThree, "017", "ZhuangbBags", ProductName.CRQ, 10f, "002"),
+            (ChannelID.MMStoreOnline, "102", "", ProductName.GoldEggs01, 0f, "102") }; // no channel class: nothing
         try
         {
-            foreach (var (channel, point, desc, product, price) in rows)
+            foreach (var (channel, point, desc, product, price, eggs) in rows)
             {
                 pay.ChannelID = channel;
                 Assert.Equal(desc, pay.GetProductDesc(point));
                 Assert.Equal(price, pay.GetProductPrice(product));
-                Assert.Equal(channel == ChannelID.MMStoreOnline ? 0f : channel == ChannelID.KeepMeOffline ? 56f : 158f,
-                    pay.GetVirtualCurrency(channel == ChannelID.KeepMeOffline ? point : "102"));
+                Assert.Equal(channel == ChannelID.MMStoreOnline ? 0f : channel == ChannelID.KeepMeOffline ? 56f : 158f, pay.GetVirtualCurrency(eggs));
             }
         }
         finally { pay.ChannelID = was; }
