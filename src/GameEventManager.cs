@@ -677,9 +677,8 @@ public static class GameEventManager
 	
 	/// <summary>
 	/// Sets only some events back to null. GamePause, GameResume, GameReborn, the idle, fly, hurt,
-	/// attack, network, tutorial-show, scene, energy and platform events keep their handlers, and
-	/// so do the Stop events for bear, tiger, deer and monkey. Code that relies on this reset must
-	/// unsubscribe from those itself.
+	/// attack, network, tutorial-show, scene, energy and platform events keep their handlers. Code
+	/// that relies on this reset must unsubscribe from those itself.
 	/// </summary>
 	public static void UnregisterAll()
 	{
@@ -708,6 +707,10 @@ public static class GameEventManager
 		TransformIntoTiger = null;
 		TransformIntoMonkey = null;
 		StopTransformIntoCrane = null;
+		StopTransformIntoBear = null;
+		StopTransformIntoTiger = null;
+		StopTransformIntoDeer = null;
+		StopTransformIntoMonkey = null;
 		DestroyBlock = null;
 		CollectCoin = null;
 		SpeedUp = null;
