@@ -149,7 +149,7 @@ public class AdventureLevelData {
         }else if (level == 25) {
             iCurrentChunkOrder = level25ChunkOrder;
         }else if (level == 26) {
-            iCurrentChunkOrder = level25ChunkOrder;
+            iCurrentChunkOrder = level26ChunkOrder;
         }
     }
 }

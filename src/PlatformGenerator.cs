@@ -871,14 +871,14 @@ public class PlatformGenerator : MonoBehaviour
 				{
 					if(item.name.Contains("xunhuan") || item.name.Contains("tutor"))
 					{
-						platformList.RemoveAt(i);
+						platformList.RemoveAt(i--);
 						GameObject.Destroy(item);					
 						item = null;
 					}
 				}
 				else
 				{
-					platformList.RemoveAt(i);
+					platformList.RemoveAt(i--);
 					GameObject.Destroy(item);					
 					item = null;
 				}

@@ -117,7 +117,7 @@ public class PlatformManager : MonoBehaviour {
 			// A piece goes once its x is more than removeDistance behind the runner.
 			if (obj.transform.position.x + removeDistance < runnerPosition.x)
             {
-				platformList.RemoveAt(i);
+				platformList.RemoveAt(i--);
 				GameObject.DestroyObject(obj);
             }
         }
