@@ -433,6 +433,60 @@ public class RunTests : RunSceneTest
     }
 
     [Fact]
+    public void EndlessTrackOfTheBuildWithTheIceWorldLaysEachWorldAtEachDifficulty()
+    {
+        Start();
+        GameState.isAdventureMode = GameState.isTutorialMode = false;
+        PrepareRun(0);
+        GameData.bXMEanble = true;                          // six worlds in a random order, the pandas' roster
+        Character("Panda");
+        try
+        {
+            Engine.LoadScene("EndlessScene");
+            Engine.Run(0.2f);
+            Transform runner = GameObject.FindWithTag(TagManager.Runner).transform;
+            runner.position = new Vector3(0.5f, 0.44f, 0f);   // off the QTE lane
+            var worlds = new List<int> { GameState.iCurrentGameScene };
+            for (int i = 0; i < 4000 && worlds.Count < 9 && Exceptions.Count == 0; i++)
+            {
+                runner.position += new Vector3(2, 0, 0);
+                Engine.Frame();
+                if (GameState.iCurrentGameScene != worlds[^1]) worlds.Add(GameState.iCurrentGameScene);
+            }
+            Assert.Empty(Exceptions);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, worlds.Take(6).OrderBy(w => w));   // past a wrap, every world is hard
+            Assert.Equal(9, worlds.Count);
+        }
+        finally { GameData.bXMEanble = false; }
+    }
+
+    [Fact]
+    public void EachThemeTriggerFadesOutTheBackgroundTheLastSwapBroughtIn()
+    {
+        Runner runner = RunScene(0, adventure: false, tutorial: false);
+        GameObject first = Node(Cam, "first bg");
+        first.tag = TagManager.CameraBackground;
+        Node(first, "sky", typeof(Renderer));
+        var triggers = new List<GameObject>();
+        foreach (string theme in new[] { "Desert", "Dungeon" })   // two triggers on the track, both started
+        {
+            Prefab("Themes/" + theme, go => Node(go, "sky", typeof(Renderer)));
+            triggers.Add(Item("Untagged", theme));
+            triggers[^1].AddComponent<TransformTheme>().nextBackground = (GameObject)Resources.Load("Themes/" + theme, typeof(GameObject));
+        }
+        Engine.Frame();
+        foreach (GameObject trigger in triggers)
+        {
+            Touch(runner.gameObject, trigger);
+            Engine.Run(0.5f);
+        }
+        Assert.True(first == null);
+        Assert.Null(Cam.transform.Find("Desert(Clone)"));
+        Assert.Equal(1f, Cam.transform.Find("Dungeon(Clone)/sky").GetComponent<Renderer>().material.GetColor("_Color").a);
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
     public void GhostFiresAfterItsAttackAndTheBallTrapSpinsItsBalls()
     {
         Runner runner = RunScene(0, adventure: false, tutorial: false);
@@ -451,6 +505,28 @@ public class RunTests : RunSceneTest
         Assert.NotNull(GameObject.Find("GhostBullet(Clone)"));
         Assert.True(balls.eulerAngles.y > 10);
         Assert.Equal(Quaternion.identity, trap.transform.rotation);
+        Assert.Empty(Exceptions);
+    }
+
+    [Fact]
+    public void PauseTappedAgainWhilePausedStillResumesAfterTheCountdown()
+    {
+        Runner runner = RunScene(0, adventure: false, tutorial: false, () => Prefab("UI/Gamescene/CountDownPanel", go =>
+        {
+            Node(go, "Content", typeof(TweenAlpha));
+            foreach (string part in new[] { "OutBorder", "InnerBorder", "Saoguang", "Num3", "Num2", "Num1" })
+                Node(go, "Content/" + part, typeof(TweenAlpha));
+        }));
+        runner.GetComponent<ActionCtrl>().StartRun();
+        Engine.Run(0.5f);
+        float scale = Time.timeScale;
+        GameLogic logic = GameObject.Find("GameLogic").GetComponent<GameLogic>();
+        logic.OnPauseButtonClick();
+        logic.OnPauseButtonClick();                         // tapped again while paused
+        Assert.Equal(0f, Time.timeScale);
+        logic.OnContinueButtonClick();
+        Engine.Run(5f);                                     // the countdown, in real time
+        Assert.Equal(scale, Time.timeScale);
         Assert.Empty(Exceptions);
     }
 
