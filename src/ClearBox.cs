@@ -257,7 +257,7 @@ public class ClearBox : MonoBehaviour
 	void DestroyOther (TweenEvent e)
 	{
 		if (e.parms != null) {
-			Transform other = (Transform)((object[])e.parms) [0];
+			Transform other = (Transform)e.parms [0];
 			Destroy (other.gameObject);
 		}
 	

@@ -119,7 +119,7 @@ public class Lolipop : MonoBehaviour {
     {
         if(e.parms != null)
         {
-            Transform transform = ((object[])(e.parms))[0] as Transform;
+            Transform transform = e.parms[0] as Transform;
 
             Object effect = Resources.Load("Props/jx");
             GameObject go = (GameObject)Instantiate(effect);

@@ -50,7 +50,7 @@ public class MVThornBalls : MonoBehaviour
     {
         if (e.parms != null)
         {
-            Transform t = (Transform)((object[])(e.parms))[0];
+            Transform t = (Transform)e.parms[0];
             t.animation.Play("thornball attackB");
         }
     }
