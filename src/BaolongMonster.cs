@@ -5,16 +5,16 @@ public class BaolongMonster : SimpleMonster {
 	// Use this for initialization
 	private AnimationState animIdle;
 	private AnimationState animRun;
-	private AnimationState ainmAttack;
+	private AnimationState animAttack;
 	private void Start () {
 	    base.Start();
 		animIdle		= animation["idle 1"];
 		animRun			= animation["run"];
-		ainmAttack 		= animation["jump"];
+		animAttack 		= animation["jump"];
 		
 		animIdle.wrapMode 	= WrapMode.Loop;
 		animRun.wrapMode 	= WrapMode.Loop;
-		ainmAttack.wrapMode = WrapMode.Default ;
+		animAttack.wrapMode = WrapMode.Default ;
 		if(animIdle!=null){
 			animation.Play(animIdle.name);
 		}

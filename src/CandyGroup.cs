@@ -19,12 +19,12 @@ public class CandyGroup : MonoBehaviour
             if (currentcount >= coincount)
             {
                 GameEventManager.TriggerInsertLivelyRun();
-                GameObject runer = GameObject.FindWithTag(TagManager.Runner);
-                if (runer != null)
+                GameObject runner = GameObject.FindWithTag(TagManager.Runner);
+                if (runner != null)
                 {
                     Object t = Resources.Load("Bonus/bao");
                     GameObject d = (GameObject)Instantiate(t);
-                    d.transform.parent = runer.transform;
+                    d.transform.parent = runner.transform;
                     d.transform.localPosition = Vector3.zero;
                     t = null;
                 }

@@ -15,7 +15,7 @@ public class ClearBox : MonoBehaviour
 	private const float clearDuration = 1f;
 	private Dictionary<int, Collider> monsters;
 	private Dictionary<int, Collider> bullets;
-	private int lightingCount;
+	private int lightningCount;
 	private int clearEffectID;
 	private float clearInterval;
 	private float ilastX;
@@ -88,7 +88,7 @@ public class ClearBox : MonoBehaviour
 			Invoke ("PlayLightningSound", 0.05f);
 		}
 		// Reset per clear so each clear can place up to four lightning effects.
-		lightingCount = 0;
+		lightningCount = 0;
 		
 		Camera.main.GetComponent<PeriodicShake> ().duration=0.7f;
 		Camera.main.GetComponent<PeriodicShake> ().magnitude=0.1f;
@@ -111,17 +111,17 @@ public class ClearBox : MonoBehaviour
 				
 				// Lightning goes on only the first four targets hit, shared between monsters and
 				// bullets, one color each from GetEffectName.
-				if (lightingCount < 4 && clearEffectID == 0) {
-					string name = GetEffectName (lightingCount);
-					Object lightingprefab = Resources.Load (name);
+				if (lightningCount < 4 && clearEffectID == 0) {
+					string name = GetEffectName (lightningCount);
+					Object lightningPrefab = Resources.Load (name);
 					
-					GameObject effect = (GameObject)Object.Instantiate (lightingprefab);
+					GameObject effect = (GameObject)Object.Instantiate (lightningPrefab);
 					effect.transform.localPosition = kv.Value.transform.position;
-					float degreez = Random.Range (-5f, 5f);
-					effect.transform.localEulerAngles = new Vector3 (0f, 0f, degreez);
+					float angleZ = Random.Range (-5f, 5f);
+					effect.transform.localEulerAngles = new Vector3 (0f, 0f, angleZ);
 					effect.transform.localScale = new Vector3 (0.05f, 0.1f, 0.1f);
 					prefab = null;
-					lightingCount += 1;
+					lightningCount += 1;
 					Invoke ("PlayLightningSound", 0.05f);
 					
 				}
@@ -150,17 +150,17 @@ public class ClearBox : MonoBehaviour
 					c.enabled = false;
 				}
 				
-				if (lightingCount < 4 && clearEffectID == 0) {
-					string name = GetEffectName (lightingCount);
-					Object lightingprefab = Resources.Load (name);
+				if (lightningCount < 4 && clearEffectID == 0) {
+					string name = GetEffectName (lightningCount);
+					Object lightningPrefab = Resources.Load (name);
 					
-					GameObject effect = (GameObject)Object.Instantiate (lightingprefab);
+					GameObject effect = (GameObject)Object.Instantiate (lightningPrefab);
 					effect.transform.localPosition = kkv.Value.transform.position;
-					float degreez = Random.Range (-5f, 5f);
-					effect.transform.localEulerAngles = new Vector3 (0f, 0f, degreez);
+					float angleZ = Random.Range (-5f, 5f);
+					effect.transform.localEulerAngles = new Vector3 (0f, 0f, angleZ);
 					effect.transform.localScale = new Vector3 (0.05f, 0.1f, 0.1f);
 					prefab = null;
-					lightingCount += 1;
+					lightningCount += 1;
 					Invoke ("PlayLightningSound", 0.05f);
 				}
 				OnImpact (kkv.Value.transform);

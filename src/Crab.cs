@@ -7,7 +7,7 @@ public class Crab : SimpleMonster {
 	
 	private Vector3 leftDest;
 	private Vector3 rightDest;
-	private int direct;
+	private int direction;
 	private float speed;
 	
 	private AnimationState animWalk;
@@ -23,7 +23,7 @@ public class Crab : SimpleMonster {
 			// x.
 			leftDest = transform.position + new Vector3(-patrolRadius, 0, 0);
 			rightDest = transform.position + new Vector3(patrolRadius, 0, 0);
-			direct 	 = 1;
+			direction 	 = 1;
 			speed 	 = 0.1f;
 			animation.Play(animWalk.name);
 		}
@@ -34,9 +34,9 @@ public class Crab : SimpleMonster {
 		
 		if(patrol)
 		{
-			// direct 1 heads to leftDest and 0 heads to rightDest. MoveTowards lands exactly on
+			// direction 1 heads to leftDest and 0 heads to rightDest. MoveTowards lands exactly on
 			// the target, so the equality test is what flips the direction.
-			if(direct == 1)
+			if(direction == 1)
 			{
 				if(transform.position != leftDest)
 				{
@@ -44,7 +44,7 @@ public class Crab : SimpleMonster {
 				}
 				else
 				{
-					direct = 0;
+					direction = 0;
 				}
 			}
 			else
@@ -55,7 +55,7 @@ public class Crab : SimpleMonster {
 				}
 				else
 				{
-					direct = 1;
+					direction = 1;
 				}
 			}
 		}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class DesertStatue : MonoBehaviour {
-	int dirct = -1;
+	int direction = -1;
     void OnCollisionEnter(Collision other)
     {
         if (other.collider.CompareTag(TagManager.Ground))
@@ -23,8 +23,8 @@ public class DesertStatue : MonoBehaviour {
     void Update()
     {
         // Moves back and forth by 0.001 on z each frame, a tiny wobble with no net drift.
-        this.transform.position += new Vector3(0, 0, dirct *0.001f);
-        dirct *= -1;
+        this.transform.position += new Vector3(0, 0, direction *0.001f);
+        direction *= -1;
     }
     
 }

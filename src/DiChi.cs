@@ -23,8 +23,8 @@ public class DiChi : MonoBehaviour {
 	void HandleDestroyBlock() {
 		Object.Destroy(gameObject);
 		
-		Transform exposion		 = PoolManager.Pools["ParticlePool"].Spawn("baozha");
-		exposion.position 		 = collider.bounds.center + new Vector3(0,0.1f,-collider.bounds.size.x*0.5f);
+		Transform explosion		 = PoolManager.Pools["ParticlePool"].Spawn("baozha");
+		explosion.position 		 = collider.bounds.center + new Vector3(0,0.1f,-collider.bounds.size.x*0.5f);
 		collider.enabled = false;
 		SoundManager.PlayExposionSound();		
 	}

@@ -75,8 +75,8 @@ public class Lolipop : MonoBehaviour {
         PetAttribute refPet = PlayerConfig.GetPet(PlayerConfig.iCurUsedPet);
         // Each candy adds 1 plus the current pet's extra-gem bonus, truncated to an int; a bonus
         // of 1.7 gives 2 per candy.
-        int GemExtraRate = 1 + (int)refPet.curExtraGem;
-        GameData.LolipopPerGame += GemExtraRate;
+        int gemExtraRate = 1 + (int)refPet.curExtraGem;
+        GameData.LolipopPerGame += gemExtraRate;
         GameData.GemPerGame++;
         // The fly-to-score effect only plays when the gold total is a multiple of 50, and that
         // includes a total of 0.

@@ -8,7 +8,7 @@ public class Missle : MonoBehaviour {
 
 
     public static int MODE_LOW = 1;
-    public static int MODE_MIDE = 2;
+    public static int MODE_MID = 2;
     public static int MODE_HIGH = 3;
     public static int MODE_SHIGH = 4;
 

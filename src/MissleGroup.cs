@@ -98,7 +98,7 @@ public class MissleGroup : MonoBehaviour
             {
                 missles[i].transform.localPosition = new Vector3(0, 0.35f, 0);
             }
-            else if (missles[i].iShowPosMode == Missle.MODE_MIDE)
+            else if (missles[i].iShowPosMode == Missle.MODE_MID)
             {
                 missles[i].transform.localPosition = new Vector3(0, 0.55f, 0);
             }

@@ -62,9 +62,9 @@ public class SimpleMonster : MonoBehaviour {
 	{
 		Destroy(this.gameObject);
 		
-		Transform exploeeff = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn( "baozha" ) ;
+		Transform explosion = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn( "baozha" ) ;
 		// Lifts the effect 0.1 and pulls it toward -z by half the width; a width of 2 gives -1.
-		exploeeff.position = collider.bounds.center  + new Vector3(0,0.1f,-collider.bounds.size.x*0.5f) ;
+		explosion.position = collider.bounds.center  + new Vector3(0,0.1f,-collider.bounds.size.x*0.5f) ;
 		collider.enabled = false;
 		SoundManager.PlayExposionSound() ;
 	}
@@ -79,9 +79,9 @@ public class SimpleMonster : MonoBehaviour {
 		if( amazedMark != null )
 		{
 			amazedMark.SetActive( true );
-			float amazedMakeDuration = amazedMark.GetComponent<AmazedMark>().timer;
+			float amazedMarkDuration = amazedMark.GetComponent<AmazedMark>().timer;
 			// The mark must carry an AmazedMark; its timer sets the pause.
-			yield return new WaitForSeconds( amazedMakeDuration );
+			yield return new WaitForSeconds( amazedMarkDuration );
 
 		}
 		

@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class SpringFlower : Spring
 {
-    AnimationState animBloosom = null;
+    AnimationState animBlossom = null;
 	// Use this for initialization
 	void Awake () 
     {
         // This requires a clip named "open"; it plays at three times speed, once.
-        animBloosom = animation["open"] ;
-        animBloosom.wrapMode = WrapMode.Once;
-        animBloosom.speed = 3f;
+        animBlossom = animation["open"] ;
+        animBlossom.wrapMode = WrapMode.Once;
+        animBlossom.speed = 3f;
         // Random.Range with ints excludes the upper bound, so one of three yaw angles is picked.
         int random = Random.Range(0, 3);
         if (random == 0)
@@ -31,7 +31,7 @@ public class SpringFlower : Spring
     {
         if (other.collider.CompareTag(TagManager.Runner) )
         {
-            animation.CrossFade(animBloosom.name);
+            animation.CrossFade(animBlossom.name);
         }
     }
 	
