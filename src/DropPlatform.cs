@@ -22,9 +22,9 @@ public class DropPlatform : MonoBehaviour
         // The shake plays only if the object has a "shake" clip; the fall goes ahead either way.
         if (animation != null && animation["shake"] != null)
         {
-            AnimationState a = animation["shake"];
-            a.wrapMode = WrapMode.Loop;
-            animation.Play(a.name);
+            AnimationState animShake = animation["shake"];
+            animShake.wrapMode = WrapMode.Loop;
+            animation.Play(animShake.name);
         }
     }
 }

@@ -20,7 +20,7 @@ public class Missle : MonoBehaviour {
     bool bMove;
     Vector3 dest;
     float moveSpeed;
-    Vector3 temp = new Vector3();
+    Vector3 position = new Vector3();
     void Awake()
     {
         bMove = false;
@@ -39,9 +39,9 @@ public class Missle : MonoBehaviour {
         {
             // Only x changes, so the missile flies left at moveSpeed units per second; dest is
             // stored but never read here.
-            temp = transform.position;
-            temp.x -= moveSpeed * Time.deltaTime;
-            transform.position = temp;
+            position = transform.position;
+            position.x -= moveSpeed * Time.deltaTime;
+            transform.position = position;
         }
     }
 

@@ -45,12 +45,12 @@ public class MissleGroup : MonoBehaviour
         if ((transform.position.x - runner.transform.position.x < 7) && !bGenerated)
         {
             Debug.Log("trigger Fire");
-            GameObject ui_root = GameObject.Find("UI Root");
+            GameObject uiRoot = GameObject.Find("UI Root");
             // The warning is parented to the UI root, so its local scale of 500 is in NGUI units.
-            GameObject tmp = NGUITools.AddChild(ui_root, Resources.Load("UI/wenzi/warning") as GameObject);
-            tmp.transform.localPosition = Vector3.zero;
-            tmp.transform.localEulerAngles = new Vector3(0, 180, 0);
-            tmp.transform.localScale = new Vector3(500, 500, 500);
+            GameObject warning = NGUITools.AddChild(uiRoot, Resources.Load("UI/wenzi/warning") as GameObject);
+            warning.transform.localPosition = Vector3.zero;
+            warning.transform.localEulerAngles = new Vector3(0, 180, 0);
+            warning.transform.localScale = new Vector3(500, 500, 500);
             SoundManager.PlayWarningSound();
             GameEventManager.TriggerFireMissles();
             bGenerated = true;
@@ -60,10 +60,10 @@ public class MissleGroup : MonoBehaviour
     }
     void FindRunner()
     {
-        PlatformGenerator pg = GameObject.FindWithTag(TagManager.PlatformManager).GetComponent<PlatformGenerator>();
-        if (pg != null)
+        PlatformGenerator generator = GameObject.FindWithTag(TagManager.PlatformManager).GetComponent<PlatformGenerator>();
+        if (generator != null)
         {
-            runner = pg.GetRunner().transform;
+            runner = generator.GetRunner().transform;
         }
     }
 
@@ -86,8 +86,8 @@ public class MissleGroup : MonoBehaviour
         for (int i = 0; i < missles.Length; i++)
         {
             Debug.Log("generate missles " + i);
-            GameObject obj = (GameObject)Object.Instantiate(misslePrefab);
-            missles[i] = obj.GetComponent<Missle>();
+            GameObject missleObject = (GameObject)Object.Instantiate(misslePrefab);
+            missles[i] = missleObject.GetComponent<Missle>();
             missles[i].transform.parent = this.transform;
             missles[i].transform.localPosition = Vector3.zero;
             missles[i].transform.localEulerAngles = new Vector3(0, -90, 0);

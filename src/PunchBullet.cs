@@ -4,15 +4,15 @@ public class PunchBullet : MonoBehaviour {
 
     public float maxTime;
     public float moveDelta;
-    private float duration = 0;
+    private float elapsedTime = 0;
     /// <summary>
     /// Moves moveDelta on x every physics step until maxTime, independent of the frame rate.
     /// </summary>
     void FixedUpdate () 
     {
-        if (duration < maxTime)
+        if (elapsedTime < maxTime)
         {
-            duration += Time.fixedDeltaTime;
+            elapsedTime += Time.fixedDeltaTime;
             transform.position += new Vector3(moveDelta, 0, 0);
         }
         else
@@ -43,16 +43,16 @@ public class PunchBullet : MonoBehaviour {
     void HandleDestroyBlock(Collider other)
     {
         Destroy(other.gameObject);
-        Transform go = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
+        Transform explosion = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
         // The explosion is placed 0.1 above the centre and half the x width toward -z.
-        go.position = other.bounds.center + new Vector3(0, 0.1f, -other.bounds.size.x *  0.5f);
+        explosion.position = other.bounds.center + new Vector3(0, 0.1f, -other.bounds.size.x *  0.5f);
         // The collider is disabled once its bounds are read, so it cannot trigger again before the
         // destroy takes effect.
         other.enabled = false;
         
         Object effect = Resources.Load("Beasts/pengzhuang 1");
-        GameObject go2 = (GameObject)Instantiate(effect);
-        go2.transform.position =  this.collider.bounds.center;
+        GameObject hitEffect = (GameObject)Instantiate(effect);
+        hitEffect.transform.position =  this.collider.bounds.center;
         
         effect = null;
 
@@ -63,8 +63,8 @@ public class PunchBullet : MonoBehaviour {
     void HitBlock()
     {
         Object effect = Resources.Load("Beasts/pengzhuang 1");
-        GameObject go = (GameObject)Instantiate(effect);
-        go.transform.position =  this.collider.bounds.center;
+        GameObject hitEffect = (GameObject)Instantiate(effect);
+        hitEffect.transform.position =  this.collider.bounds.center;
         
         effect = null;
 

@@ -10,11 +10,11 @@ public class RoadBlock : MonoBehaviour {
         // Destroy is deferred to the end of the frame, so the collider bounds below can still be
         // read.
         Destroy(this.gameObject);
-        Object obj = Resources.Load("Obstacles/baozha");
-        GameObject boomItem = (GameObject)Instantiate(obj);
+        Object prefab = Resources.Load("Obstacles/baozha");
+        GameObject boomItem = (GameObject)Instantiate(prefab);
 	 boomItem.transform.position = collider.bounds.center + new Vector3(0,0.1f,-collider.bounds.size.x * .5f);
         collider.enabled = false;
-        obj = null;
+        prefab = null;
         SoundManager.PlayExposionSound();
     }
 
