@@ -16,23 +16,23 @@ public class BonusBoxes : MonoBehaviour {
 			{
 				// Only the last tween of each parity is kept, so OnDestroy completes just those
 				// two.
-				tweener1 = Holoville.HOTween.HOTween.To(boxes[i].transform, duration, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1 + scaleDelta, 1 + scaleDelta, 1 + scaleDelta)).Prop("position", new Vector3(0, distOffset, 0), true).Ease(Holoville.HOTween.EaseType.Linear).Loops(-1,Holoville.HOTween.LoopType.Yoyo));
+				evenTweener = Holoville.HOTween.HOTween.To(boxes[i].transform, duration, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1 + scaleDelta, 1 + scaleDelta, 1 + scaleDelta)).Prop("position", new Vector3(0, distOffset, 0), true).Ease(Holoville.HOTween.EaseType.Linear).Loops(-1,Holoville.HOTween.LoopType.Yoyo));
 			}else{
-				tweener2 = Holoville.HOTween.HOTween.To(boxes[i].transform, duration, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1 - scaleDelta, 1 - scaleDelta, 1 - scaleDelta)).Prop("position", new Vector3(0, -distOffset, 0), true).Ease(Holoville.HOTween.EaseType.Linear).Loops(-1,Holoville.HOTween.LoopType.Yoyo));
+				oddTweener = Holoville.HOTween.HOTween.To(boxes[i].transform, duration, new Holoville.HOTween.TweenParms().Prop("localScale", new Vector3(1 - scaleDelta, 1 - scaleDelta, 1 - scaleDelta)).Prop("position", new Vector3(0, -distOffset, 0), true).Ease(Holoville.HOTween.EaseType.Linear).Loops(-1,Holoville.HOTween.LoopType.Yoyo));
 			}     
 		}
 	}
-	Holoville.HOTween.Tweener tweener1 = null;
-	Holoville.HOTween.Tweener tweener2 = null;
+	Holoville.HOTween.Tweener evenTweener = null;
+	Holoville.HOTween.Tweener oddTweener = null;
 	void OnDestroy()
 	{
-		if(tweener1 != null)
+		if(evenTweener != null)
 		{
-			Holoville.HOTween.HOTween.Complete(tweener1);
+			Holoville.HOTween.HOTween.Complete(evenTweener);
 		}
-		if(tweener2 != null)
+		if(oddTweener != null)
 		{
-			Holoville.HOTween.HOTween.Complete(tweener2);
+			Holoville.HOTween.HOTween.Complete(oddTweener);
 		}
 	}
 	

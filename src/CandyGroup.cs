@@ -9,12 +9,12 @@ public class CandyGroup : MonoBehaviour
     {
         GameEventManager.CollectCoin += HandleCollectCoin;
     }
-    void HandleCollectCoin(int type, GameObject obj, int i)
+    void HandleCollectCoin(int type, GameObject coin, int count)
     {
         // Coins from other groups also raise this event, so only coins under this object count.
-        if (obj.transform.IsChildOf(this.transform))
+        if (coin.transform.IsChildOf(this.transform))
         {
-            currentcount += i;
+            currentcount += count;
             // Once the total is reached, every further coin in the group fires the bonus again.
             if (currentcount >= coincount)
             {
@@ -22,11 +22,11 @@ public class CandyGroup : MonoBehaviour
                 GameObject runner = GameObject.FindWithTag(TagManager.Runner);
                 if (runner != null)
                 {
-                    Object t = Resources.Load("Bonus/bao");
-                    GameObject d = (GameObject)Instantiate(t);
-                    d.transform.parent = runner.transform;
-                    d.transform.localPosition = Vector3.zero;
-                    t = null;
+                    Object prefab = Resources.Load("Bonus/bao");
+                    GameObject bonusEffect = (GameObject)Instantiate(prefab);
+                    bonusEffect.transform.parent = runner.transform;
+                    bonusEffect.transform.localPosition = Vector3.zero;
+                    prefab = null;
                 }
                 SoundManager.PlayCoinBonusSound();
 

@@ -17,7 +17,7 @@ public class ClearBox : MonoBehaviour
 	private Dictionary<int, Collider> bullets;
 	private int lightningCount;
 	private int clearEffectID;
-	private float clearInterval;
+	private float clearElapsed;
 	private float ilastX;
 
 	// Use this for initialization
@@ -97,7 +97,7 @@ public class ClearBox : MonoBehaviour
 	
 		// Runs for one second of frames so targets entering the box during the wipe are also
 		// cleared.
-		while (clearInterval < clearDuration) {
+		while (clearElapsed < clearDuration) {
 			foreach (KeyValuePair<int, Collider> kv in monsters) {
 				if (kv.Value == null) {
 					continue;
@@ -112,8 +112,8 @@ public class ClearBox : MonoBehaviour
 				// Lightning goes on only the first four targets hit, shared between monsters and
 				// bullets, one color each from GetEffectName.
 				if (lightningCount < 4 && clearEffectID == 0) {
-					string name = GetEffectName (lightningCount);
-					Object lightningPrefab = Resources.Load (name);
+					string effectName = GetEffectName (lightningCount);
+					Object lightningPrefab = Resources.Load (effectName);
 					
 					GameObject effect = (GameObject)Object.Instantiate (lightningPrefab);
 					effect.transform.localPosition = kv.Value.transform.position;
@@ -131,31 +131,31 @@ public class ClearBox : MonoBehaviour
 			}
 			// Keys are copied before removal because the Dictionary cannot be changed during
 			// enumeration.
-			List<int> buffer = new List<int> (monsters.Keys);
-			foreach (int key in buffer) {
+			List<int> monsterKeys = new List<int> (monsters.Keys);
+			foreach (int key in monsterKeys) {
 				Collider tmp;
 				if (monsters.TryGetValue (key, out tmp)) {
 					monsters.Remove (key);
 				}
 			}
 			
-			foreach (KeyValuePair<int, Collider> kkv in bullets) {
-				if (kkv.Value == null) {
+			foreach (KeyValuePair<int, Collider> kv in bullets) {
+				if (kv.Value == null) {
 					continue;
 				}
-				Vector3 pos = kkv.Value.bounds.center;
+				Vector3 pos = kv.Value.bounds.center;
 				
-				Collider[] colliders = kkv.Value.gameObject.GetComponents<Collider> ();
+				Collider[] colliders = kv.Value.gameObject.GetComponents<Collider> ();
 				foreach (Collider c in colliders) {
 					c.enabled = false;
 				}
 				
 				if (lightningCount < 4 && clearEffectID == 0) {
-					string name = GetEffectName (lightningCount);
-					Object lightningPrefab = Resources.Load (name);
+					string effectName = GetEffectName (lightningCount);
+					Object lightningPrefab = Resources.Load (effectName);
 					
 					GameObject effect = (GameObject)Object.Instantiate (lightningPrefab);
-					effect.transform.localPosition = kkv.Value.transform.position;
+					effect.transform.localPosition = kv.Value.transform.position;
 					float angleZ = Random.Range (-5f, 5f);
 					effect.transform.localEulerAngles = new Vector3 (0f, 0f, angleZ);
 					effect.transform.localScale = new Vector3 (0.05f, 0.1f, 0.1f);
@@ -163,22 +163,22 @@ public class ClearBox : MonoBehaviour
 					lightningCount += 1;
 					Invoke ("PlayLightningSound", 0.05f);
 				}
-				OnImpact (kkv.Value.transform);
+				OnImpact (kv.Value.transform);
 				// Bullets and oil tanks also add to the monster count.
 				GameData.MonsterNum++;
 				SoundManager.PlaySfxHitContact ();
 			}
-			List<int> buffer1 = new List<int> (bullets.Keys);
-			foreach (int key in buffer1) {
+			List<int> bulletKeys = new List<int> (bullets.Keys);
+			foreach (int key in bulletKeys) {
 				Collider tmp;
 				if (bullets.TryGetValue (key, out tmp)) {
 					bullets.Remove (key);
 				}
 			}
-			clearInterval += Time.deltaTime;
+			clearElapsed += Time.deltaTime;
 			yield return null;
 		}
-		clearInterval = 0f;
+		clearElapsed = 0f;
 		
 	}
 	
@@ -216,12 +216,12 @@ public class ClearBox : MonoBehaviour
 		GameObject flyAnchor = new GameObject ("Fly Anchor");
 		flyAnchor.transform.position = other.position + new Vector3 (0.5f, 0.5f, 0f);
 		other.transform.parent = flyAnchor.transform;
-		float max = Random.Range (0f, 8f);
+		float riseHeight = Random.Range (0f, 8f);
 	
 		// Same knock-away as AttackBox: relative move and spin over 1.8 seconds, then the anchor
 		// and target are destroyed.
 		HOTween.To (flyAnchor.transform, 1.8f, new TweenParms ()
-	                .Prop ("position", new Vector3 (10f, max, 4f), true)
+	                .Prop ("position", new Vector3 (10f, riseHeight, 4f), true)
 	                .Prop ("rotation", new Vector3 (-1080f, 1080f, 1080f), true)
 	                .Ease (EaseType.EaseInOutQuad)
 	            	.OnComplete (DestroyOther, flyAnchor.transform));
@@ -235,23 +235,23 @@ public class ClearBox : MonoBehaviour
 		screen.y = screen.y > 0.5f ? screen.y * screenHeight / 2 : -screen.y * screenHeight / 2;
 		
 		
-		GameObject uiroot = GameObject.Find ("UI Root");
-		GameObject flyobj = NGUITools.AddChild (uiroot, (GameObject)Resources.Load ("UI/FlyLabel"));
+		GameObject uiRoot = GameObject.Find ("UI Root");
+		GameObject flyLabel = NGUITools.AddChild (uiRoot, (GameObject)Resources.Load ("UI/FlyLabel"));
 		// Gives 1 or 2 because the top bound is excluded, so the pop-up shows 300 or 400.
 		int randNum = Random.Range (1, 3);
-		int num = 100;
+		int score = 100;
 		if (randNum == 1) {
 			
-			num = 300;	
+			score = 300;	
 		} else if (randNum == 2) {
-			num = 400;
+			score = 400;
 		} else if (randNum == 3) {
-			num = 500;	
+			score = 500;	
 		} else {
-			num = 500;	
+			score = 500;	
 		}
-		flyobj.GetComponent<UILabel> ().text = "+" + num.ToString ();
-		flyobj.GetComponent<FlyFadeLabel> ().StartAnimate ();
+		flyLabel.GetComponent<UILabel> ().text = "+" + score.ToString ();
+		flyLabel.GetComponent<FlyFadeLabel> ().StartAnimate ();
 	}
 	
 	void DestroyOther (TweenEvent e)

@@ -67,9 +67,9 @@ public class Lolipop : MonoBehaviour {
         // Destroy only takes effect at the end of the frame, so transform.position is still valid
         // for the rest of this method.
         Destroy(this.gameObject);
-        Transform go = PoolManager.Pools["ParticlePool"].Spawn("xingxing");
-        go.position = transform.position;
-        go.localEulerAngles = new Vector3(0, 180, 0);
+        Transform pickupEffect = PoolManager.Pools["ParticlePool"].Spawn("xingxing");
+        pickupEffect.position = transform.position;
+        pickupEffect.localEulerAngles = new Vector3(0, 180, 0);
         
         //全局获得的奖励记录
         PetAttribute refPet = PlayerConfig.GetPet(PlayerConfig.iCurUsedPet);
@@ -83,15 +83,15 @@ public class Lolipop : MonoBehaviour {
         if (GameData.GoldSum % 50f == 0)
         {
             Object effect = Resources.Load("Props/nengliangshouji");
-            GameObject go2 = (GameObject)Instantiate(effect);
-            go2.transform.position = this.transform.position;
+            GameObject flyingStar = (GameObject)Instantiate(effect);
+            flyingStar.transform.position = this.transform.position;
             
             effect = null;
             
             //例子起点是螺线糖果要在ui相机坐标系下计算起来
             GameObject uiRoot = GameObject.Find("UI Root");
-            GameObject uiSatr = GameObject.Find("UI Root/ScoreBg");
-            if (uiRoot != null && uiSatr != null)
+            GameObject scoreBg = GameObject.Find("UI Root/ScoreBg");
+            if (uiRoot != null && scoreBg != null)
             {
                 float standardScreenWidth = 1920;
                 float standardScreenHeight = 1080;
@@ -100,12 +100,12 @@ public class Lolipop : MonoBehaviour {
                 // to a 1920x1080 reference; x = 0.75 gives 480, and x = 0.25 gives -480.
                 uiPos.x = (uiPos.x - 0.5f) * standardScreenWidth;
                 uiPos.y = (uiPos.y - 0.5f) * standardScreenHeight;
-                go2.transform.parent = uiRoot.transform;
-                go2.transform.localPosition = new Vector3(uiPos.x, uiPos.y, 0);
+                flyingStar.transform.parent = uiRoot.transform;
+                flyingStar.transform.localPosition = new Vector3(uiPos.x, uiPos.y, 0);
 
                 // Tweens for one second to 130 units left of the score background, then passes
                 // that transform to the completion callback.
-                HOTween.To(go2.transform, 1, new TweenParms().Prop("localPosition", uiSatr.transform.localPosition + new Vector3(-130, 0, 0)).OnComplete(FlyingStarsComplete, uiSatr.transform));
+                HOTween.To(flyingStar.transform, 1, new TweenParms().Prop("localPosition", scoreBg.transform.localPosition + new Vector3(-130, 0, 0)).OnComplete(FlyingStarsComplete, scoreBg.transform));
 			
             }
         }
@@ -119,12 +119,12 @@ public class Lolipop : MonoBehaviour {
     {
         if(e.parms != null)
         {
-            Transform transform = e.parms[0] as Transform;
+            Transform scoreBg = e.parms[0] as Transform;
 
             Object effect = Resources.Load("Props/jx");
             GameObject go = (GameObject)Instantiate(effect);
 
-            go.transform.parent = transform;
+            go.transform.parent = scoreBg;
             go.transform.localPosition = new Vector3(-130, 0, -50);
             effect = null;
         }
