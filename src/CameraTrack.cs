@@ -23,7 +23,7 @@ public class CameraTrack : MonoBehaviour
 	
 	private float heightLine; 
 	
-	private bool followedVerticallY; 
+	private bool followedVertically; 
 	
 	private float originalPosY; 
 	
@@ -159,7 +159,7 @@ public class CameraTrack : MonoBehaviour
 		UpdateCoordinates();
 
 		originalPosY = 0; 
-		followedVerticallY = false; 
+		followedVertically = false; 
 		canMove = true;
 		isGameOver = false;
 		isGamePause = false;
@@ -177,7 +177,7 @@ public class CameraTrack : MonoBehaviour
 		rightTop = camera.ViewportToWorldPoint(new Vector3(1f, 1f, distanceFromCam));
 		heightLine = targetRelativePosY * (rightTop.y - bottomLeftPos.y) + bottomLeftPos.y;
 		
-		CameraTrick.originlocalEurul = transform.localEulerAngles;
+		CameraTrick.originLocalEuler = transform.localEulerAngles;
 	}
 	
 	public void GameOver()

@@ -25,7 +25,7 @@ public class CameraTrick : MonoBehaviour
         "FunnelTrick" };
 
     private StopCameraTrick stopTrick;
-    public static Vector3 originlocalEurul = Vector3.zero;
+    public static Vector3 originLocalEuler = Vector3.zero;
     
     void Awake()
     {
@@ -141,19 +141,19 @@ public class CameraTrick : MonoBehaviour
 	/// </summary>
 	public void CenterTarget(Transform target,float duration = 0.5f)
     {
-		Vector2 offestPos = Vector2.zero;
+		Vector2 offsetPos = Vector2.zero;
 		if(target.collider!=null)
 		{
 			// With a collider the aim point shifts left by half its width and up by half its
 			// height, e.g. a 2x1 box at (5,3) gives x 4, y 3.5. Without one it uses the pivot.
-			offestPos.x = target.collider.bounds.size.x * 0.5f;
-			offestPos.y = target.collider.bounds.size.y * 0.5f;
+			offsetPos.x = target.collider.bounds.size.x * 0.5f;
+			offsetPos.y = target.collider.bounds.size.y * 0.5f;
 
 		}
 		iTween.MoveTo(gameObject,
 		              iTween.Hash(
-			"x",target.position.x - offestPos.x,
-			"y",target.position.y + offestPos.y,
+			"x",target.position.x - offsetPos.x,
+			"y",target.position.y + offsetPos.y,
 			"time",duration,
 			"easetype",iTween.EaseType.easeOutSine
 			)
@@ -297,9 +297,9 @@ public class CameraTrick : MonoBehaviour
 			Vector3 offset = Vector3.zero;
             // World point at the screen centre on the near plane; the offset below is what would
             // put the target there.
-            Vector3 mousePoint = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height / 2,Camera.main.nearClipPlane));
-            offset.x = target.position.x - mousePoint.x;
-            offset.y = target.position.y - mousePoint.y;
+            Vector3 centerPoint = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height / 2,Camera.main.nearClipPlane));
+            offset.x = target.position.x - centerPoint.x;
+            offset.y = target.position.y - centerPoint.y;
             offset.z = destZ - this.transform.position.z;
             // Starts a new half-second relative tween every frame while the trick runs, each aimed
             // at closing the current gap.

@@ -27,7 +27,7 @@ public class TTCameraTrack : MonoBehaviour {
         
 
         private Vector3 goalPosition;
-        private Vector3 offesetAhead;
+        private Vector3 offsetAhead;
         private Vector3 offsetClamp;
         private Vector3 cameraPosTemp;
         private Vector3 targetPosToView;
@@ -57,28 +57,28 @@ public class TTCameraTrack : MonoBehaviour {
 
             goalPosition = target.position + new Vector3(offsetWidth, offsetHeight, -distance);
 
-            offesetAhead = Vector3.zero;
+            offsetAhead = Vector3.zero;
             if (target.GetComponent<CharacterController>())
             {
                 // Look-ahead of 0.15s of velocity; a Rigidbody, checked second, wins over a
                 // CharacterController.
-                offesetAhead = target.GetComponent<CharacterController>().velocity *  0.15f;
+                offsetAhead = target.GetComponent<CharacterController>().velocity *  0.15f;
             }
             if (target.GetComponent<Rigidbody>())
             {
-                offesetAhead = target.GetComponent<Rigidbody>().velocity * 0.15f;
+                offsetAhead = target.GetComponent<Rigidbody>().velocity * 0.15f;
             }
             // Lead capped at 3 units; y stays unclamped while a forced vertical move runs.
-            offesetAhead.x = Mathf.Clamp(offesetAhead.x, -3f, 3f);
+            offsetAhead.x = Mathf.Clamp(offsetAhead.x, -3f, 3f);
 
             if (!bForceMoveY)
             {
-                offesetAhead.y = Mathf.Clamp(offesetAhead.y, -3f, 3f);
+                offsetAhead.y = Mathf.Clamp(offsetAhead.y, -3f, 3f);
             }
             
-            offesetAhead.z = 0;
+            offsetAhead.z = 0;
 
-            goalPosition += offesetAhead;
+            goalPosition += offsetAhead;
 
             offsetClamp = Vector3.zero;
 
