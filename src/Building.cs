@@ -11,17 +11,17 @@ public class Building : MonoBehaviour {
 	public int[] defaultIds;
 
 	
-	int[] zzbuildingId = new int[] {1,2,3,4,5,6,7};
-	int[] xbuiildingId = new int[]{1,2,3,4,5,6,7};
+	int[] zBuildingIds = new int[] {1,2,3,4,5,6,7};
+	int[] xBuildingIds = new int[]{1,2,3,4,5,6,7};
 	void Start () {
 		int buildingWidth = 0;
 		if(isThirdPartyBuilding)
 		{
 			// The ids index the id tables, so count must not exceed 7 or the unique pick never
 			// ends.
-			ids = GenerateUniqueRandom(count,0,xbuiildingId.Length);	
+			ids = GenerateUniqueRandom(count,0,xBuildingIds.Length);	
 		}else{
-			ids = GenerateUniqueRandom(count,0,zzbuildingId.Length);
+			ids = GenerateUniqueRandom(count,0,zBuildingIds.Length);
 		}
 		
 		// A non-empty defaultIds replaces the random pick, and its values must be valid indexes
@@ -38,9 +38,9 @@ public class Building : MonoBehaviour {
             Object t = null;
 			if(isThirdPartyBuilding)
 			{
-                t = Resources.Load("Buildings/xBuilding" + xbuiildingId[ids[i]]);
+                t = Resources.Load("Buildings/xBuilding" + xBuildingIds[ids[i]]);
 			}else{
-                t = Resources.Load("Buildings/zBuilding" + zzbuildingId[ids[i]]);
+                t = Resources.Load("Buildings/zBuilding" + zBuildingIds[ids[i]]);
 			}
 			GameObject item = (GameObject)Instantiate(t);
 			// Setting the world position to zero before parenting makes the offsets below relative

@@ -28,11 +28,11 @@ public class PeriodicShake : MonoBehaviour
 	/// <summary>
 	/// When all axes are false the call returns without stopping a shake that is already running.
 	/// </summary>
-	public void PlayShake(bool horizontal = true, bool vertical = true, bool ztical = false)
+	public void PlayShake(bool horizontal = true, bool vertical = true, bool z = false)
 	{
 		enableHorizontal = horizontal;
 		enableVertical = vertical;
-		enableZ = ztical;
+		enableZ = z;
 
 		if(!enableHorizontal && !enableVertical && !enableZ)
 		{

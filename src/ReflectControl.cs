@@ -44,9 +44,9 @@ public class ReflectControl : MonoBehaviour {
 		// The angles grow every frame, so the rotation speed depends on frame rate.
 		rot_SpeedX += 2f;
 		rot_SpeedY += 1.4f;
-		Quaternion rotationCamaera =Quaternion.Euler (rot_SpeedX, rot_SpeedY, 0);
+		Quaternion rotation =Quaternion.Euler (rot_SpeedX, rot_SpeedY, 0);
 		
-		Matrix4x4 rotationMatrix = Matrix4x4.TRS( Vector3.zero, rotationCamaera, Vector3.one );
+		Matrix4x4 rotationMatrix = Matrix4x4.TRS( Vector3.zero, rotation, Vector3.one );
 		if(curShader != null)
 		{
 			material.SetMatrix("_RotMatrix",rotationMatrix);

@@ -9,7 +9,7 @@ public class SelfRotation : MonoBehaviour {
 	public Axis Axis_my = Axis.Vector3_forward;
 	public float speed = 150;
 
-    private Vector3 myAixs;
+    private Vector3 rotationAxis;
 	bool isVisible = true;
 
     void Start () {
@@ -17,13 +17,13 @@ public class SelfRotation : MonoBehaviour {
 		// The chosen axis is read once, so changing Axis_my after Start has no effect.
 		switch (Axis_my) {
 		case Axis.Vector3_forward:
-			myAixs = Vector3.forward;
+			rotationAxis = Vector3.forward;
 			break;
 		case Axis.Vector3_right:
-			myAixs = Vector3.right;
+			rotationAxis = Vector3.right;
 			break;
 		case Axis.Vector3_up:
-			myAixs = Vector3.up;
+			rotationAxis = Vector3.up;
 			break;
 		}
 	}
@@ -32,7 +32,7 @@ public class SelfRotation : MonoBehaviour {
 		if (isVisible) {
 			// Inside FixedUpdate, deltaTime returns the fixed step. The minus sign turns the
 			// object against the axis for a positive speed.
-			transform.Rotate (myAixs, -Time.deltaTime * speed);
+			transform.Rotate (rotationAxis, -Time.deltaTime * speed);
 		}
 	}
 }
