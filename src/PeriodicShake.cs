@@ -75,7 +75,7 @@ public class PeriodicShake : MonoBehaviour
 		
 		// The position is put back here when the shake ends, or by StopShake; each frame's offset is
 		// taken from it.
-		originalCamPos = (transform).position;
+		originalCamPos = transform.position;
 		
 		while (elapsed < duration) 
 		{
@@ -97,31 +97,31 @@ public class PeriodicShake : MonoBehaviour
 
 			if(enableHorizontal && !enableVertical && !enableZ)
 			{
-				(transform).position = originalCamPos + new Vector3(x, 0 , 0);
+				transform.position = originalCamPos + new Vector3(x, 0 , 0);
 			}
 			else if(!enableHorizontal && enableVertical && !enableZ)
 			{
-				(transform).position = originalCamPos + new Vector3(0, y , 0);
+				transform.position = originalCamPos + new Vector3(0, y , 0);
 			}
 			else if(enableHorizontal && enableVertical && !enableZ)
 			{
-				(transform).position = originalCamPos + new Vector3(x, y , 0);
+				transform.position = originalCamPos + new Vector3(x, y , 0);
 			}
 			else if(enableHorizontal && !enableVertical && enableZ)
 			{
-				(transform).position = originalCamPos + new Vector3(x, 0 , z);
+				transform.position = originalCamPos + new Vector3(x, 0 , z);
 			}
 			else if(!enableHorizontal && enableVertical && enableZ)
 			{
-				(transform).position = originalCamPos + new Vector3(0, y , z);
+				transform.position = originalCamPos + new Vector3(0, y , z);
 			}
 			else if(!enableHorizontal && !enableVertical && enableZ)
 			{
-				(transform).position = originalCamPos + new Vector3(0, 0 , z);
+				transform.position = originalCamPos + new Vector3(0, 0 , z);
 			}
 			else if(enableHorizontal && enableVertical && enableZ)
 			{
-				(transform).position = originalCamPos + new Vector3(x, y , z);
+				transform.position = originalCamPos + new Vector3(x, y , z);
 			}
 			yield return null;
 		}
