@@ -24,7 +24,7 @@ public class AnimButton : MonoBehaviour
 		TweenParms parms = new TweenParms();
 		// The scale is absolute, not relative, and the YoyoInverse loop makes the button pulse
 		// forever.
-		parms.Prop("localScale",new Vector3(scalex,scaley,1f),false).Delay(delay).Ease(EaseType.EaseLinear).Loops(-1,LoopType.YoyoInverse);
+		parms.Prop("localScale",new Vector3(scalex,scaley,1f),false).Delay(delay).Ease(EaseType.Linear).Loops(-1,LoopType.YoyoInverse);
 		HOTween.To(transform,duration,parms);
 	}
 }

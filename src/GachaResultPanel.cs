@@ -138,7 +138,7 @@ public class GachaResultPanel : MonoBehaviour {
 		// callbacks. The card tweens to the origin from wherever the prefab places it, and
 		// time-scale independence keeps it moving while the game is paused.
 		parms.Prop("localPosition",new Vector3(0f,0f,0f),false).Ease(EaseType.EaseOutBack,1f).Delay(0.2f).UpdateType(Holoville.HOTween.UpdateType.TimeScaleIndependentUpdate);
-		Tween myTween = Holoville.HOTween.HOTween.To(card,0.3f,parms);
+		Tweener myTween = Holoville.HOTween.HOTween.To(card,0.3f,parms);
 	}
 	
 	public void OnGoldeggConfirmClick(GameObject button){

@@ -46,7 +46,7 @@ public class GiftPackPanel : MonoBehaviour {
 		// WaitForSeconds all follow Time.timeScale, so with the game paused the coroutine stalls
 		// after the slide-in.
 		param.Prop("localPosition",new Vector3(-60f,0f, 0f),false).Ease(EaseType.EaseOutBack, 1.4f).Delay(0.2f).UpdateType(Holoville.HOTween.UpdateType.TimeScaleIndependentUpdate);
-		Tween myTween = Holoville.HOTween.HOTween.To(contentPanel,0.3f,param);
+		Tweener myTween = Holoville.HOTween.HOTween.To(contentPanel,0.3f,param);
 
 
 		yield return new WaitForSeconds(0.6f);
@@ -136,7 +136,7 @@ public class GiftPackPanel : MonoBehaviour {
 		// With -1 loops the pulse never ends by itself and keeps running until the object is
 		// destroyed.
 		paramx1.Prop("localScale",new Vector3(1.02f,1.03f,1f),false).Ease(EaseType.Linear).Loops(-1,LoopType.YoyoInverse).Delay(0.7f);
-		Tween myTweenx = Holoville.HOTween.HOTween.To(button,0.6f,paramx1);
+		Tweener myTweenx = Holoville.HOTween.HOTween.To(button,0.6f,paramx1);
 	}
 	
 	public void OnCloseBtnClick(GameObject closebutton){
@@ -147,7 +147,7 @@ public class GiftPackPanel : MonoBehaviour {
 		TweenParms parms = new TweenParms();
 		// Slides up and off screen, keeping the same x of -60 that the intro used.
 		parms.Prop("localPosition",new Vector3(-60f, 1050f, 0f),false).Ease(EaseType.EaseOutBack, 1f).Delay(0.2f).UpdateType(Holoville.HOTween.UpdateType.TimeScaleIndependentUpdate);
-		Tween myTween = Holoville.HOTween.HOTween.To(contentPanel, 0.4f, parms);
+		Tweener myTween = Holoville.HOTween.HOTween.To(contentPanel, 0.4f, parms);
 		
 		// Matches the 0.2 s delay on the slide so the fade and the movement start together.
 		bg.GetComponent<TweenAlpha>().delay = 0.2f;

@@ -15,8 +15,6 @@ namespace Holoville.HOTween
         EaseInElastic, EaseOutElastic, EaseInOutElastic,
         EaseInBack, EaseOutBack, EaseInOutBack,
         EaseInBounce, EaseOutBounce, EaseInOutBounce,
-        /// <summary>Not in HOTween 1.x; the game writes it (AnimButton.cs:27). Same as Linear.</summary>
-        EaseLinear = Linear,
     }
 
     /// <summary>Yoyo plays odd loops backwards; YoyoInverse also inverts the ease on the way back;

@@ -1,4 +1,4 @@
-// Stands in for HOTween's IHOTweenComponent, ABSTweenComponent, Tween and Tweener: one tween of Vector3 properties on a target.
+// Stands in for HOTween's IHOTweenComponent, ABSTweenComponent and Tweener: one tween of Vector3 properties on a target.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -17,10 +17,7 @@ namespace Holoville.HOTween
         bool isComplete { get; }
     }
 
-    /// <summary>Not in HOTween 1.x: the game writes `Tween t = HOTween.To(...)`. Base of Tweener.</summary>
-    public abstract class Tween : ABSTweenComponent { }
-
-    public class Tweener : Tween
+    public class Tweener : ABSTweenComponent
     {
         sealed class Prop
         {
