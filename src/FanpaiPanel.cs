@@ -309,7 +309,7 @@ public class FanpaiPanel : MonoBehaviour {
 	private void AssignRestCard(GameObject btn)
 	{
 		int type = Get(restCardFactor);
-		if(type == (int)FlipCardGoods.FIRST_LOLIPOP)
+		if(type == FlipCardGoods.FIRST_LOLIPOP)
 		{
 			int id = Get (secondLolipopFactor);
 			int lolipopCount = secondLolipopCount[id];
@@ -330,7 +330,7 @@ public class FanpaiPanel : MonoBehaviour {
 			}
 			
 		}
-		else if(type == (int)FlipCardGoods.FIRST_GOLDEGG)
+		else if(type == FlipCardGoods.FIRST_GOLDEGG)
 		{
 			
 			int id = Get(secondGoldFactor);
@@ -352,7 +352,7 @@ public class FanpaiPanel : MonoBehaviour {
 			}
 			
 		}
-		else if(type ==  (int)FlipCardGoods.FIRST_POWERUP)
+		else if(type ==  FlipCardGoods.FIRST_POWERUP)
 		{
 			
 			int powertype = Get(secondPowerupFactor);
@@ -372,7 +372,7 @@ public class FanpaiPanel : MonoBehaviour {
 				card3Goods.powerlst.Add(powertype+1);
 			}
 		}
-		else if(type == (int)FlipCardGoods.FIRST_PET)
+		else if(type == FlipCardGoods.FIRST_PET)
 		{
 			
 			int petid = Get(secondPetFactor);
@@ -397,7 +397,7 @@ public class FanpaiPanel : MonoBehaviour {
 	private void AssignFisrtCard(GameObject btn)
 	{
 		int type = Get(firstCardFactor);
-		if(type == (int)FlipCardGoods.FIRST_LOLIPOP)
+		if(type == FlipCardGoods.FIRST_LOLIPOP)
 		{
 			int id = Get (firstLolipopFactor);
 			int lolipopCount = firstLolipopCount[id];
@@ -418,7 +418,7 @@ public class FanpaiPanel : MonoBehaviour {
 			}
 			
 		}
-		else if(type == (int)FlipCardGoods.FIRST_GOLDEGG)
+		else if(type == FlipCardGoods.FIRST_GOLDEGG)
 		{
 			
 			int id = Get(firstGoldEggFactor);
@@ -439,7 +439,7 @@ public class FanpaiPanel : MonoBehaviour {
 				card3Goods.goldegg = goldeggCount;
 			}
 		}
-		else if(type ==  (int)FlipCardGoods.FIRST_POWERUP)
+		else if(type ==  FlipCardGoods.FIRST_POWERUP)
 		{
 			
 			int powertype = Get(firstPowerupFactor);
@@ -459,7 +459,7 @@ public class FanpaiPanel : MonoBehaviour {
 				card3Goods.powerlst.Add(powertype+1);
 			}
 		}
-		else if(type == (int)FlipCardGoods.FIRST_PET)
+		else if(type == FlipCardGoods.FIRST_PET)
 		{
 			
 			int petid = Get(firstPetFactor);
@@ -482,19 +482,19 @@ public class FanpaiPanel : MonoBehaviour {
 	
 	private void UpdateCard(GameObject card, int type,int subtype, int count)
 	{
-		if(type == (int)FlipCardGoods.FIRST_LOLIPOP)
+		if(type == FlipCardGoods.FIRST_LOLIPOP)
 		{
 			card.transform.FindChild("front/Icon").GetComponent<UISprite>().spriteName = "fc_lolipop";
 			card.transform.FindChild("front/Name").GetComponent<UILabel>().text = "棒棒糖";
 			card.transform.FindChild("front/Count").GetComponent<UILabel>().text = "X"+count.ToString();
 		}
-		else if(type == (int)FlipCardGoods.FIRST_GOLDEGG)
+		else if(type == FlipCardGoods.FIRST_GOLDEGG)
 		{
 			card.transform.FindChild("front/Icon").GetComponent<UISprite>().spriteName = "fc_goldegg";
 			card.transform.FindChild("front/Name").GetComponent<UILabel>().text = "金蛋";
 			card.transform.FindChild("front/Count").GetComponent<UILabel>().text = "X"+count.ToString();
 		}
-		else if(type ==  (int)FlipCardGoods.FIRST_POWERUP)
+		else if(type ==  FlipCardGoods.FIRST_POWERUP)
 		{
 			PowerupItemAttribute power = PlayerConfig.GetPowerupItem(subtype);
 			string str = string.Empty;
@@ -528,7 +528,7 @@ public class FanpaiPanel : MonoBehaviour {
 			card.transform.FindChild("front/Name").GetComponent<UILabel>().text = str;
 			card.transform.FindChild("front/Count").GetComponent<UILabel>().text = "X1";
 		}
-		else if(type == (int)FlipCardGoods.FIRST_PET)
+		else if(type == FlipCardGoods.FIRST_PET)
 		{
 			PetAttribute pet = PlayerConfig.GetPet(subtype);
 			card.transform.FindChild("front/Icon").GetComponent<UISprite>().spriteName = "fc_"+pet.imagename;

@@ -339,7 +339,7 @@ public class PinchZoom : MonoBehaviour
         if (data != null)
         {
             // HOTween hands back the parameters given to OnUpdate; the first is the tapped button.
-            Transform hitbox = ((object[])data.parms)[0] as Transform;
+            Transform hitbox = data.parms[0] as Transform;
             transform.LookAt(hitbox.position);
         }
     }

@@ -175,15 +175,15 @@ public class ResultUI : MonoBehaviour {
 		}
 		if (bUseKaijuBuf && pai_zhufu.bufType == PowerupItemAttribute.POWERUP_ZHUFU_LOLIPOP) {
 			bUseKaijuLoliBuf = true;
-			lolipopBuf += (float)pai_zhufu.bufValue;
+			lolipopBuf += pai_zhufu.bufValue;
 		}
 		else if (bUseKaijuBuf && pai_zhufu.bufType == PowerupItemAttribute.POWERUP_ZHUFU_SCORE) {
 			bUseKaijuScoreBuf = true;
-			scoreBuf += (float)pai_zhufu.bufValue;
-			scoreKaijuBuf = (float)pai_zhufu.bufValue;
+			scoreBuf += pai_zhufu.bufValue;
+			scoreKaijuBuf = pai_zhufu.bufValue;
 		}
 		
-		int distance = (int)Mathf.RoundToInt(GameData.distancePerGame) * 10;
+		int distance = Mathf.RoundToInt(GameData.distancePerGame) * 10;
 		
 		float tempScore = GameData.GoldSum * (1 + scoreBuf) + distance;
 		float tempLolipop = tempScore * GameData.ratioScoreCandy * (1 + lolipopBuf);
