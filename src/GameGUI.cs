@@ -525,7 +525,7 @@ public class GameGUI : MonoBehaviour
 
     bool ShouldProcessTouch(int fingerIndex, Vector2 position)
     {
-        bool ret = !(position.x >= rectPauseRect.xMin && 
+        return !(position.x >= rectPauseRect.xMin && 
                         position.x <= rectPauseRect.xMax && 
                         position.y <= rectPauseRect.yMax && 
                         position.y >= rectPauseRect.yMin ||
@@ -537,8 +537,6 @@ public class GameGUI : MonoBehaviour
                         position.x <= rectXuepingRect.xMax &&
                         position.y <= rectXuepingRect.yMax &&
                         position.y >= rectXuepingRect.yMin);
-        
-        return ret;
     }
 
     public bool IsInButtonRect(int buttonType, FingerDownEvent e)

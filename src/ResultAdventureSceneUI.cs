@@ -50,8 +50,7 @@ public class ResultAdventureSceneUI : MonoBehaviour {
 
   //-----------------------------------------------------------------------------
   void Start () {
-    float fScoreNum = GameData.GoldSum * 1.0f;
-    iScoreNum = (int)fScoreNum;
+    iScoreNum = (int)GameData.GoldSum;
 
     score = "000";
 

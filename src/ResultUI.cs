@@ -217,8 +217,7 @@ public class ResultUI : MonoBehaviour {
 			scoreKaiju = GameData.GoldSum * scoreKaijuBuf;
 		}
 		
-		int score = (int)(tempScore);
-		iScoreNum = score;
+		iScoreNum = (int)tempScore;
 		this.score = "1000";
 		scorechars = this.score.ToCharArray();
 		
