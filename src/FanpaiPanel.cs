@@ -499,27 +499,27 @@ public class FanpaiPanel : MonoBehaviour {
 			PowerupItemAttribute power = PlayerConfig.GetPowerupItem(subtype);
 			string str = string.Empty;
 			string spriteName = string.Empty;
-			if(subtype == 2)
+			if(subtype == PowerupItemAttribute.POWERUP_KAIJUCHONGCI)
 			{
 				str = "开局冲刺";
 				spriteName  = "fc_kaiju";
 			}
-			else if(subtype == 3)
+			else if(subtype == PowerupItemAttribute.POWERUP_SIWANGCHONGCI)
 			{
 				str = "死亡冲刺";
 				spriteName = "fc_end_chongci";
 			}
-			else if(subtype == 1)
+			else if(subtype == PowerupItemAttribute.POWERUP_EXTRABLOOD)
 			{
 				str = "额外血量";
 				spriteName = "fc_extrablood";
 			}
-			else if(subtype == 4)
+			else if(subtype == PowerupItemAttribute.POWERUP_CLEARENEMY)
 			{
 				str = "磁铁";
 				spriteName = "fc_citie";
 			}
-			else if(subtype == 5)
+			else if(subtype == PowerupItemAttribute.POWERUP_XUEPING)
 			{
 				str  = "血瓶";
 				spriteName = "fc_xueping";
