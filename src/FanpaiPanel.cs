@@ -308,10 +308,10 @@ public class FanpaiPanel : MonoBehaviour {
 	
 	private void AssignRestCard(GameObject btn)
 	{
-		int type = Get(restCardFactor);
+		int type = GetRandomIndex(restCardFactor);
 		if(type == FlipCardGoods.FIRST_LOLIPOP)
 		{
-			int id = Get (secondLolipopFactor);
+			int id = GetRandomIndex (secondLolipopFactor);
 			int lolipopCount = secondLolipopCount[id];
 			Debug.Log ("rest lolipop id count "+id+" "+lolipopCount);
 			UpdateCard(btn,type,-1,lolipopCount);
@@ -333,7 +333,7 @@ public class FanpaiPanel : MonoBehaviour {
 		else if(type == FlipCardGoods.FIRST_GOLDEGG)
 		{
 			
-			int id = Get(secondGoldFactor);
+			int id = GetRandomIndex(secondGoldFactor);
 			int goldeggCount = secondGoldEggCount[id];
 			Debug.Log ("rest gold id count "+id+" "+goldeggCount);
 			UpdateCard(btn,type,-1,goldeggCount);
@@ -355,7 +355,7 @@ public class FanpaiPanel : MonoBehaviour {
 		else if(type ==  FlipCardGoods.FIRST_POWERUP)
 		{
 			
-			int powertype = Get(secondPowerupFactor);
+			int powertype = GetRandomIndex(secondPowerupFactor);
 			Debug.Log ("rest powerup type "+powertype);
 			UpdateCard(btn,type,powertype+1,1);
 			
@@ -375,7 +375,7 @@ public class FanpaiPanel : MonoBehaviour {
 		else if(type == FlipCardGoods.FIRST_PET)
 		{
 			
-			int petid = Get(secondPetFactor);
+			int petid = GetRandomIndex(secondPetFactor);
 			Debug.Log ("rest pet id "+petid);
 			UpdateCard(btn,type,petid,1);
 			
@@ -396,10 +396,10 @@ public class FanpaiPanel : MonoBehaviour {
 	
 	private void AssignFisrtCard(GameObject btn)
 	{
-		int type = Get(firstCardFactor);
+		int type = GetRandomIndex(firstCardFactor);
 		if(type == FlipCardGoods.FIRST_LOLIPOP)
 		{
-			int id = Get (firstLolipopFactor);
+			int id = GetRandomIndex (firstLolipopFactor);
 			int lolipopCount = firstLolipopCount[id];
 			Debug.Log ("first lolipop id count "+id+" "+lolipopCount);
 			UpdateCard(btn,type,-1,lolipopCount);
@@ -421,7 +421,7 @@ public class FanpaiPanel : MonoBehaviour {
 		else if(type == FlipCardGoods.FIRST_GOLDEGG)
 		{
 			
-			int id = Get(firstGoldEggFactor);
+			int id = GetRandomIndex(firstGoldEggFactor);
 			int goldeggCount = firstGoldEggCount[id];
 			Debug.Log ("first goldegg id count "+id+" "+goldeggCount);
 			UpdateCard(btn,type,-1,goldeggCount);
@@ -442,7 +442,7 @@ public class FanpaiPanel : MonoBehaviour {
 		else if(type ==  FlipCardGoods.FIRST_POWERUP)
 		{
 			
-			int powertype = Get(firstPowerupFactor);
+			int powertype = GetRandomIndex(firstPowerupFactor);
 			Debug.Log ("first powerup type "+powertype);
 			UpdateCard(btn,type,powertype+1,1);
 			
@@ -462,7 +462,7 @@ public class FanpaiPanel : MonoBehaviour {
 		else if(type == FlipCardGoods.FIRST_PET)
 		{
 			
-			int petid = Get(firstPetFactor);
+			int petid = GetRandomIndex(firstPetFactor);
 			UpdateCard(btn,type,petid,1);
 			Debug.Log ("first pet id "+petid);
 			if(btn.name.Equals("Card1"))
@@ -792,17 +792,17 @@ public class FanpaiPanel : MonoBehaviour {
 		AnyPaySDK.PayToolkit.GetInstance().Pay(AnyPaySDK.ProductName.LinquAll, objStr+"121", string.Empty);
 	}
 	
-	public static float Sum(float[] value, int index)
+	public static float Sum(float[] value, int count)
 	{
 		float sum = 0;
-		for(int i=0; i<index; i++)
+		for(int i=0; i<count; i++)
 		{
 			sum = sum+value[i];
 		}
 		return sum;
 	}
 	
-	private static int Get(float[] prob)
+	private static int GetRandomIndex(float[] prob)
 	{
 		int id = 0;
 		int total = (int)(Sum(prob, prob.Length) * 1000);

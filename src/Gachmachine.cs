@@ -3,14 +3,14 @@ using UnityEngine;
 public class Gachmachine : MonoBehaviour 
 {
     private AnimationState idle = null;
-    private AnimationState chongji = null;
+    private AnimationState choujiang = null;
 
     bool isInGacha = false;
 	// Use this for initialization
 	void Start () 
     {
         idle = animation["idle"];
-        chongji = animation["choujiang"];
+        choujiang = animation["choujiang"];
 	}
 
     public void PlayIdle()
@@ -20,7 +20,7 @@ public class Gachmachine : MonoBehaviour
 
     public void PlayGacha()
     {
-        animation.Play(chongji.name);
+        animation.Play(choujiang.name);
     }
 
     public bool IsGachaRunning()
@@ -31,7 +31,7 @@ public class Gachmachine : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
     {
-        if (animation.IsPlaying(chongji.name))
+        if (animation.IsPlaying(choujiang.name))
         {
             isInGacha = true;
         }

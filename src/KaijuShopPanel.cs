@@ -38,24 +38,24 @@ public class KaijuShopPanel : MonoBehaviour {
 
 		// The blessing's bUse is cleared every time the panel opens, so a blessing bought before
 		// an earlier run does not carry over unless it is bought again.
-		PowerupItemAttribute pia = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_ZHUFU);
-		pia.bUse = false;
+		PowerupItemAttribute zhufuItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_ZHUFU);
+		zhufuItem.bUse = false;
 		zhufuButton = transform.FindChild("ZhufuIcon/Button");
 		UIEventListener.Get(zhufuButton.gameObject).onClick = OnZhufuButtonClick;
 
-		PowerupItemAttribute mdaItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD);
+		PowerupItemAttribute extraBloodItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD);
 		// Each bUse flag starts false here. The click handlers set it true, and that choice is
 		// saved when Go is pressed.
-		mdaItem.bUse = false;
+		extraBloodItem.bUse = false;
 		extraBloodButton = transform.FindChild("ExtraBloodIcon/Button");
 		extraBloodCount = transform.FindChild("ExtraBloodIcon/count");
 		UIEventListener.Get(extraBloodButton.gameObject).onClick = OnExtraBloodButtonClick;
 		// Owned boosts are used for free and show their count. With none owned, the button shows
 		// the candy price instead.
-		if (mdaItem.count > 0) {
+		if (extraBloodItem.count > 0) {
 			extraBloodButton.GetComponent<UISprite>().spriteName = "kaiju_use";
 			extraBloodButton.FindChild("Price").gameObject.SetActive(false);
-			extraBloodCount.GetComponent<UILabel>().text = mdaItem.count.ToString();
+			extraBloodCount.GetComponent<UILabel>().text = extraBloodItem.count.ToString();
 			extraBloodCount.gameObject.SetActive(true);
 		}
 		else {
@@ -81,15 +81,15 @@ public class KaijuShopPanel : MonoBehaviour {
 			kaijuChongciCount.gameObject.SetActive(false);
 		}
 
-		PowerupItemAttribute swItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI);
-		swItem.bUse = false;
+		PowerupItemAttribute dieItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI);
+		dieItem.bUse = false;
 		dieChongciButton = transform.FindChild("SChognciIcon/Button");
 		dieChongciCount = transform.FindChild("SChognciIcon/count");
 		UIEventListener.Get(dieChongciButton.gameObject).onClick = OnDieButtonClick;
-		if (swItem.count > 0) {
+		if (dieItem.count > 0) {
 			dieChongciButton.GetComponent<UISprite>().spriteName = "kaiju_use";
 			dieChongciButton.FindChild("Price").gameObject.SetActive(false);
-			dieChongciCount.GetComponent<UILabel>().text = swItem.count.ToString();
+			dieChongciCount.GetComponent<UILabel>().text = dieItem.count.ToString();
 			dieChongciCount.gameObject.SetActive(true);
 		}
 		else {
@@ -113,13 +113,13 @@ public class KaijuShopPanel : MonoBehaviour {
 	/// "kaiju_used", disable UIButton, or restore sprite size.
 	/// </summary>
 	private void UpdateKaijuPanel() {
-		PowerupItemAttribute mdaItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD);
+		PowerupItemAttribute extraBloodItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD);
 		extraBloodButton = transform.FindChild("ExtraBloodIcon/Button");
 		extraBloodCount = transform.FindChild("ExtraBloodIcon/count");
-		if (mdaItem.count > 0) {
+		if (extraBloodItem.count > 0) {
 			extraBloodButton.GetComponent<UISprite>().spriteName = "kaiju_use";
 			extraBloodButton.FindChild("Price").gameObject.SetActive(false);
-			extraBloodCount.GetComponent<UILabel>().text = mdaItem.count.ToString();
+			extraBloodCount.GetComponent<UILabel>().text = extraBloodItem.count.ToString();
 			extraBloodCount.gameObject.SetActive(true);
 		}
 		else {
@@ -143,13 +143,13 @@ public class KaijuShopPanel : MonoBehaviour {
 			kaijuChongciCount.gameObject.SetActive(false);
 		}
 
-		PowerupItemAttribute sijiItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI);
+		PowerupItemAttribute dieItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI);
 		dieChongciButton = transform.FindChild("SChognciIcon/Button");
 		dieChongciCount = transform.FindChild("SChognciIcon/count");
-		if (sijiItem.count > 0) {
+		if (dieItem.count > 0) {
 			dieChongciButton.GetComponent<UISprite>().spriteName = "kaiju_use";
 			dieChongciButton.FindChild("Price").gameObject.SetActive(false);
-			dieChongciCount.GetComponent<UILabel>().text = sijiItem.count.ToString();
+			dieChongciCount.GetComponent<UILabel>().text = dieItem.count.ToString();
 			dieChongciCount.gameObject.SetActive(true);
 		}
 		else {
@@ -169,28 +169,28 @@ public class KaijuShopPanel : MonoBehaviour {
 		if (GameData.LolipopNum < 300) {
 			return;
 		}
-		PowerupItemAttribute pia = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_ZHUFU);
+		PowerupItemAttribute zhufuItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_ZHUFU);
 
 		// Overwrites rather than adds, so the player holds at most one blessing.
-		pia.count = 1;
+		zhufuItem.count = 1;
 		// Random.Range with ints excludes the upper bound, so bufType is always 1 or 2. The
 		// branches below assume these equal the SCORE and LOLIPOP constants. Any other value would
 		// leave desp empty while still charging.
-		pia.bufType = UnityEngine.Random.Range(1, 3);
+		zhufuItem.bufType = UnityEngine.Random.Range(1, 3);
 
 		string desp = string.Empty;
-		if (pia.bufType == PowerupItemAttribute.POWERUP_ZHUFU_SCORE) {
+		if (zhufuItem.bufType == PowerupItemAttribute.POWERUP_ZHUFU_SCORE) {
 			int index = UnityEngine.Random.Range(0, scoreBuf.Length);
-			pia.bufValue = scoreBuf[index];
-			desp = "额外分数加成" + pia.bufValue * 100 + "%";
+			zhufuItem.bufValue = scoreBuf[index];
+			desp = "额外分数加成" + zhufuItem.bufValue * 100 + "%";
 		}
-		else if (pia.bufType == PowerupItemAttribute.POWERUP_ZHUFU_LOLIPOP) {
-			int indexx = UnityEngine.Random.Range(0, lolipopBuf.Length);
-			pia.bufValue = lolipopBuf[indexx];
-			desp = "额外棒棒糖加成" + pia.bufValue * 100 + "%";
+		else if (zhufuItem.bufType == PowerupItemAttribute.POWERUP_ZHUFU_LOLIPOP) {
+			int index = UnityEngine.Random.Range(0, lolipopBuf.Length);
+			zhufuItem.bufValue = lolipopBuf[index];
+			desp = "额外棒棒糖加成" + zhufuItem.bufValue * 100 + "%";
 		}
 
-		pia.bUse = true;
+		zhufuItem.bUse = true;
 		transform.FindChild("ZhufuIcon/Desp").GetComponent<UILabel>().text = desp;
 		// Unlike the other purchases, this one does not add to the daily consume-candy task.
 		GameData.LolipopNum -= 300;
@@ -207,8 +207,8 @@ public class KaijuShopPanel : MonoBehaviour {
 		if (str.Equals("kaiju_used")) {
 			return;
 		}
-		PowerupItemAttribute mdaItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD);
-		if (mdaItem.count > 0) {
+		PowerupItemAttribute extraBloodItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD);
+		if (extraBloodItem.count > 0) {
 			// Disabling UIButton keeps it from restyling the sprite on hover or press, which would
 			// undo the "kaiju_used" look.
 			extraBloodButton.GetComponent<UIButton>().enabled = false;
@@ -221,10 +221,10 @@ public class KaijuShopPanel : MonoBehaviour {
 			extraBloodButton.FindChild("Price").gameObject.SetActive(false);
 			// The stored count drops as soon as the boost is chosen, not when the run starts.
 			// Leaving the panel without pressing Go still costs the item.
-			int newCount = mdaItem.count - 1;
+			int newCount = extraBloodItem.count - 1;
 			PlayerConfig.UpdatePowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD, newCount);
 			extraBloodCount.GetComponent<UILabel>().text = newCount.ToString();
-			mdaItem.bUse = true;
+			extraBloodItem.bUse = true;
 		}
 		else {
 			// Buying with candy needs at least 300, so LolipopNum cannot go negative through this
@@ -240,7 +240,7 @@ public class KaijuShopPanel : MonoBehaviour {
 			extraBloodButton.FindChild("Price").gameObject.SetActive(false);
 			// Nothing was owned, so no count label is shown for the bought copy.
 			extraBloodCount.gameObject.SetActive(false);
-			mdaItem.bUse = true;
+			extraBloodItem.bUse = true;
 			GameData.LolipopNum -= 300;
 
 			DailyTaskAttribute dta = DailyTaskConfig.GetDailyTask(DailyTaskAttribute.DT_CONSUME_LOLIPOP);
@@ -314,18 +314,18 @@ public class KaijuShopPanel : MonoBehaviour {
 			return;
 		}
 
-		PowerupItemAttribute sijiItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI);
-		if (sijiItem.count > 0) {
+		PowerupItemAttribute dieItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI);
+		if (dieItem.count > 0) {
 			dieChongciButton.GetComponent<UIButton>().enabled = false;
 			dieChongciButton.GetComponent<UISprite>().spriteName = "kaiju_used";
 			int width = (int)(dieChongciButton.GetComponent<UISprite>().GetAtlasSprite().width * 1.5f);
 			int height = (int)(dieChongciButton.GetComponent<UISprite>().GetAtlasSprite().height * 1.5f);
 			dieChongciButton.GetComponent<UISprite>().SetDimensions(width, height);
 			dieChongciButton.FindChild("Price").gameObject.SetActive(false);
-			int newCount = sijiItem.count - 1;
+			int newCount = dieItem.count - 1;
 			PlayerConfig.UpdatePowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI, newCount);
 			dieChongciCount.GetComponent<UILabel>().text = newCount.ToString();
-			sijiItem.bUse = true;
+			dieItem.bUse = true;
 		}
 		else {
 			if (GameData.LolipopNum < 300) {
@@ -338,7 +338,7 @@ public class KaijuShopPanel : MonoBehaviour {
 			dieChongciButton.GetComponent<UISprite>().SetDimensions(width, height);
 			dieChongciButton.FindChild("Price").gameObject.SetActive(false);
 			dieChongciCount.gameObject.SetActive(false);
-			sijiItem.bUse = true;
+			dieItem.bUse = true;
 			GameData.LolipopNum -= 300;
 
 			DailyTaskAttribute dta = DailyTaskConfig.GetDailyTask(DailyTaskAttribute.DT_CONSUME_LOLIPOP);
@@ -358,12 +358,12 @@ public class KaijuShopPanel : MonoBehaviour {
 	/// even though that size is normally only given to "kaiju_used".
 	/// </summary>
 	public void UpdateButton() {
-		PowerupItemAttribute mdaItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD);
+		PowerupItemAttribute extraBloodItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_EXTRABLOOD);
 		// Counts of zero are skipped, so a price-state button stays as it is.
-		if (mdaItem.count > 0) {
+		if (extraBloodItem.count > 0) {
 			string str = extraBloodButton.GetComponent<UISprite>().spriteName;
 			if (str.Equals("kaiju_used")) {
-				extraBloodCount.GetComponent<UILabel>().text = mdaItem.count.ToString();
+				extraBloodCount.GetComponent<UILabel>().text = extraBloodItem.count.ToString();
 				extraBloodCount.gameObject.SetActive(true);
 			}
 			else {
@@ -372,7 +372,7 @@ public class KaijuShopPanel : MonoBehaviour {
 				int height = (int)(extraBloodButton.GetComponent<UISprite>().GetAtlasSprite().height * 1.5f);
 				extraBloodButton.GetComponent<UISprite>().SetDimensions(width, height);
 				extraBloodButton.FindChild("Price").gameObject.SetActive(false);
-				extraBloodCount.GetComponent<UILabel>().text = mdaItem.count.ToString();
+				extraBloodCount.GetComponent<UILabel>().text = extraBloodItem.count.ToString();
 				extraBloodCount.gameObject.SetActive(true);
 			}
 		}
@@ -395,11 +395,11 @@ public class KaijuShopPanel : MonoBehaviour {
 			}
 		}
 
-		PowerupItemAttribute swItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI);
-		if (swItem.count > 0) {
+		PowerupItemAttribute dieItem = PlayerConfig.GetPowerupItem(PowerupItemAttribute.POWERUP_SIWANGCHONGCI);
+		if (dieItem.count > 0) {
 			string str = dieChongciButton.GetComponent<UISprite>().spriteName;
 			if (str.Equals("kaiju_used")) {
-				dieChongciCount.GetComponent<UILabel>().text = swItem.count.ToString();
+				dieChongciCount.GetComponent<UILabel>().text = dieItem.count.ToString();
 				dieChongciCount.gameObject.SetActive(true);
 			}
 			else {
@@ -408,7 +408,7 @@ public class KaijuShopPanel : MonoBehaviour {
 				int height = (int)(dieChongciButton.GetComponent<UISprite>().GetAtlasSprite().height * 1.5f);
 				dieChongciButton.GetComponent<UISprite>().SetDimensions(width, height);
 				dieChongciButton.FindChild("Price").gameObject.SetActive(false);
-				dieChongciCount.GetComponent<UILabel>().text = swItem.count.ToString();
+				dieChongciCount.GetComponent<UILabel>().text = dieItem.count.ToString();
 				dieChongciCount.gameObject.SetActive(true);
 			}
 		}

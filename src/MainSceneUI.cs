@@ -115,8 +115,8 @@ public partial class MainSceneUI : MonoBehaviour {
 	
 	int iCurrentPanelId;
 	int iLastPanelId;
-	GameObject iLastPanel;
-	GameObject iCurrentPanel;
+	GameObject lastPanel;
+	GameObject currentPanel;
 	
 	int iCurrentTab = LOLIPOP_TAB;
 	
@@ -1022,9 +1022,9 @@ public partial class MainSceneUI : MonoBehaviour {
 	
 	public void OnGachaPowerupConfirmBtnClick(int value)
 	{
-		PowerupItemAttribute iProp = PlayerConfig.GetPowerupItem(value);
-		int iCounte = (1 + iProp.count);
-		PlayerConfig.UpdatePowerupItem(value, iCounte);
+		PowerupItemAttribute powerup = PlayerConfig.GetPowerupItem(value);
+		int count = (1 + powerup.count);
+		PlayerConfig.UpdatePowerupItem(value, count);
 		
 		gachaResultDisplayPanel.gameObject.SetActive(false);
 		Destroy(gachaResultDisplayPanel.gameObject);
@@ -1272,8 +1272,8 @@ public partial class MainSceneUI : MonoBehaviour {
 		
 		iCurrentPanelId = JUESE_PANEL;
 		iLastPanelId = JUESE_PANEL;
-		iCurrentPanel = juesePanel;
-		iLastPanel = juesePanel;
+		currentPanel = juesePanel;
+		lastPanel = juesePanel;
 		
 		//juese panel control
 		PlayButtonBreath();
@@ -1487,8 +1487,8 @@ public partial class MainSceneUI : MonoBehaviour {
 		{
 			mainPanel.SetActive(false);
 			settingSideBar.SetActive(false);
-			iLastPanel.SetActive(false);
-			iCurrentPanel.SetActive(false);
+			lastPanel.SetActive(false);
+			currentPanel.SetActive(false);
 			petPanel.SetActive(false);
 			achievementsPanel.SetActive(false);
 			juesePanel.SetActive(false);
@@ -2237,8 +2237,8 @@ public partial class MainSceneUI : MonoBehaviour {
 		SoundManager.PlaySfxClickButton();
 		
 		mainPanel.SetActive(false);
-		iLastPanel.SetActive(false);
-		iCurrentPanel.SetActive(false);
+		lastPanel.SetActive(false);
+		currentPanel.SetActive(false);
 		characterArray[GameState.iCurrentCharacter].SetActive(false);
 		
 		petGalleryPanel = NGUITools.AddChild(uiRoot, Resources.Load("UI/Mainscene/Pet Gallery Panel") as GameObject);
@@ -2417,8 +2417,8 @@ public partial class MainSceneUI : MonoBehaviour {
 		
 		mainPanel.SetActive(false);
 		settingSideBar.SetActive(false);
-		iLastPanel.SetActive(false);
-		iCurrentPanel.SetActive(false);
+		lastPanel.SetActive(false);
+		currentPanel.SetActive(false);
 		characterArray[GameState.iCurrentCharacter].SetActive(false);
 		
 		shopPanel.SetActive(true);
@@ -2442,8 +2442,8 @@ public partial class MainSceneUI : MonoBehaviour {
 		petPanel.SetActive(false);
 		achievementsPanel.SetActive(false);
 		
-		iLastPanel.SetActive(false);
-		iCurrentPanel.SetActive(false);
+		lastPanel.SetActive(false);
+		currentPanel.SetActive(false);
 		characterArray[GameState.iCurrentCharacter].SetActive(false);
 		
 		shopPanel.SetActive(true);
@@ -2473,8 +2473,8 @@ public partial class MainSceneUI : MonoBehaviour {
 		settingSideBar.SetActive(false);
 		petPanel.SetActive(false);
 		achievementsPanel.SetActive(false);
-		iLastPanel.SetActive(false);
-		iCurrentPanel.SetActive(false);
+		lastPanel.SetActive(false);
+		currentPanel.SetActive(false);
 		juesePanel.SetActive(false);
 		characterArray[GameState.iCurrentCharacter].SetActive(false);
 		
@@ -2601,8 +2601,8 @@ public partial class MainSceneUI : MonoBehaviour {
 		petPanel.SetActive(false);
 		achievementsPanel.SetActive(false);
 		
-		iLastPanel.SetActive(false);
-		iCurrentPanel.SetActive(false);
+		lastPanel.SetActive(false);
+		currentPanel.SetActive(false);
 		characterArray[GameState.iCurrentCharacter].SetActive(false);
 		
 		shopPanel.SetActive(true);
@@ -2626,8 +2626,8 @@ public partial class MainSceneUI : MonoBehaviour {
 		petPanel.SetActive(false);
 		achievementsPanel.SetActive(false);
 		
-		iLastPanel.SetActive(false);
-		iCurrentPanel.SetActive(false);
+		lastPanel.SetActive(false);
+		currentPanel.SetActive(false);
 		characterArray[GameState.iCurrentCharacter].SetActive(false);
 		
 		shopPanel.SetActive(true);
@@ -3003,19 +3003,19 @@ public partial class MainSceneUI : MonoBehaviour {
 	
 	void SwitchPanels()
 	{						
-		iCurrentPanel = panelArray[iCurrentPanelId];
-		iLastPanel = panelArray[iLastPanelId];
+		currentPanel = panelArray[iCurrentPanelId];
+		lastPanel = panelArray[iLastPanelId];
 		
 		TweenParms param = new TweenParms();
 		param.Prop("rotation",new Vector3(0,180,0)).Ease(EaseType.EaseOutBack).OnUpdate(OnLastPanelUpdate);
-		HOTween.To(iLastPanel.transform, 0.5f, param);
+		HOTween.To(lastPanel.transform, 0.5f, param);
 		
-		iCurrentPanel.SetActive(true);
-		iCurrentPanel.transform.localEulerAngles = new Vector3 (0,180,0);
+		currentPanel.SetActive(true);
+		currentPanel.transform.localEulerAngles = new Vector3 (0,180,0);
 		
 		TweenParms param2 = new TweenParms();
 		param2.Prop("rotation",new Vector3(0,0,0)).Ease(EaseType.EaseOutBack).OnComplete(OnCurrentPanelComplete);
-		HOTween.To(iCurrentPanel.transform, 0.5f, param2);
+		HOTween.To(currentPanel.transform, 0.5f, param2);
 	}
 	
 	void OnCurrentPanelComplete()
@@ -3042,10 +3042,10 @@ public partial class MainSceneUI : MonoBehaviour {
 	{
 		bInTransition = true;
 		
-		float y = iLastPanel.transform.localEulerAngles.y;
+		float y = lastPanel.transform.localEulerAngles.y;
 		if(y > 90)
 		{
-			iLastPanel.SetActive(false);
+			lastPanel.SetActive(false);
 		}
 	}
 	
@@ -3994,14 +3994,14 @@ public partial class MainSceneUI : MonoBehaviour {
 		string name = button.transform.parent.name;
 		
 		if(name.Contains("achievement")){
-			int popupId = System.Convert.ToInt32(name.Substring(name.Length - 1));
-			Debug.Log("achievement id " + popupId);
-			AchievementsAttribute achievement = AchievementsConfig.GetAchievement(popupId);
+			int achievementId = System.Convert.ToInt32(name.Substring(name.Length - 1));
+			Debug.Log("achievement id " + achievementId);
+			AchievementsAttribute achievement = AchievementsConfig.GetAchievement(achievementId);
 			if(achievement.IsSatisfied()){
 				Gacha_Return tempData = new Gacha_Return();
 				tempData.gacha_type = 1;
 				tempData.gacha_value = achievement.price[achievement.level];
-				TDGAUtils.GetInstance().OnReward(achievement.price[achievement.level] ,"achievement id:" + popupId);
+				TDGAUtils.GetInstance().OnReward(achievement.price[achievement.level] ,"achievement id:" + achievementId);
 				
 				GameObject panel = NGUITools.AddChild(uiRoot, Resources.Load("UI/Mainscene/Achievements Medal Panel") as GameObject);
 				MedalPanel medalPanel = panel.GetComponent<MedalPanel>();
@@ -4015,9 +4015,9 @@ public partial class MainSceneUI : MonoBehaviour {
 		}
 		
 		if(name.Contains("daily")){
-			int popupId = System.Convert.ToInt32(name.Substring(name.Length - 1));
-			Debug.Log("daily task id " + popupId);
-			DailyTaskAttribute task = DailyTaskConfig.GetDailyTask(popupId);
+			int taskId = System.Convert.ToInt32(name.Substring(name.Length - 1));
+			Debug.Log("daily task id " + taskId);
+			DailyTaskAttribute task = DailyTaskConfig.GetDailyTask(taskId);
 			if(task.IsSatisfied() && !task.IsCollected())
 			{
 				
@@ -4026,7 +4026,7 @@ public partial class MainSceneUI : MonoBehaviour {
 				medalPanel.SetMedal(MedalPanel.MEDAL_GOLD, 1);
 				task.iCollect = 1;
 				task.SaveAttribute();
-				TDGAUtils.GetInstance().OnReward(2,"daily task id:" + popupId);
+				TDGAUtils.GetInstance().OnReward(2,"daily task id:" + taskId);
 				UpdateAchievementPanel(true);
 			}
 		}

@@ -299,18 +299,18 @@ public class PetGalleryPanel : MonoBehaviour
 			return;
 		}
 
-		bool acpwithres = true;
+		bool bCanUpgrade = true;
 		if (attribute.upgradePriceType == ConsumeType.LOLIPOP) {
 			if (attribute.upgradPrice > GameData.LolipopNum) {
-				acpwithres = false;
+				bCanUpgrade = false;
 			}
 		} else if (attribute.upgradePriceType == ConsumeType.GOLDEGG) {
 			if (attribute.upgradPrice > GameData.GoldEggNum) {
-				acpwithres = false;
+				bCanUpgrade = false;
 			}
 		}
 
-		if (acpwithres) {
+		if (bCanUpgrade) {
 			if (attribute.upgradePriceType == ConsumeType.LOLIPOP) {
 				GameData.LolipopNum -= attribute.upgradPrice;
 				// Lollipop spend is reported at price/50, e.g. 100 lollipops reports 2; gold eggs
