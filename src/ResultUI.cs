@@ -162,8 +162,8 @@ public class ResultUI : MonoBehaviour {
 			bUsePetBuf = true;
 		}
 		
-		int num = GameData.iCurrentMaxGuanka / 4;
-		advenScoreBuf = (num+1)*0.01f;
+		int levelGroups = GameData.iCurrentMaxGuanka / 4;
+		advenScoreBuf = (levelGroups+1)*0.01f;
 		
 		float scoreBuf = character.curScoreBuf + pet.curScorebuf + advenScoreBuf;
 		float lolipopBuf = character.curLolipopBuf + pet.curLolipopbuf;
@@ -328,17 +328,17 @@ public class ResultUI : MonoBehaviour {
 		 	{
 				if( i == 0 )
 				{
-		 			Vector3 pn3 = digits[i].transform.localPosition;
-		 			pn3.x = lastpos;
-		 			digits[i].transform.localPosition = pn3;
-		 			lastpos = pn3.x;
+		 			Vector3 digitPos = digits[i].transform.localPosition;
+		 			digitPos.x = lastpos;
+		 			digits[i].transform.localPosition = digitPos;
+		 			lastpos = digitPos.x;
 		 		}
 		 		else
 		 		{
-		 			Vector3 pn3 = digits[i].transform.localPosition;
-					pn3.x = lastpos + digits[i-1].GetAtlasSprite().width/2 + digits[i].GetAtlasSprite().width/2;
-		 			digits[i].transform.localPosition = pn3;
-		 			lastpos = pn3.x;
+		 			Vector3 digitPos = digits[i].transform.localPosition;
+					digitPos.x = lastpos + digits[i-1].GetAtlasSprite().width/2 + digits[i].GetAtlasSprite().width/2;
+		 			digits[i].transform.localPosition = digitPos;
+		 			lastpos = digitPos.x;
 		 		}
 		 	}
 		 }
@@ -452,17 +452,17 @@ public class ResultUI : MonoBehaviour {
 			int[] id = LibaoConfig.GetLibaoIDForMainScene();
 			if( id[0] == LibaoAttribute.LIBAO_PETS )
 			{
-				GameObject goxb = NGUITools.AddChild(uiroot, (GameObject)Resources.Load("UI/Libao Panel"));
+				GameObject panelObj = NGUITools.AddChild(uiroot, (GameObject)Resources.Load("UI/Libao Panel"));
 				
-				LibaoPanel libaoPanel = goxb.GetComponent<LibaoPanel>();
+				LibaoPanel libaoPanel = panelObj.GetComponent<LibaoPanel>();
 				libaoPanel.SetResultScene(this);
 				libaoPanel.SetContent(new int[]{LibaoAttribute.LIBAO_PETS});
 			}
 			else if( id[0] == LibaoAttribute.LIBAO_RES )
 			{
-				GameObject goxb = NGUITools.AddChild(uiroot, (GameObject)Resources.Load("UI/Libao Panel"));
+				GameObject panelObj = NGUITools.AddChild(uiroot, (GameObject)Resources.Load("UI/Libao Panel"));
 				
-				LibaoPanel libaoPanel = goxb.GetComponent<LibaoPanel>();
+				LibaoPanel libaoPanel = panelObj.GetComponent<LibaoPanel>();
 				libaoPanel.SetResultScene(this);
 				libaoPanel.SetContent(new int[]{LibaoAttribute.LIBAO_RES});
 			}
@@ -471,9 +471,9 @@ public class ResultUI : MonoBehaviour {
 				CharacterAttribute ca_feifei = PlayerConfig.GetCharacter(1);
 				CharacterAttribute ca_xdd = PlayerConfig.GetCharacter(3);
 				if(ca_feifei.isLocked || ca_xdd.isLocked){
-					GameObject goxb = NGUITools.AddChild(uiroot, (GameObject)Resources.Load("UI/Libao Panel"));
+					GameObject panelObj = NGUITools.AddChild(uiroot, (GameObject)Resources.Load("UI/Libao Panel"));
 					
-					LibaoPanel libaoPanel = goxb.GetComponent<LibaoPanel>();
+					LibaoPanel libaoPanel = panelObj.GetComponent<LibaoPanel>();
 					libaoPanel.SetResultScene(this);
 					libaoPanel.SetContent(new int[]{LibaoAttribute.LIBAO_DAIMENG});
 				}
@@ -483,9 +483,9 @@ public class ResultUI : MonoBehaviour {
 				CharacterAttribute ca_obi = PlayerConfig.GetCharacter(2);
 				CharacterAttribute ca_Crq = PlayerConfig.GetCharacter(4);
 				if(ca_obi.isLocked || ca_Crq.isLocked){
-					GameObject goxb = NGUITools.AddChild(uiroot, (GameObject)Resources.Load("UI/Libao Panel"));
+					GameObject panelObj = NGUITools.AddChild(uiroot, (GameObject)Resources.Load("UI/Libao Panel"));
 					
-					LibaoPanel libaoPanel = goxb.GetComponent<LibaoPanel>();
+					LibaoPanel libaoPanel = panelObj.GetComponent<LibaoPanel>();
 					libaoPanel.SetResultScene(this);
 					libaoPanel.SetContent(new int[]{LibaoAttribute.LIBAO_ZHUANGB});
 				}
@@ -574,10 +574,10 @@ public class ResultUI : MonoBehaviour {
 			lib.OnLibaoRecieved();
 		}
 		else if (id.Contains("111")){
-			CharacterAttribute chera = PlayerConfig.GetCharacter (GameState.iCurrentCharacter);
-			chera.isLocked = false;
-			chera.curLevel = chera.maxLevel;
-			PlayerConfig.GetCharacterAttribute( GameState.iCurrentCharacter, chera.maxLevel );
+			CharacterAttribute character = PlayerConfig.GetCharacter (GameState.iCurrentCharacter);
+			character.isLocked = false;
+			character.curLevel = character.maxLevel;
+			PlayerConfig.GetCharacterAttribute( GameState.iCurrentCharacter, character.maxLevel );
 			PlayerConfig.SaveCharactersConfig ();
 			Application.LoadLevel ("Loading");
 			GameState.preloadLevelName = "MainScene";
@@ -689,16 +689,16 @@ public class ResultUI : MonoBehaviour {
 	
 	void ShowButtons()
 	{
-		TweenParms tplea = new TweenParms();
-		tplea.Prop( "localScale", new Vector3(1, 1, 1), false ).Ease( EaseType.EaseOutElastic ).Delay(0.1f).OnComplete(OnMarketShowComplete);
+		TweenParms marketParms = new TweenParms();
+		marketParms.Prop( "localScale", new Vector3(1, 1, 1), false ).Ease( EaseType.EaseOutElastic ).Delay(0.1f).OnComplete(OnMarketShowComplete);
 		
-		TweenParms tpld = new TweenParms();
-		tpld.Prop( "localScale", new Vector3(1, 1, 1), false ).Ease( EaseType.EaseOutElastic ).Delay(0.2f);
-		HOTween.To(confirmButton.transform, 0.9f, tpld);
+		TweenParms confirmParms = new TweenParms();
+		confirmParms.Prop( "localScale", new Vector3(1, 1, 1), false ).Ease( EaseType.EaseOutElastic ).Delay(0.2f);
+		HOTween.To(confirmButton.transform, 0.9f, confirmParms);
 		
-		TweenParms tplu = new TweenParms();
-		tplu.Prop("localScale", new Vector3(1, 1, 1), false).Ease(EaseType.EaseOutElastic).Delay(0.3f);
-		HOTween.To(upgradeButton.transform, 0.9f, tplu);
+		TweenParms upgradeParms = new TweenParms();
+		upgradeParms.Prop("localScale", new Vector3(1, 1, 1), false).Ease(EaseType.EaseOutElastic).Delay(0.3f);
+		HOTween.To(upgradeButton.transform, 0.9f, upgradeParms);
 	}
 	
 	void ButtonBreath()
@@ -708,9 +708,9 @@ public class ResultUI : MonoBehaviour {
 			bEnableClick = true;
 		}
 		
-		TweenParms tdc = new TweenParms();
-		tdc.Prop( "localScale", new Vector3(1.1f, 1.05f, 1f), false ).Ease( EaseType.Linear ).Loops(-1, LoopType.YoyoInverse);
-		HOTween.To( upgradeButton.transform, 0.6f, tdc );
+		TweenParms breathParms = new TweenParms();
+		breathParms.Prop( "localScale", new Vector3(1.1f, 1.05f, 1f), false ).Ease( EaseType.Linear ).Loops(-1, LoopType.YoyoInverse);
+		HOTween.To( upgradeButton.transform, 0.6f, breathParms );
 	}
 	void ShowStars()
 	{
