@@ -113,7 +113,7 @@ public class GameGUI : MonoBehaviour
     private UILabel  monsterBarLabel;                // 冒险模式时候上方怪物条的数量
     private string   strGemLevelCount;               //冒险模式关卡的宝石数量
     private string   strMonsterLevelCount;           //冒险模式关卡的怪物数量
-    private string s = string.Empty;                 //Shapeshift在冒险模式下的替换图片
+    private string adventureShapeShiftSprite = string.Empty;                 //Shapeshift在冒险模式下的替换图片
 	
     private GameObject qtePanel;                     // Qte 的容器面板
     private GameObject shapeShiftButton;             // shapeShiftButton变身按钮

@@ -195,19 +195,19 @@ public class LevelScene : MonoBehaviour
         Debug.Log("level button OnPaySuccess " + id);
         if (id.Contains("116"))
         {
-            LibaoAttribute sp = LibaoConfig.GetLibao(LibaoAttribute.LIBAO_RES);
-            sp.OnLibaoRecieved();
+            LibaoAttribute libao = LibaoConfig.GetLibao(LibaoAttribute.LIBAO_RES);
+            libao.OnLibaoRecieved();
         }
         else if (id.Contains("115")) // 超级解锁
         {
-            LibaoAttribute sp = LibaoConfig.GetLibao(LibaoAttribute.LIBAO_SUPER);
-            sp.OnLibaoRecieved();
+            LibaoAttribute libao = LibaoConfig.GetLibao(LibaoAttribute.LIBAO_SUPER);
+            libao.OnLibaoRecieved();
             PlayerConfig.SaveCharactersConfig();
         }
         else if (id.Contains("119"))
         {
-            LibaoAttribute sp = LibaoConfig.GetLibao(LibaoAttribute.LIBAO_PETS);
-            sp.OnLibaoRecieved();
+            LibaoAttribute libao = LibaoConfig.GetLibao(LibaoAttribute.LIBAO_PETS);
+            libao.OnLibaoRecieved();
         }
 
     }

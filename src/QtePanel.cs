@@ -295,9 +295,9 @@ public class QtePanel : MonoBehaviour
 	{
 		if(e.parms !=null)
 		{
-			Transform time = (Transform)e.parms[0];
-			Destroy(time.gameObject);
-			time = null;
+			Transform arrow = (Transform)e.parms[0];
+			Destroy(arrow.gameObject);
+			arrow = null;
 		}
 	}
 	
