@@ -109,21 +109,21 @@ public class GachaResultPanel : MonoBehaviour {
 			
 			// The name, class and image come from the level-specific attribute, while the skill
 			// text comes from the base pet record.
-			PetAttribute stuffAttri = PlayerConfig.GetPetAttribute(attri.id,attri.level);
-			petItemName.GetComponent<UILabel>().text = stuffAttri.displayName;
+			PetAttribute levelAttri = PlayerConfig.GetPetAttribute(attri.id,attri.level);
+			petItemName.GetComponent<UILabel>().text = levelAttri.displayName;
 			petSkillDesp.GetComponent<UILabel>().text = attri.bufDesp;
 			// Checked in the order a, b, c, s and the first match wins. A class string matching
 			// none of them keeps whatever sprite was set before.
-			if(stuffAttri.classStr.Contains("a")){
+			if(levelAttri.classStr.Contains("a")){
 				petClass.GetComponent<UISprite>().spriteName = "chongwu_class_a";
-			}else if(stuffAttri.classStr.Contains("b")){
+			}else if(levelAttri.classStr.Contains("b")){
 				petClass.GetComponent<UISprite>().spriteName = "chongwu_class_b";
-			}else if(stuffAttri.classStr.Contains("c")){
+			}else if(levelAttri.classStr.Contains("c")){
 				petClass.GetComponent<UISprite>().spriteName = "chongwu_class_c";
-			}else if(stuffAttri.classStr.Contains("s")){
+			}else if(levelAttri.classStr.Contains("s")){
 				petClass.GetComponent<UISprite>().spriteName = "chongwu_class_s";
 			}
-			petIcon.GetComponent<UISprite>().spriteName = "zj_"+stuffAttri.imagename;
+			petIcon.GetComponent<UISprite>().spriteName = "zj_"+levelAttri.imagename;
 			
 			// Only the bag button is wired here. OnUseButtonClick is never attached in this
 			// method.
