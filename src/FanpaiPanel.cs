@@ -308,10 +308,10 @@ public class FanpaiPanel : MonoBehaviour {
 	
 	private void AssignRestCard(GameObject btn)
 	{
-		int type = Get(restCardFactor);
-		if(type == (int)FlipCardGoods.FIRST_LOLIPOP)
+		int type = GetRandomIndex(restCardFactor);
+		if(type == FlipCardGoods.FIRST_LOLIPOP)
 		{
-			int id = Get (secondLolipopFactor);
+			int id = GetRandomIndex (secondLolipopFactor);
 			int lolipopCount = secondLolipopCount[id];
 			Debug.Log ("rest lolipop id count "+id+" "+lolipopCount);
 			UpdateCard(btn,type,-1,lolipopCount);
@@ -330,10 +330,10 @@ public class FanpaiPanel : MonoBehaviour {
 			}
 			
 		}
-		else if(type == (int)FlipCardGoods.FIRST_GOLDEGG)
+		else if(type == FlipCardGoods.FIRST_GOLDEGG)
 		{
 			
-			int id = Get(secondGoldFactor);
+			int id = GetRandomIndex(secondGoldFactor);
 			int goldeggCount = secondGoldEggCount[id];
 			Debug.Log ("rest gold id count "+id+" "+goldeggCount);
 			UpdateCard(btn,type,-1,goldeggCount);
@@ -352,10 +352,10 @@ public class FanpaiPanel : MonoBehaviour {
 			}
 			
 		}
-		else if(type ==  (int)FlipCardGoods.FIRST_POWERUP)
+		else if(type ==  FlipCardGoods.FIRST_POWERUP)
 		{
 			
-			int powertype = Get(secondPowerupFactor);
+			int powertype = GetRandomIndex(secondPowerupFactor);
 			Debug.Log ("rest powerup type "+powertype);
 			UpdateCard(btn,type,powertype+1,1);
 			
@@ -372,10 +372,10 @@ public class FanpaiPanel : MonoBehaviour {
 				card3Goods.powerlst.Add(powertype+1);
 			}
 		}
-		else if(type == (int)FlipCardGoods.FIRST_PET)
+		else if(type == FlipCardGoods.FIRST_PET)
 		{
 			
-			int petid = Get(secondPetFactor);
+			int petid = GetRandomIndex(secondPetFactor);
 			Debug.Log ("rest pet id "+petid);
 			UpdateCard(btn,type,petid,1);
 			
@@ -396,10 +396,10 @@ public class FanpaiPanel : MonoBehaviour {
 	
 	private void AssignFisrtCard(GameObject btn)
 	{
-		int type = Get(firstCardFactor);
-		if(type == (int)FlipCardGoods.FIRST_LOLIPOP)
+		int type = GetRandomIndex(firstCardFactor);
+		if(type == FlipCardGoods.FIRST_LOLIPOP)
 		{
-			int id = Get (firstLolipopFactor);
+			int id = GetRandomIndex (firstLolipopFactor);
 			int lolipopCount = firstLolipopCount[id];
 			Debug.Log ("first lolipop id count "+id+" "+lolipopCount);
 			UpdateCard(btn,type,-1,lolipopCount);
@@ -418,10 +418,10 @@ public class FanpaiPanel : MonoBehaviour {
 			}
 			
 		}
-		else if(type == (int)FlipCardGoods.FIRST_GOLDEGG)
+		else if(type == FlipCardGoods.FIRST_GOLDEGG)
 		{
 			
-			int id = Get(firstGoldEggFactor);
+			int id = GetRandomIndex(firstGoldEggFactor);
 			int goldeggCount = firstGoldEggCount[id];
 			Debug.Log ("first goldegg id count "+id+" "+goldeggCount);
 			UpdateCard(btn,type,-1,goldeggCount);
@@ -439,10 +439,10 @@ public class FanpaiPanel : MonoBehaviour {
 				card3Goods.goldegg = goldeggCount;
 			}
 		}
-		else if(type ==  (int)FlipCardGoods.FIRST_POWERUP)
+		else if(type ==  FlipCardGoods.FIRST_POWERUP)
 		{
 			
-			int powertype = Get(firstPowerupFactor);
+			int powertype = GetRandomIndex(firstPowerupFactor);
 			Debug.Log ("first powerup type "+powertype);
 			UpdateCard(btn,type,powertype+1,1);
 			
@@ -459,10 +459,10 @@ public class FanpaiPanel : MonoBehaviour {
 				card3Goods.powerlst.Add(powertype+1);
 			}
 		}
-		else if(type == (int)FlipCardGoods.FIRST_PET)
+		else if(type == FlipCardGoods.FIRST_PET)
 		{
 			
-			int petid = Get(firstPetFactor);
+			int petid = GetRandomIndex(firstPetFactor);
 			UpdateCard(btn,type,petid,1);
 			Debug.Log ("first pet id "+petid);
 			if(btn.name.Equals("Card1"))
@@ -482,44 +482,44 @@ public class FanpaiPanel : MonoBehaviour {
 	
 	private void UpdateCard(GameObject card, int type,int subtype, int count)
 	{
-		if(type == (int)FlipCardGoods.FIRST_LOLIPOP)
+		if(type == FlipCardGoods.FIRST_LOLIPOP)
 		{
 			card.transform.FindChild("front/Icon").GetComponent<UISprite>().spriteName = "fc_lolipop";
 			card.transform.FindChild("front/Name").GetComponent<UILabel>().text = "棒棒糖";
 			card.transform.FindChild("front/Count").GetComponent<UILabel>().text = "X"+count.ToString();
 		}
-		else if(type == (int)FlipCardGoods.FIRST_GOLDEGG)
+		else if(type == FlipCardGoods.FIRST_GOLDEGG)
 		{
 			card.transform.FindChild("front/Icon").GetComponent<UISprite>().spriteName = "fc_goldegg";
 			card.transform.FindChild("front/Name").GetComponent<UILabel>().text = "金蛋";
 			card.transform.FindChild("front/Count").GetComponent<UILabel>().text = "X"+count.ToString();
 		}
-		else if(type ==  (int)FlipCardGoods.FIRST_POWERUP)
+		else if(type ==  FlipCardGoods.FIRST_POWERUP)
 		{
 			PowerupItemAttribute power = PlayerConfig.GetPowerupItem(subtype);
 			string str = string.Empty;
 			string spriteName = string.Empty;
-			if(subtype == 2)
+			if(subtype == PowerupItemAttribute.POWERUP_KAIJUCHONGCI)
 			{
 				str = "开局冲刺";
 				spriteName  = "fc_kaiju";
 			}
-			else if(subtype == 3)
+			else if(subtype == PowerupItemAttribute.POWERUP_SIWANGCHONGCI)
 			{
 				str = "死亡冲刺";
 				spriteName = "fc_end_chongci";
 			}
-			else if(subtype == 1)
+			else if(subtype == PowerupItemAttribute.POWERUP_EXTRABLOOD)
 			{
 				str = "额外血量";
 				spriteName = "fc_extrablood";
 			}
-			else if(subtype == 4)
+			else if(subtype == PowerupItemAttribute.POWERUP_CLEARENEMY)
 			{
 				str = "磁铁";
 				spriteName = "fc_citie";
 			}
-			else if(subtype == 5)
+			else if(subtype == PowerupItemAttribute.POWERUP_XUEPING)
 			{
 				str  = "血瓶";
 				spriteName = "fc_xueping";
@@ -528,7 +528,7 @@ public class FanpaiPanel : MonoBehaviour {
 			card.transform.FindChild("front/Name").GetComponent<UILabel>().text = str;
 			card.transform.FindChild("front/Count").GetComponent<UILabel>().text = "X1";
 		}
-		else if(type == (int)FlipCardGoods.FIRST_PET)
+		else if(type == FlipCardGoods.FIRST_PET)
 		{
 			PetAttribute pet = PlayerConfig.GetPet(subtype);
 			card.transform.FindChild("front/Icon").GetComponent<UISprite>().spriteName = "fc_"+pet.imagename;
@@ -792,17 +792,17 @@ public class FanpaiPanel : MonoBehaviour {
 		AnyPaySDK.PayToolkit.GetInstance().Pay(AnyPaySDK.ProductName.LinquAll, objStr+"121", string.Empty);
 	}
 	
-	public static float Sum(float[] value, int index)
+	public static float Sum(float[] value, int count)
 	{
 		float sum = 0;
-		for(int i=0; i<index; i++)
+		for(int i=0; i<count; i++)
 		{
 			sum = sum+value[i];
 		}
 		return sum;
 	}
 	
-	private static int Get(float[] prob)
+	private static int GetRandomIndex(float[] prob)
 	{
 		int id = 0;
 		int total = (int)(Sum(prob, prob.Length) * 1000);

@@ -113,7 +113,7 @@ public class GameGUI : MonoBehaviour
     private UILabel  monsterBarLabel;                // 冒险模式时候上方怪物条的数量
     private string   strGemLevelCount;               //冒险模式关卡的宝石数量
     private string   strMonsterLevelCount;           //冒险模式关卡的怪物数量
-    private string s = string.Empty;                 //Shapeshift在冒险模式下的替换图片
+    private string adventureShapeShiftSprite = string.Empty;                 //Shapeshift在冒险模式下的替换图片
 	
     private GameObject qtePanel;                     // Qte 的容器面板
     private GameObject shapeShiftButton;             // shapeShiftButton变身按钮
@@ -525,7 +525,7 @@ public class GameGUI : MonoBehaviour
 
     bool ShouldProcessTouch(int fingerIndex, Vector2 position)
     {
-        bool ret = !(position.x >= rectPauseRect.xMin && 
+        return !(position.x >= rectPauseRect.xMin && 
                         position.x <= rectPauseRect.xMax && 
                         position.y <= rectPauseRect.yMax && 
                         position.y >= rectPauseRect.yMin ||
@@ -537,8 +537,6 @@ public class GameGUI : MonoBehaviour
                         position.x <= rectXuepingRect.xMax &&
                         position.y <= rectXuepingRect.yMax &&
                         position.y >= rectXuepingRect.yMin);
-        
-        return ret;
     }
 
     public bool IsInButtonRect(int buttonType, FingerDownEvent e)
