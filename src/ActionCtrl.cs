@@ -1854,7 +1854,7 @@ public class ActionCtrl : MonoBehaviour
         if (runner != null && runner.IsInSiwangChongci() == false)
         {
             GameObject go = GameObject.Find("UI Root");
-            GameObject prefab = (GameObject) NGUITools.AddChild(go, (GameObject) Resources.Load("UI/wenzi/oye"));
+            GameObject prefab = NGUITools.AddChild(go, (GameObject) Resources.Load("UI/wenzi/oye"));
             prefab.transform.localPosition = Vector3.zero;
             prefab.transform.localEulerAngles = new Vector3(0, 180, 10);
             prefab.transform.localScale = new Vector3(1000, 1000, 1000);
@@ -2513,7 +2513,7 @@ public class ActionCtrl : MonoBehaviour
     
     public void GameOverSprintEnd()
     {
-        ((Runner) runner).rigidbody.constraints |= RigidbodyConstraints.FreezePositionX;
+        runner.rigidbody.constraints |= RigidbodyConstraints.FreezePositionX;
         // Setting the flag then toggling it always leaves FreezePositionY cleared, whatever its
         // earlier state.
         this.rigidbody.constraints |= RigidbodyConstraints.FreezePositionY;

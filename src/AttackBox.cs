@@ -306,7 +306,7 @@ public class AttackBox : MonoBehaviour
 		if (e.parms != null) {
 			// The OnComplete parameter is the anchor transform, passed as element 0 of the parms
 			// array.
-			Transform other = (Transform)((object[])e.parms) [0];
+			Transform other = (Transform)e.parms [0];
 			Destroy (other.gameObject);
 		
 		}

@@ -463,7 +463,7 @@ public class IronTiger : MonoBehaviour
 	{
 		if(e.parms != null)
 		{
-			Transform other = (Transform)((object[])e.parms)[0];
+			Transform other = (Transform)e.parms[0];
 			Destroy(other.gameObject);
 		}
 	}

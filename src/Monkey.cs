@@ -379,7 +379,7 @@ public class Monkey : MonoBehaviour
 		{
 			// HOTween hands the OnComplete argument back as an object array; index 0 is the
 			// transform.
-			Transform other = (Transform)((object[])e.parms)[0];
+			Transform other = (Transform)e.parms[0];
 			Destroy(other.gameObject);
 		}
 	}
