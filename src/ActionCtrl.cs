@@ -1782,8 +1782,7 @@ public class ActionCtrl : MonoBehaviour
         float newX = Mathf.Round(convertThis.x);
         float newY = Mathf.Round(convertThis.y);
         float newZ = Mathf.Round(convertThis.z);
-        Vector3 newVector3 = new Vector3(newX, newY, newZ);
-        return newVector3;
+        return new Vector3(newX, newY, newZ);
     }
     
     private string ReturnSide(Vector3 side)
@@ -2108,9 +2107,7 @@ public class ActionCtrl : MonoBehaviour
 
     private bool SpecialCase()
     {
-        bool res = false;
-        res = runner.IsStated(RunnerState.Sprint);
-        return res;
+        return runner.IsStated(RunnerState.Sprint);
     }
     
     private void RegisterEventListener()

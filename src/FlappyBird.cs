@@ -187,8 +187,7 @@ public class FlappyBird : MonoBehaviour {
 		float newX = Mathf.Round (convertThis.x);
 		float newY = Mathf.Round (convertThis.y);
 		float newZ = Mathf.Round (convertThis.z);
-		Vector3 newVector3 = new Vector3 (newX, newY, newZ);
-		return newVector3;
+		return new Vector3 (newX, newY, newZ);
 	}
 	
 	string ReturnSide(Vector3 side) {

@@ -317,8 +317,7 @@ public class Monkey : MonoBehaviour
 		float rX = Mathf.Round(convertThis.x);
 		float rY = Mathf.Round(convertThis.y);
 		float rZ = Mathf.Round(convertThis.z);
-		Vector3 ret = new Vector3(rX, rY, rZ);
-		return ret;
+		return new Vector3(rX, rY, rZ);
 	}
 	
 	//基于collision.normal的良好方法，Vector3.up,Vector3.down什么的。
