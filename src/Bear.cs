@@ -365,15 +365,15 @@ public class Bear : MonoBehaviour
         Destroy(gameObject);
 
         runner.gameObject.SetActive(true);
-        var runnerXPos = transform.position;
-        runner.position = runnerXPos + new Vector3(0, 0.5f, 0);
+        var lastPosition = transform.position;
+        runner.position = lastPosition + new Vector3(0, 0.5f, 0);
 	    runner.GetComponent<Runner>().SubState(RunnerState.Bear);
         platformManager.GetComponent<PlatformGenerator>().SetRunner(runner.gameObject);
         GameEventManager.TriggerSlowDown(10f);
         Camera.main.GetComponent<CameraTrack>().Target = runner;
 
-        Object image = Resources.Load("Beasts/effect_disappear");
-        GameObject efx = (GameObject)Object.Instantiate(image);
+        Object prefab = Resources.Load("Beasts/effect_disappear");
+        GameObject efx = (GameObject)Object.Instantiate(prefab);
         efx.transform.parent = runner;
         efx.transform.localPosition = new Vector3(0.1f, 0.1f, 0);
         efx.transform.localEulerAngles = new Vector3(0, 270, 0);

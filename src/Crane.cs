@@ -47,8 +47,8 @@ public class Crane : MonoBehaviour
         platformManager = GameObject.FindWithTag(TagManager.PlatformManager);
         platformManager.GetComponent<PlatformGenerator>().SetRunner(gameObject);
 
-        Object image = Resources.Load("Animations/bgSpeedUp");
-        bgSpeedUp = (GameObject)Object.Instantiate(image);
+        Object prefab = Resources.Load("Animations/bgSpeedUp");
+        bgSpeedUp = (GameObject)Object.Instantiate(prefab);
         bgSpeedUp.transform.parent = Camera.main.transform;
         var cameraPos = Camera.main.transform.position;
         cameraPos.z = transform.position.z;
@@ -164,10 +164,10 @@ public class Crane : MonoBehaviour
             particleTransform.position = this.transform.position;
             particleTransform.localEulerAngles = new Vector3(0, 180f, 0);
 
-            PetAttribute conf = PlayerConfig.GetPet(PlayerConfig.iCurUsedPet);
+            PetAttribute pet = PlayerConfig.GetPet(PlayerConfig.iCurUsedPet);
             // Each candy gives 1 plus the pet's extra gems, cut to an int; an extra of 2.7 gives
             // 3.
-            int lollipopNum = 1 + (int)conf.curExtraGem;
+            int lollipopNum = 1 + (int)pet.curExtraGem;
             GameData.LolipopPerGame += lollipopNum;
 			GameData.GemPerGame ++;
         }
@@ -246,8 +246,8 @@ public class Crane : MonoBehaviour
         platformManager.GetComponent<PlatformGenerator>().SetRunner(runner.gameObject);
         Camera.main.GetComponent<CameraTrack>().Target = runner;
 
-        Object image = Resources.Load("Beasts/effect_disappear");
-        GameObject efx = (GameObject)Object.Instantiate(image);
+        Object prefab = Resources.Load("Beasts/effect_disappear");
+        GameObject efx = (GameObject)Object.Instantiate(prefab);
         efx.transform.parent = runner;
         efx.transform.localPosition = new Vector3(0.1f, 0.1f, 0);
         efx.transform.localEulerAngles = new Vector3(0, 270, 0);

@@ -328,8 +328,8 @@ public class Deer : MonoBehaviour {
 	private void DestroyOther(TweenEvent e) {
 		// The parms array is the one passed to OnComplete in OnImpact.
 		if (e.parms != null) {
-			Transform Other = (Transform)e.parms[0];
-			Destroy(Other.gameObject);
+			Transform other = (Transform)e.parms[0];
+			Destroy(other.gameObject);
 		}
 	}
 }

@@ -67,10 +67,10 @@ public class IronTiger : MonoBehaviour
 		Camera.main.GetComponent<CameraTrack>().Target = transform;
 		
 		//计时
-		Timer t = TimerManager.GetInstance().CreateTimer(duration, TimerType.Once, -1);
-		timerId = t.timerId;
-		t.Tick += StopShapeShifting;
-		t.Start();
+		Timer timer = TimerManager.GetInstance().CreateTimer(duration, TimerType.Once, -1);
+		timerId = timer.timerId;
+		timer.Tick += StopShapeShifting;
+		timer.Start();
 		
 		GameEventManager.TriggerSpeedUp(8);
 		
@@ -117,15 +117,15 @@ public class IronTiger : MonoBehaviour
 				float normalTime = animRun.normalizedTime;
 				// Keeps only the fractional part, because a looping clip's normalizedTime keeps
 				// growing past 1.
-				float t = normalTime - Mathf.Floor(normalTime);
-				Debug.Log("tiger ShakeCameratime " + t);
-				if(footIdx != 1 && t > 0.34f && t < 0.36f)
+				float phase = normalTime - Mathf.Floor(normalTime);
+				Debug.Log("tiger ShakeCameratime " + phase);
+				if(footIdx != 1 && phase > 0.34f && phase < 0.36f)
 				{
 					footIdx = 1;
 					DoShake();
 					SoundManager.PlayBearFootSound();
 				}
-				else if(footIdx != 2 && t < 0.92f && t > 0.89)
+				else if(footIdx != 2 && phase < 0.92f && phase > 0.89)
 				{
 					footIdx = 2;
 					DoShake();
@@ -135,15 +135,15 @@ public class IronTiger : MonoBehaviour
 			else if(gameObject.name.Contains("IronTiger"))//tiger
 			{
 				float normalTime = animRun.normalizedTime;
-				float t = normalTime - Mathf.Floor(normalTime);
+				float phase = normalTime - Mathf.Floor(normalTime);
 				// One step a loop: footIdx is set in the 0.5 to 0.6 window and cleared outside it.
-				if(footIdx != 1 && t > 0.5f && t < 0.6f)
+				if(footIdx != 1 && phase > 0.5f && phase < 0.6f)
 				{
 					footIdx = 1;
 					DoShakeTiger();
 					SoundManager.PlayBearFootSound();
 				}
-				else if(t <= 0.5f || t >= 0.6f)
+				else if(phase <= 0.5f || phase >= 0.6f)
 				{
 					footIdx = 0;
 				}
@@ -188,9 +188,9 @@ public class IronTiger : MonoBehaviour
 	{
 		if( !isGameOver && canMove)
 		{
-			Vector3 v = rigidbody.velocity;
-			v.x = baseVelocity;
-			rigidbody.velocity = v;
+			Vector3 velocity = rigidbody.velocity;
+			velocity.x = baseVelocity;
+			rigidbody.velocity = velocity;
 		}
 		// Force equals mass times acceleration, so gravityFactor 1 adds another 9.8 on top of any
 		// Rigidbody gravity.
@@ -202,9 +202,9 @@ public class IronTiger : MonoBehaviour
 	{
 		if(isGameOver)
 			return;
-		string s = SideOfCube(other);
+		string side = SideOfCube(other);
 		// Landing on any top surface ends the jump so the next tap can jump again.
-		if(s == "up" && isJumping)
+		if(side == "up" && isJumping)
 		{
 			isJumping = false;
 		}
@@ -212,13 +212,13 @@ public class IronTiger : MonoBehaviour
 		{
 			// A hit on the back face means a ground block is in front: the beast stops and the
 			// block is kept for Jump to pass through.
-			if(s == "back")
+			if(side == "back")
 			{
 				canMove = false;
 				frontCollider = other;
 				rigidbody.velocity = Vector3.zero;
 			}
-			else if(s == "up" && !isGameOver)
+			else if(side == "up" && !isGameOver)
 			{
 				canMove = true;
 				animation.CrossFade(animRun.name);
@@ -226,11 +226,11 @@ public class IronTiger : MonoBehaviour
 		}
 		else if(!other.collider.CompareTag(TagManager.Untagged))
 		{
-			if( s == "up")		//踩死小动物
+			if( side == "up")		//踩死小动物
 			{
 				Destroy(other.gameObject);
-				Transform t = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
-				t.position = other.collider.bounds.center + new Vector3(0, 0.1f, -other.collider.bounds.size.x*0.5f);
+				Transform baozha = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
+				baozha.position = other.collider.bounds.center + new Vector3(0, 0.1f, -other.collider.bounds.size.x*0.5f);
 				other.collider.enabled = false;
 				SoundManager.PlayExposionSound();
 			}
@@ -254,15 +254,15 @@ public class IronTiger : MonoBehaviour
 		{	//隐藏然后让生成器销毁			
 			other.gameObject.SetActive(false);
 			//显示获得糖果的特效
-			Transform t = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("xingxing");
-			t.position = transform.position;
-			t.localEulerAngles = new Vector3(0, 180, 0);
+			Transform xingxing = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("xingxing");
+			xingxing.position = transform.position;
+			xingxing.localEulerAngles = new Vector3(0, 180, 0);
 			
 			//改变糖果数
-			PetAttribute pa = PlayerConfig.GetPet(PlayerConfig.iCurUsedPet);
+			PetAttribute pet = PlayerConfig.GetPet(PlayerConfig.iCurUsedPet);
 			// The pet's extra value is truncated, so 1.9 gives 1 + 1 = 2 per candy.
-			int a = 1 + (int)(pa.curExtraGem);
-			GameData.LolipopPerGame += a;
+			int quantity = 1 + (int)(pet.curExtraGem);
+			GameData.LolipopPerGame += quantity;
 			GameData.GemPerGame ++ ;
 		}
 	}
@@ -311,8 +311,8 @@ public class IronTiger : MonoBehaviour
 		GameEventManager.TriggerStopShapeShifting("tiger");
 		gameObject.SetActive(false);
 		runner.gameObject.SetActive(true);
-		Vector3 v = transform.position;
-		runner.position = v + new Vector3(0, 0.5f, 0);
+		Vector3 lastPosition = transform.position;
+		runner.position = lastPosition + new Vector3(0, 0.5f, 0);
 		// Both substates are removed because this script is used for both the tiger and the bear.
 		runner.GetComponent<Runner>().SubState(RunnerState.Tiger);
 		runner.GetComponent<Runner>().SubState(RunnerState.Bear);
@@ -324,13 +324,13 @@ public class IronTiger : MonoBehaviour
 		
 		Camera.main.GetComponent<CameraTrack>().Target = runner;
 		//Runner的粒子效果挪过来显示   变身完成了特效
-		GameObject o;
-		UnityEngine.Object a = Resources.Load("Beasts/effect_disappear");
-		o = (GameObject)Instantiate(a);
-		o.transform.parent = runner;
-		o.transform.localPosition = new Vector3(0.1f, 0.1f, 0);
-		o.transform.localEulerAngles = new Vector3(0f, 270f, 0);
-		a = null;
+		GameObject effect;
+		UnityEngine.Object prefab = Resources.Load("Beasts/effect_disappear");
+		effect = (GameObject)Instantiate(prefab);
+		effect.transform.parent = runner;
+		effect.transform.localPosition = new Vector3(0.1f, 0.1f, 0);
+		effect.transform.localEulerAngles = new Vector3(0f, 270f, 0);
+		prefab = null;
 		
 		Destroy(gameObject);
 	}
@@ -350,8 +350,8 @@ public class IronTiger : MonoBehaviour
 			Physics.IgnoreLayerCollision(gameObject.layer, frontCollider.gameObject.layer, true);
 		}
 		
-		float v = baseVelocity;
-		rigidbody.velocity = new Vector3(v, Vy, 0);
+		float velocityX = baseVelocity;
+		rigidbody.velocity = new Vector3(velocityX, Vy, 0);
 		
 		SoundManager.PlayJump();
 		animation.CrossFade(animJump.name);
@@ -366,10 +366,10 @@ public class IronTiger : MonoBehaviour
 	{
 		isGameOver = true;
 		
-		Timer t = TimerManager.GetInstance().GetTimer(timerId);
-		if(t != null && !t.IsStop())
+		Timer timer = TimerManager.GetInstance().GetTimer(timerId);
+		if(timer != null && !timer.IsStop())
 		{
-			t.Stop();
+			timer.Stop();
 		}
 		GameEventManager.UnregisterAll();
 	}
@@ -384,9 +384,9 @@ public class IronTiger : MonoBehaviour
 	/// </summary>
 	string SideOfCube(UnityEngine.Collision col)
 	{
-		ContactPoint tempPoint = col.contacts[0];
+		ContactPoint contact = col.contacts[0];
 		
-		Vector3 worldNormal = tempPoint.normal;
+		Vector3 worldNormal = contact.normal;
 		//Transforms a direction from world space to local space
 		Vector3 localNormal = transform.InverseTransformDirection(worldNormal);
 		
@@ -409,33 +409,33 @@ public class IronTiger : MonoBehaviour
 	//基于collision.normal的良好方法，Vector3.up,Vector3.down什么的。
 	string ReturnSide(Vector3 side)
 	{
-		string s = string.Empty;
+		string direction = string.Empty;
 		if(side == Vector3.down)
 		{
-			s = "down";
+			direction = "down";
 		}
 		else if(side == Vector3.up)
 		{
-			s = "up";
+			direction = "up";
 		}
 		else if(side == Vector3.back)
 		{
-			s = "back";
+			direction = "back";
 		}
 		else if(side == Vector3.forward)
 		{
-			s = "front";
+			direction = "front";
 		}
 		else if(side == Vector3.left)
 		{
-			s = "left";
+			direction = "left";
 		}
 		else if(side == Vector3.right)
 		{
-			s = "right";
+			direction = "right";
 		}
 		
-		return s;
+		return direction;
 	}
 	#endregion	
 	
@@ -444,13 +444,13 @@ public class IronTiger : MonoBehaviour
 		//关闭小动物的碰撞器
 		other.collider.enabled = false;
 
-		GameObject o;
+		GameObject effect;
 		//碰撞瞬间的特效	
-		UnityEngine.Object a = Resources.Load("Beasts/pengzhuang");
-		o = (GameObject)Instantiate(a);
+		UnityEngine.Object prefab = Resources.Load("Beasts/pengzhuang");
+		effect = (GameObject)Instantiate(prefab);
 		// Offsets the effect by this body's z size along x and its x size along negative z.
-		o.transform.position = other.position + new Vector3(collider.bounds.size.z, 0, -collider.bounds.size.x);
-		a = null;
+		effect.transform.position = other.position + new Vector3(collider.bounds.size.z, 0, -collider.bounds.size.x);
+		prefab = null;
 		
 		// Relative tween: the hit object flies 10 right and 6 up while spinning ten turns over one
 		// second, then is destroyed.

@@ -65,10 +65,10 @@ public class Monkey : MonoBehaviour
 		
 		Camera.main.GetComponent<CameraTrack>().Target = transform;
 		
-		Timer t = TimerManager.GetInstance().CreateTimer(duration, TimerType.Once, -1);
-		timerId = t.timerId;
-		t.Tick += StopShapeShifting;
-		t.Start();
+		Timer timer = TimerManager.GetInstance().CreateTimer(duration, TimerType.Once, -1);
+		timerId = timer.timerId;
+		timer.Tick += StopShapeShifting;
+		timer.Start();
 		
 		platformManager = GameObject.FindWithTag(TagManager.PlatformManager);
 		platformManager.GetComponent<PlatformGenerator>().SetRunner(gameObject);
@@ -111,9 +111,9 @@ public class Monkey : MonoBehaviour
 	{
 		if( !isGameOver && canMove)
 		{
-			Vector3 v = rigidbody.velocity;
-			v.x = baseVelocity;
-			rigidbody.velocity = v;
+			Vector3 velocity = rigidbody.velocity;
+			velocity.x = baseVelocity;
+			rigidbody.velocity = velocity;
 		}
 		gravity = gravityAcceleration * rigidbody.mass * gravityFactor;
 		rigidbody.AddForce(0, gravity, 0);
@@ -126,20 +126,20 @@ public class Monkey : MonoBehaviour
 		if(isGameOver)
 			return;
 		// An empty side means a diagonal contact, which none of the branches below handle.
-		string s = SideOfCube(other);
-		if(s == "up" && isJumping)
+		string side = SideOfCube(other);
+		if(side == "up" && isJumping)
 		{
 			isJumping = false;
 		}
 		if(other.collider.CompareTag(TagManager.Ground))// touch ground
 		{
-			if(s == "back")
+			if(side == "back")
 			{
 				canMove = false;
 				frontCollider = other;
 				rigidbody.velocity = Vector3.zero;
 			}
-			else if(s == "up" && !isGameOver)
+			else if(side == "up" && !isGameOver)
 			{
 				canMove = true;
 				animation.CrossFade(animRun.name);
@@ -148,11 +148,11 @@ public class Monkey : MonoBehaviour
 		else if(!other.collider.CompareTag(TagManager.Untagged))
 		{
 			//碰撞到障碍物
-			if( s == "up")		//踩死小动物
+			if( side == "up")		//踩死小动物
 			{
 				Destroy(other.gameObject);
-				Transform t = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
-				t.position = other.collider.bounds.center + new Vector3(0, 0.1f, -other.collider.bounds.size.x*0.5f);
+				Transform baozha = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("baozha");
+				baozha.position = other.collider.bounds.center + new Vector3(0, 0.1f, -other.collider.bounds.size.x*0.5f);
 				other.collider.enabled = false;
 				SoundManager.PlayExposionSound();
 
@@ -178,14 +178,14 @@ public class Monkey : MonoBehaviour
 		{	//隐藏然后让生成器销毁			
 			other.gameObject.SetActive(false);
 			//显示获得糖果的特效
-			Transform t = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("xingxing");
-			t.position = transform.position;
-			t.localEulerAngles = new Vector3(0, 180, 0);
+			Transform xingxing = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("xingxing");
+			xingxing.position = transform.position;
+			xingxing.localEulerAngles = new Vector3(0, 180, 0);
 			
 			//改变糖果数
-			PetAttribute pa = PlayerConfig.GetPet(PlayerConfig.iCurUsedPet);
-			int a = 1 + (int)(pa.curExtraGem);
-			GameData.LolipopPerGame += a;
+			PetAttribute pet = PlayerConfig.GetPet(PlayerConfig.iCurUsedPet);
+			int quantity = 1 + (int)(pet.curExtraGem);
+			GameData.LolipopPerGame += quantity;
 			GameData.GemPerGame ++ ;
 		}
 	}
@@ -231,8 +231,8 @@ public class Monkey : MonoBehaviour
 		GameEventManager.TriggerStopShapeShifting("monkey");
 		gameObject.SetActive(false);
 		runner.gameObject.SetActive(true);
-		Vector3 v = transform.position;
-		runner.position = v + new Vector3(0, 0.5f, 0);	
+		Vector3 lastPosition = transform.position;
+		runner.position = lastPosition + new Vector3(0, 0.5f, 0);	
 		runner.GetComponent<Runner>().SubState(RunnerState.Monkey);
 		runner.rigidbody.isKinematic = false;
 	
@@ -242,12 +242,12 @@ public class Monkey : MonoBehaviour
 		
 		Camera.main.GetComponent<CameraTrack>().Target = runner;
 		//Runner的粒子效果挪过来显示   变身完成了特效
-		UnityEngine.Object a = Resources.Load("Beasts/effect_disappear");
-		GameObject o = (GameObject)Instantiate(a);
-		o.transform.parent = runner;
-		o.transform.localPosition = new Vector3(0.1f, 0.1f, 0);
-		o.transform.localEulerAngles = new Vector3(0f, 270f, 0);
-		a = null;
+		UnityEngine.Object prefab = Resources.Load("Beasts/effect_disappear");
+		GameObject effect = (GameObject)Instantiate(prefab);
+		effect.transform.parent = runner;
+		effect.transform.localPosition = new Vector3(0.1f, 0.1f, 0);
+		effect.transform.localEulerAngles = new Vector3(0f, 270f, 0);
+		prefab = null;
 		
 		Destroy(gameObject);
 	}
@@ -265,8 +265,8 @@ public class Monkey : MonoBehaviour
 			Physics.IgnoreLayerCollision(gameObject.layer, frontCollider.gameObject.layer, true);
 		}
 		
-		float v = baseVelocity;
-		rigidbody.velocity = new Vector3(v, Vy, 0);
+		float velocityX = baseVelocity;
+		rigidbody.velocity = new Vector3(velocityX, Vy, 0);
 		
 		SoundManager.PlayJump();
 		// Play restarts the jump clip at once, while the tiger cross-fades into it.
@@ -283,10 +283,10 @@ public class Monkey : MonoBehaviour
 	{
 		isGameOver = true;
 		
-		Timer t = TimerManager.GetInstance().GetTimer(timerId);
-		if(t != null && !t.IsStop())
+		Timer timer = TimerManager.GetInstance().GetTimer(timerId);
+		if(timer != null && !timer.IsStop())
 		{
-			t.Stop();
+			timer.Stop();
 		}
 		GameEventManager.UnregisterAll();
 	}
@@ -301,9 +301,9 @@ public class Monkey : MonoBehaviour
 	string SideOfCube(UnityEngine.Collision col)
 	{
 		// Throws if the collision has no contacts.
-		ContactPoint tempPoint = col.contacts[0];
+		ContactPoint contact = col.contacts[0];
 		
-		Vector3 worldNormal = tempPoint.normal;
+		Vector3 worldNormal = contact.normal;
 		//Transforms a direction from world space to local space
 		Vector3 localNormal = transform.InverseTransformDirection(worldNormal);
 		
@@ -323,33 +323,33 @@ public class Monkey : MonoBehaviour
 	//基于collision.normal的良好方法，Vector3.up,Vector3.down什么的。
 	string ReturnSide(Vector3 side)
 	{
-		string s = string.Empty;
+		string direction = string.Empty;
 		if(side == Vector3.down)
 		{
-			s = "down";
+			direction = "down";
 		}
 		else if(side == Vector3.up)
 		{
-			s = "up";
+			direction = "up";
 		}
 		else if(side == Vector3.back)
 		{
-			s = "back";
+			direction = "back";
 		}
 		else if(side == Vector3.forward)
 		{
-			s = "front";
+			direction = "front";
 		}
 		else if(side == Vector3.left)
 		{
-			s = "left";
+			direction = "left";
 		}
 		else if(side == Vector3.right)
 		{
-			s = "right";
+			direction = "right";
 		}
 		
-		return s;
+		return direction;
 	}
 	#endregion
 	
@@ -358,15 +358,15 @@ public class Monkey : MonoBehaviour
 	{
 		//碰撞瞬间的特效	
 
-		GameObject o;
+		GameObject effect;
 
-		UnityEngine.Object a = Resources.Load("Beasts/pengzhuang");
-		o = (GameObject)Instantiate(a);
+		UnityEngine.Object prefab = Resources.Load("Beasts/pengzhuang");
+		effect = (GameObject)Instantiate(prefab);
 		// The effect is placed at the hit object's center, raised by half this body's height.
-		o.transform.position = other.collider.bounds.center + new Vector3(0, collider.bounds.size.y/2, collider.bounds.size.x/2);
+		effect.transform.position = other.collider.bounds.center + new Vector3(0, collider.bounds.size.y/2, collider.bounds.size.x/2);
 		//关闭小动物的碰撞器
 		other.collider.enabled = false;
-		a = null;
+		prefab = null;
 		
 		HOTween.To (other, 1f, new TweenParms().Prop("position", new Vector3(10, 6, 0), true).
 		                                     	      Prop("rotation", new Vector3(-3600, 0, 0),true).
