@@ -681,10 +681,10 @@ public class ActionCtrl : MonoBehaviour
             {
                 // Normalised progress through the rise phase, from 0 to 1, fed to the curve. For
                 // example, 0.1 s into a 0.25 s first jump gives 0.4.
-                float orginalScale = 1.0f / jumpUpTimes[index] * jumpDeltaTime;
+                float riseProgress = 1.0f / jumpUpTimes[index] * jumpDeltaTime;
                 // Height gained so far is the curve value times this jump's total rise. For
                 // example, a curve value of 0.6 with a 0.5 rise gives 0.3 above the take-off Y.
-                float deltaHeight = jumpUpCurver.Evaluate(orginalScale) * jumpUpDeltaHeights[index];
+                float deltaHeight = jumpUpCurver.Evaluate(riseProgress) * jumpUpDeltaHeights[index];
                 float targetY = originalPosY + deltaHeight;
                 
                 // From the second jump on, the target is capped at secondJumpHeight. This keeps a
@@ -1124,18 +1124,18 @@ public class ActionCtrl : MonoBehaviour
         {
             SoundManager.PlaySfxAddBlood();
 
-            float temp = GetComponent<Runner>().lifeHP;
+            float healedHP = GetComponent<Runner>().lifeHP;
             PetAttribute pet = PlayerConfig.GetPet(PlayerConfig.iCurUsedPet);
             // Healing is XuepingHP scaled up by the pet bonus and capped at MaxLifeHP. For
             // example, 20 HP with a 0.5 bonus adds 30.
-            temp += GameData.XuepingHP * (1 + pet.curXuepingBuf);
-            if (temp > GameData.MaxLifeHP)
+            healedHP += GameData.XuepingHP * (1 + pet.curXuepingBuf);
+            if (healedHP > GameData.MaxLifeHP)
             {
                 GetComponent<Runner>().lifeHP = GameData.MaxLifeHP;
             }
             else
             {
-                GetComponent<Runner>().lifeHP = temp;
+                GetComponent<Runner>().lifeHP = healedHP;
             }
 
             Destroy(other.gameObject);
@@ -1145,8 +1145,8 @@ public class ActionCtrl : MonoBehaviour
             effect.transform.position = other.transform.position + new Vector3(0, 0.1f, 0);
 
             GameObject uiroot = GameObject.Find("UI Root");
-            GameObject bg = GameObject.Find("UI Root/Life Progress Bar");
-            if (uiroot != null && bg != null)
+            GameObject lifeBar = GameObject.Find("UI Root/Life Progress Bar");
+            if (uiroot != null && lifeBar != null)
             {
                 prefab = Resources.Load("Props/ssxx");
                 GameObject stars = (GameObject) Object.Instantiate(prefab);
@@ -1170,26 +1170,26 @@ public class ActionCtrl : MonoBehaviour
                 stars.transform.localPosition = new Vector3(fromStarScreenPosBase.x, fromStarScreenPosBase.y, 0);
                 // The stars fly for one second to 50 units right of the life bar.
                 HOTween.To(stars.transform, 1.0f, new TweenParms().Prop("localPosition",
-                    bg.transform.localPosition + new Vector3(50, 0, 0), false).
-                    OnComplete(FlyingStarsComplete,bg.transform));
+                    lifeBar.transform.localPosition + new Vector3(50, 0, 0), false).
+                    OnComplete(FlyingStarsComplete,lifeBar.transform));
 
-                GameObject go1 = PoolManager.Pools["ParticlePool"].Spawn("shuaidaile").gameObject;
-                go1.transform.parent = uiroot.transform;
-                go1.transform.localPosition = Vector3.zero;
-                go1.transform.localEulerAngles = new Vector3(0, 180, 0);
-                go1.transform.localScale = new Vector3(1000, 1000, 1000);
-                go1.layer = uiroot.layer;
+                GameObject praiseEffect = PoolManager.Pools["ParticlePool"].Spawn("shuaidaile").gameObject;
+                praiseEffect.transform.parent = uiroot.transform;
+                praiseEffect.transform.localPosition = Vector3.zero;
+                praiseEffect.transform.localEulerAngles = new Vector3(0, 180, 0);
+                praiseEffect.transform.localScale = new Vector3(1000, 1000, 1000);
+                praiseEffect.layer = uiroot.layer;
 
                 if (_gameGui != null)
                 {
                     _gameGui.ShowTouxiang();
                 }
             }
-            GameObject go2 = PoolManager.Pools["ParticlePool"].Spawn("jiaxue").gameObject;
+            GameObject healEffect = PoolManager.Pools["ParticlePool"].Spawn("jiaxue").gameObject;
 
-            go2.transform.parent = this.transform;
-            go2.transform.localPosition = Vector3.zero;
-            go2.transform.localEulerAngles = new Vector3(0, 125, 0);
+            healEffect.transform.parent = this.transform;
+            healEffect.transform.localPosition = Vector3.zero;
+            healEffect.transform.localEulerAngles = new Vector3(0, 125, 0);
 
             prefab = null;
         }
@@ -1203,9 +1203,9 @@ public class ActionCtrl : MonoBehaviour
             // The guide id is read from the object's name after its first nine characters. If the
             // rest is not a number, TryParse leaves guideId at 0, and no guide branch below
             // matches unless a guide id equals 0.
-            string tmp = other.gameObject.name.Substring(9);
+            string guideIdText = other.gameObject.name.Substring(9);
             int guideId = 0;
-            int.TryParse(tmp, out guideId);
+            int.TryParse(guideIdText, out guideId);
             if (guideId == GameGUI.GUIDE_ID_JUMP)
             {
                 canTap = true;
@@ -1317,16 +1317,16 @@ public class ActionCtrl : MonoBehaviour
         SoundManager.PlaySfxAddBlood();
 
         // Same healing rule as picking up a vial, scaled by the pet and capped at MaxLifeHP.
-        float temp = GetComponent<Runner>().lifeHP;
+        float healedHP = GetComponent<Runner>().lifeHP;
         PetAttribute pet = PlayerConfig.GetPet(PlayerConfig.iCurUsedPet);
-        temp += GameData.XuepingHP * (1 + pet.curXuepingBuf);
-        if (temp > GameData.MaxLifeHP)
+        healedHP += GameData.XuepingHP * (1 + pet.curXuepingBuf);
+        if (healedHP > GameData.MaxLifeHP)
         {
             GetComponent<Runner>().lifeHP = GameData.MaxLifeHP;
         }
         else
         {
-            GetComponent<Runner>().lifeHP = temp;
+            GetComponent<Runner>().lifeHP = healedHP;
         }
 
         Object prefab = Resources.Load("Props/daxin");
@@ -1334,8 +1334,8 @@ public class ActionCtrl : MonoBehaviour
         effect.transform.position = runner.transform.position + new Vector3(0, 0.1f, 0);
 
         GameObject uiroot = GameObject.Find("UI Root");
-        GameObject bg = GameObject.Find("UI Root/Life Progress Bar");
-        if (uiroot != null && bg != null)
+        GameObject lifeBar = GameObject.Find("UI Root/Life Progress Bar");
+        if (uiroot != null && lifeBar != null)
         {
             prefab = Resources.Load("Props/ssxx");
             GameObject stars = (GameObject)Object.Instantiate(prefab);
@@ -1357,15 +1357,15 @@ public class ActionCtrl : MonoBehaviour
             
             stars.transform.localPosition = new Vector3(fromStarScreenPosBase.x, fromStarScreenPosBase.y, 0);
             HOTween.To(stars.transform, 1.0f, new TweenParms().Prop("localPosition",
-                bg.transform.localPosition + new Vector3(50, 0, 0), false).
-                OnComplete(FlyingStarsComplete,bg.transform));
+                lifeBar.transform.localPosition + new Vector3(50, 0, 0), false).
+                OnComplete(FlyingStarsComplete,lifeBar.transform));
         }
 
-        GameObject go2 = PoolManager.Pools["ParticlePool"].Spawn("jiaxue").gameObject;
+        GameObject healEffect = PoolManager.Pools["ParticlePool"].Spawn("jiaxue").gameObject;
 
-        go2.transform.parent = this.transform;
-        go2.transform.localPosition = Vector3.zero;
-        go2.transform.localEulerAngles = new Vector3(0, 125, 0);
+        healEffect.transform.parent = this.transform;
+        healEffect.transform.localPosition = Vector3.zero;
+        healEffect.transform.localEulerAngles = new Vector3(0, 125, 0);
 
         prefab = null;
     }
@@ -1488,8 +1488,8 @@ public class ActionCtrl : MonoBehaviour
     /// </summary>
     IEnumerator ZSpringJump(GameObject other, float duration, string animtype, EaseType easeType, bool orientToPath, string cameraTrickName)
     {
-        Vector3[] p = other.GetComponent<HOPath>().Points;
-        float deltaZ = p[p.Length - 1].z;
+        Vector3[] pathPoints = other.GetComponent<HOPath>().Points;
+        float deltaZ = pathPoints[pathPoints.Length - 1].z;
         float destZ = transform.position.z + deltaZ;
 
         actionState = ActionState.Spring;
@@ -1656,7 +1656,7 @@ public class ActionCtrl : MonoBehaviour
             pathType = PathType.Curved;
         }
 
-        Tweener tweenerId = HOTween.To(transform, duration,
+        Tweener pathTweener = HOTween.To(transform, duration,
             new TweenParms().Prop("position",
                 new PlugVector3Path(wayPoints, EaseType.Linear, false, pathType))
                 .UpdateType(UpdateType.FixedUpdate)
@@ -1667,11 +1667,11 @@ public class ActionCtrl : MonoBehaviour
         ZJumpComplete(wayPoints[wayPoints.Length-1].z);
         // The tween has the same length as the wait, so it is normally complete. The kill covers
         // the case where it is not.
-        if (tweenerId != null && tweenerId.isComplete == false)
+        if (pathTweener != null && pathTweener.isComplete == false)
         {
-            HOTween.Kill(tweenerId);
+            HOTween.Kill(pathTweener);
         }
-        tweenerId = null;
+        pathTweener = null;
         useGravity = true;
         rigidbody.isKinematic = false;
         canTap = true;
@@ -1852,11 +1852,11 @@ public class ActionCtrl : MonoBehaviour
 
         if (runner != null && runner.IsInSiwangChongci() == false)
         {
-            GameObject go = GameObject.Find("UI Root");
-            GameObject prefab = NGUITools.AddChild(go, (GameObject) Resources.Load("UI/wenzi/oye"));
-            prefab.transform.localPosition = Vector3.zero;
-            prefab.transform.localEulerAngles = new Vector3(0, 180, 10);
-            prefab.transform.localScale = new Vector3(1000, 1000, 1000);
+            GameObject uiroot = GameObject.Find("UI Root");
+            GameObject wenziObj = NGUITools.AddChild(uiroot, (GameObject) Resources.Load("UI/wenzi/oye"));
+            wenziObj.transform.localPosition = Vector3.zero;
+            wenziObj.transform.localEulerAngles = new Vector3(0, 180, 10);
+            wenziObj.transform.localScale = new Vector3(1000, 1000, 1000);
         }
 
         if (_gameGui != null)
@@ -1893,10 +1893,10 @@ public class ActionCtrl : MonoBehaviour
         runner.SetupMagnet(runner.sprintDuration);
         runner.SetupHurtless(runner.sprintDuration);
 
-        Vector3 v = rigidbody.velocity;
-        v.y = 0;
-        v.x = sprintVeocity;
-        rigidbody.velocity = v;
+        Vector3 velocity = rigidbody.velocity;
+        velocity.y = 0;
+        velocity.x = sprintVeocity;
+        rigidbody.velocity = velocity;
 
         // The sprint target height is the world Y at viewport height flyHeight, measured at the
         // character's current depth. For example, 0.6 means 60% up the screen.
@@ -2030,11 +2030,11 @@ public class ActionCtrl : MonoBehaviour
                     {
                         // 100/255 ≈ 0.39 grey is the resting emission colour that the flash
                         // toggles back to.
-                        float item = 1.0f / 255 * 100;
+                        float restingGrey = 1.0f / 255 * 100;
                         Color rgb = Color.black;
-                        rgb.r = item;
-                        rgb.g = item;
-                        rgb.b = item;
+                        rgb.r = restingGrey;
+                        rgb.g = restingGrey;
+                        rgb.b = restingGrey;
                         iter.renderer.material.SetColor("_Emission", rgb);
                     }
                     else
@@ -2079,11 +2079,11 @@ public class ActionCtrl : MonoBehaviour
                 }
                 else
                 {
-                    var item = 1.0f / 255 * 100;
+                    var restingGrey = 1.0f / 255 * 100;
                     Color color = Color.black;
-                    color.r = item;
-                    color.g = item;
-                    color.b = item;
+                    color.r = restingGrey;
+                    color.g = restingGrey;
+                    color.b = restingGrey;
                     iter.renderer.material.SetColor("_Emission", color);
                 }
             }
@@ -2430,9 +2430,9 @@ public class ActionCtrl : MonoBehaviour
 
         if (!rigidbody.isKinematic)
         {
-            Vector3 tmp = rigidbody.velocity;
-            tmp.y = 0;
-            rigidbody.velocity = tmp;
+            Vector3 velocity = rigidbody.velocity;
+            velocity.y = 0;
+            rigidbody.velocity = velocity;
         }
         rigidbody.constraints |= RigidbodyConstraints.FreezePositionY;
 

@@ -299,27 +299,27 @@ public class AnimController : MonoBehaviour {
 		string lastState = lastAnim;
 		// The first of these that is actually playing overrides lastAnim, so the base motion comes
 		// back even when lastAnim names an overlay clip.
-		string[] iterator = new string[]{runned.name, jumped.name, jumpTwo.name, falled.name};
-		for (int i = 0; i < iterator.Length; i++) {
-			if (animation.IsPlaying(iterator[i])) {
-				lastState = iterator[i];
+		string[] baseClips = new string[]{runned.name, jumped.name, jumpTwo.name, falled.name};
+		for (int i = 0; i < baseClips.Length; i++) {
+			if (animation.IsPlaying(baseClips[i])) {
+				lastState = baseClips[i];
 				break;
 			}
 		}
 
-		string tmpName = "shoushang";
+		string clipName = "shoushang";
 		// Layer 1 puts the hurt clip above the base locomotion layer, so it overrides what is
 		// playing without stopping it.
-		animation [tmpName].layer = 1;
-		animation [tmpName].weight = 1;
-		animation.CrossFade (tmpName);
+		animation [clipName].layer = 1;
+		animation [clipName].weight = 1;
+		animation.CrossFade (clipName);
 		
 		// A second jump is not queued again, because JumpTwo already queued the fall after it. The
 		// hurt clip on layer 1 then blends back to the saved state.
 		if (lastState != jumpTwo.name) {
 			animation.CrossFadeQueued(lastState);
 		}
-		lastAnim = tmpName;
+		lastAnim = clipName;
 
 		StartCoroutine (HurtStop ());
 	}
@@ -344,10 +344,10 @@ public class AnimController : MonoBehaviour {
 	private void Attack(AttackState state) {
 		if (state == AttackState.LongRange) {
 			string lastState = lastAnim;
-			string[] iterator = new string[]{runned.name, jumped.name, jumpTwo.name, falled.name};
-			for (int i = 0; i < iterator.Length; i++) {
-				if (animation.IsPlaying(iterator[i])) {
-					lastState = iterator[i];
+			string[] baseClips = new string[]{runned.name, jumped.name, jumpTwo.name, falled.name};
+			for (int i = 0; i < baseClips.Length; i++) {
+				if (animation.IsPlaying(baseClips[i])) {
+					lastState = baseClips[i];
 					break;
 				}
 			}
@@ -378,10 +378,10 @@ public class AnimController : MonoBehaviour {
 
 			//save last anim state
 			string lastState = lastAnim;
-			string[] iterator = new string[]{runned.name, jumped.name, jumpTwo.name, falled.name};
-			for (int i = 0; i < iterator.Length; i++) {
-				if (animation.IsPlaying(iterator[i])) {
-					lastState = iterator[i];
+			string[] baseClips = new string[]{runned.name, jumped.name, jumpTwo.name, falled.name};
+			for (int i = 0; i < baseClips.Length; i++) {
+				if (animation.IsPlaying(baseClips[i])) {
+					lastState = baseClips[i];
 					break;
 				}
 			}
@@ -405,16 +405,16 @@ public class AnimController : MonoBehaviour {
 				shortAttackIdx = 0;
 			}
 			
-			string tmpName = shortAttackName [shortAttackIdx];
-			animation [tmpName].layer = 1;
-			animation [tmpName].weight = 1;
-			animation[tmpName].speed = 1.2f;
-			animation.CrossFade (tmpName);
+			string clipName = shortAttackName [shortAttackIdx];
+			animation [clipName].layer = 1;
+			animation [clipName].weight = 1;
+			animation[clipName].speed = 1.2f;
+			animation.CrossFade (clipName);
 			
 			if (lastState != jumpTwo.name) {
 				animation.CrossFadeQueued(lastState);
 			}
-			lastAnim = tmpName;
+			lastAnim = clipName;
 			
             string[] effectName = { "gongji_1", "gongji_2", "gongji_3", "baoji" };
             if (GameState.iCurrentCharacter == 1)
@@ -468,13 +468,13 @@ public class AnimController : MonoBehaviour {
 	/// <summary>
 	/// Spawns the short attack particle.
 	/// </summary>
-	/// <param name="effecname">Effect name.</param>
+	/// <param name="effectName">Effect name.</param>
 	/// <param name="animIdx">Anim index.</param>
-    private void ShortAttackParticle(string effecname, int animIdx, int characterid = 0)
+    private void ShortAttackParticle(string effectName, int animIdx, int characterid = 0)
     {
         if (characterid == 0)
         {
-            GameObject effect = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn(effecname).gameObject;
+            GameObject effect = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn(effectName).gameObject;
             effect.transform.parent = transform;
             effect.transform.localPosition = Vector3.zero;
             effect.transform.localScale = new Vector3(1, 1, 1);
@@ -495,7 +495,7 @@ public class AnimController : MonoBehaviour {
                  characterid == 3 ||
                  characterid == 4)
         {
-            GameObject effect = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn(effecname).gameObject;
+            GameObject effect = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn(effectName).gameObject;
             effect.transform.parent = transform;
             effect.transform.localPosition = Vector3.zero;
             effect.transform.localScale = new Vector3(1, 1, 1);
@@ -556,10 +556,10 @@ public class AnimController : MonoBehaviour {
     }
 
 	protected void Idled () {
-		string[] tmp = {"idle A01", "idle B02", "idle C03", "idle D04"};
+		string[] idles = {"idle A01", "idle B02", "idle C03", "idle D04"};
 		// Random.Range with int arguments excludes the upper bound, so this picks any of the four.
-		int nextIdx = Random.Range (0, tmp.Length);
-		lastAnim = tmp [nextIdx];
+		int nextIdx = Random.Range (0, idles.Length);
+		lastAnim = idles [nextIdx];
 		animation.CrossFade (lastAnim);
 		idled = animation [lastAnim];
 		idled.wrapMode = WrapMode.ClampForever;

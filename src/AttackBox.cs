@@ -149,16 +149,16 @@ public class AttackBox : MonoBehaviour
 						c.enabled = false;
 					}
 
-				string effecName = "MZ";
+				string effectName = "MZ";
 				if (isCriticalStrike) {
-					effecName = "MZ_baoji";
+					effectName = "MZ_baoji";
 					SoundManager.PlaySfxBaoji ();
 
 					// Critical strikes reset the combo count shown by ShowNormalNum.
 					Invoke ("ClearAttackCount", 0f);
 				}
 
-				Transform mzeffect = PathologicalGames.PoolManager.Pools ["ParticlePool"].Spawn (effecName); 	
+				Transform mzeffect = PathologicalGames.PoolManager.Pools ["ParticlePool"].Spawn (effectName); 	
 				mzeffect.position = pos;
 				if (!isCriticalStrike) {
 					Invoke ("ShowNormalNum", 0.1f);	
@@ -217,12 +217,12 @@ public class AttackBox : MonoBehaviour
 		GameObject flyAnchor = new GameObject ("Fly Anchor");
 		flyAnchor.transform.position = other.position + new Vector3 (0.5f, 0.5f, 0f);
 		other.transform.parent = flyAnchor.transform;
-		float max = Random.Range (0f, 8f);
+		float riseHeight = Random.Range (0f, 8f);
 	
 		// Relative tween: moves 10 right, 0 to 8 up and 4 deep over 1.8 seconds; DestroyOther
 		// removes the anchor with the monster as its child.
 		HOTween.To (flyAnchor.transform, 1.8f, new TweenParms ()
-	                .Prop ("position", new Vector3 (10f, max, 4f), true)
+	                .Prop ("position", new Vector3 (10f, riseHeight, 4f), true)
 	                .Prop ("rotation", new Vector3 (-1080f, 1080f, 1080f), true)
                 	.Ease (EaseType.EaseInOutQuad)
 	            	.OnComplete (DestroyOther, flyAnchor.transform));

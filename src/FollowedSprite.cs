@@ -36,9 +36,9 @@ public class FollowedSprite : MonoBehaviour {
 			
 			// Height and depth ease toward the target while x is snapped, so the follower never
 			// falls behind along the run.
-			Vector3 tem = Vector3.Lerp (transform.position, targetPosition, Time.deltaTime * smooth);
-			tem.x = targetPosition.x;
-			transform.position = tem;
+			Vector3 eased = Vector3.Lerp (transform.position, targetPosition, Time.deltaTime * smooth);
+			eased.x = targetPosition.x;
+			transform.position = eased;
 		
 		}		
 		

@@ -408,10 +408,10 @@ public class Runner : MonoBehaviour {
                 // may be reused.
                 other.gameObject.SetActive(false);
    
-                Transform spt = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("xingxing");
+                Transform xingxing = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("xingxing");
 
-                spt.position = transform.position;
-                spt.localEulerAngles = new Vector3(0f, 180f, 0f);
+                xingxing.position = transform.position;
+                xingxing.localEulerAngles = new Vector3(0f, 180f, 0f);
 
                 PetAttribute pet = PlayerConfig.GetPet(PlayerConfig.iCurUsedPet);
                 // Each candy is worth 1 plus the pet's extra-gem bonus, truncated. Example: a
@@ -425,14 +425,14 @@ public class Runner : MonoBehaviour {
                 {
                     //Spawn shuaidaile
                     GameObject uiroot = GameObject.Find("UI Root");
-                    GameObject point = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("shuaidaile").gameObject;
-                    point.transform.parent = uiroot.transform;
-                    point.transform.localPosition = new Vector3(0f, 0f, 0f);
-                    point.transform.localEulerAngles = new Vector3(0f, 180f, -10f);
+                    GameObject praiseEffect = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("shuaidaile").gameObject;
+                    praiseEffect.transform.parent = uiroot.transform;
+                    praiseEffect.transform.localPosition = new Vector3(0f, 0f, 0f);
+                    praiseEffect.transform.localEulerAngles = new Vector3(0f, 180f, -10f);
                     // Scaled by 1000 because the effect sits in UI Root space, whose units are far
                     // smaller than world units.
-                    point.transform.localScale = new Vector3(1000f, 1000f, 1000f);
-                    point.layer = uiroot.layer;
+                    praiseEffect.transform.localScale = new Vector3(1000f, 1000f, 1000f);
+                    praiseEffect.layer = uiroot.layer;
 
                     if(_gameGUI != null)
                     {
@@ -748,12 +748,12 @@ public class Runner : MonoBehaviour {
             PowerUp(0.8f);
 
             GameObject uiroot = GameObject.Find("UI Root");
-            GameObject point = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("kubile").gameObject;
-            point.transform.parent = uiroot.transform;
-            point.transform.localPosition = Vector3.zero;
-            point.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
-            point.transform.localScale = new Vector3(1000f, 1000f, 1000f);
-            point.layer = uiroot.layer;
+            GameObject effect = PathologicalGames.PoolManager.Pools["ParticlePool"].Spawn("kubile").gameObject;
+            effect.transform.parent = uiroot.transform;
+            effect.transform.localPosition = Vector3.zero;
+            effect.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+            effect.transform.localScale = new Vector3(1000f, 1000f, 1000f);
+            effect.layer = uiroot.layer;
 
             if(_gameGUI != null)
             {
@@ -799,9 +799,9 @@ public class Runner : MonoBehaviour {
             return;
 
         string path = petName[iPetID];
-        UnityEngine.Object cube = Resources.Load("Pets/"+path);
-        GameObject petObj = (GameObject)GameObject.Instantiate(cube);
-        cube = null;
+        UnityEngine.Object prefab = Resources.Load("Pets/"+path);
+        GameObject petObj = (GameObject)GameObject.Instantiate(prefab);
+        prefab = null;
     }
 
     private void GameStopIdle() {
@@ -950,12 +950,12 @@ public class Runner : MonoBehaviour {
 		
 		// image setup
 		gameObject.SetActive(false);
-		UnityEngine.Object cube = Resources.Load("Animations/plane_guangsu");
-		GameObject fxRebornLight = (GameObject)GameObject.Instantiate(cube);
+		UnityEngine.Object prefab = Resources.Load("Animations/plane_guangsu");
+		GameObject fxRebornLight = (GameObject)GameObject.Instantiate(prefab);
 			fxRebornLight.transform.parent = transform;
 			fxRebornLight.transform.localPosition = new Vector3(0.1f, 0.1f, 0f);
 			fxRebornLight.GetComponent<RebornLight>().runner = transform;
-		cube = null;
+		prefab = null;
 
 		// Order: at 0.8 s the runner reappears and the screen is cleared of enemies, and at 1.3 s
 		// X is freed and the game resumes.
