@@ -10,7 +10,7 @@ public class AnimController : MonoBehaviour {
 	/// <summary>
 	/// This is the number of hits inside the combo window needed to arm a critical strike.
 	/// </summary>
-	private const int comboHiLime = 2;
+	private const int comboHitLimit = 2;
 
 	public static string[] rollOverName = { "roll over", "roll over02", "roll over03"};
 
@@ -610,7 +610,7 @@ public class AnimController : MonoBehaviour {
 
 	/// <summary>
 	/// The first hit creates a 1.5 s one-shot timer and counts 1. Later hits count only while the
-	/// timer runs. At comboHiLime (2) the count resets and a combo is armed. Below that the timer
+	/// timer runs. At comboHitLimit (2) the count resets and a combo is armed. Below that the timer
 	/// is restarted, so each hit extends the window.
 	/// </summary>
 	private void HitMonster() {
@@ -625,7 +625,7 @@ public class AnimController : MonoBehaviour {
 				comboCount ++;
 			}
 
-			if (comboCount >= comboHiLime) {
+			if (comboCount >= comboHitLimit) {
 				comboCount = 0;
 				isCombo = true;
 			}

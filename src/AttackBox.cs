@@ -108,11 +108,11 @@ public class AttackBox : MonoBehaviour
 		// A zero counter means no check is running; this keeps a second coroutine from starting
 		// while one is active.
 		if (Mathf.Approximately (checkHitInterval, 0f)) {
-			StartCoroutine (CheckHitCourtine ());
+			StartCoroutine (CheckHitCoroutine ());
 		}
 	}
 	
-	IEnumerator CheckHitCourtine ()
+	IEnumerator CheckHitCoroutine ()
 	{
 		// Fires the hit event every frame a monster is held, for about 0.15 seconds after the
 		// request.

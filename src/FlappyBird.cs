@@ -10,7 +10,7 @@ public class FlappyBird : MonoBehaviour {
 	private int timerId;
 	private bool isGameOver;
 	private bool canMove;
-	private bool useGrivity;
+	private bool useGravity;
 	private bool canFlyUp;
 	private GameObject platformManager;
 	private GameObject bgSpeedUp;
@@ -28,7 +28,7 @@ public class FlappyBird : MonoBehaviour {
 	void Start () {
 		isGameOver = false;
 		canMove = true;
-		useGrivity = true;
+		useGravity = true;
 		canFlyUp = true;
 		// This is a fixed force applied in FixedUpdate and not scaled by mass, unlike the deer's.
 		_gravity =  -50f;
@@ -83,7 +83,7 @@ public class FlappyBird : MonoBehaviour {
 				rigidbody.velocity = velocity;
 			}
 
-			if(useGrivity){
+			if(useGravity){
 				rigidbody.AddForce (0, _gravity, 0, ForceMode.Force);
 			}
 			if(transform.position.y < limitLowest){
@@ -266,7 +266,7 @@ public class FlappyBird : MonoBehaviour {
 				rigidbody.velocity = velocity;
 			}
 			// Gravity stays off while held and is restored only on release of the tracking finger.
-			useGrivity = false;
+			useGravity = false;
 		}
 		//move away from touch-panel
 		else if (e.Phase == FingerMotionPhase.Ended ) {
@@ -275,7 +275,7 @@ public class FlappyBird : MonoBehaviour {
 			// A downward kick on release makes the drop start sharply.
 			rigidbody.AddForce (0f, -20f, 0f, ForceMode.Impulse);
 			stationaryFingerIndex = -1;
-			useGrivity = true;
+			useGravity = true;
 		}
 	}
 }

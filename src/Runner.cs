@@ -812,7 +812,7 @@ public class Runner : MonoBehaviour {
             PlayerConfig.SavePowerupsConfig();
             
             //start sprint
-            StartCoroutine(GameStartSprit());
+            StartCoroutine(GameStartSprint());
             
             CharacterAttribute chara = PlayerConfig.GetCharacter(GameState.iCurrentCharacter);
             CharacterAttribute chara_upgrade = PlayerConfig.GetCharacterAttribute(chara.id, chara.curLevel);
@@ -891,7 +891,7 @@ public class Runner : MonoBehaviour {
         bTriggerSiwangChongci = false;
     }
 
-    IEnumerator GameStartSprit()
+    IEnumerator GameStartSprint()
     {
         // Short delay after the idle state ends before the starting sprint begins.
         yield return new WaitForSeconds(0.2f);
