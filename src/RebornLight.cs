@@ -7,8 +7,8 @@ public class RebornLight : MonoBehaviour
     {
         if (other.CompareTag(TagManager.Ground))
         {
-            Object obj = Resources.Load("Animations/luodi_baozha");
-            GameObject baozha = (GameObject)Instantiate(obj);
+            Object prefab = Resources.Load("Animations/luodi_baozha");
+            GameObject baozha = (GameObject)Instantiate(prefab);
             // With a runner, the landing burst is parented to it so that it follows the character;
             // without one, it stays where the light was.
             if (runner != null)
@@ -20,7 +20,7 @@ public class RebornLight : MonoBehaviour
             {
                 baozha.transform.position = transform.position;
             }
-            obj = null;
+            prefab = null;
             Destroy(this.gameObject);
 
         }
