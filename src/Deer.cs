@@ -280,8 +280,7 @@ public class Deer : MonoBehaviour {
 		float newX = Mathf.Round (convertThis.x);
 		float newY = Mathf.Round (convertThis.y);
 		float newZ = Mathf.Round (convertThis.z);
-		Vector3 newVector3 = new Vector3 (newX, newY, newZ);
-		return newVector3;
+		return new Vector3 (newX, newY, newZ);
 	}
 	
 	string ReturnSide(Vector3 side) {
@@ -329,8 +328,8 @@ public class Deer : MonoBehaviour {
 	private void DestroyOther(TweenEvent e) {
 		// The parms array is the one passed to OnComplete in OnImpact.
 		if (e.parms != null) {
-			Transform Other = (Transform)e.parms[0];
-			Destroy(Other.gameObject);
+			Transform other = (Transform)e.parms[0];
+			Destroy(other.gameObject);
 		}
 	}
 }
