@@ -605,7 +605,7 @@ public static class SoundManager{
 		if (!bEnableSfx)
 			return string.Empty;
 		
-		AudioInstance ai = AudioController.Play ("DialogueBobe");
+		AudioObject ai = AudioController.Play ("DialogueBobe");
 		return ai.audioID;
 	}
 	
@@ -614,7 +614,7 @@ public static class SoundManager{
 		if (!bEnableSfx)
 			return string.Empty;
 		
-		AudioInstance ai = AudioController.Play ("DialogueFeifei");
+		AudioObject ai = AudioController.Play ("DialogueFeifei");
 		return ai.audioID;
 	}
 	public static string PlaySfxDialogueCRQ ()
@@ -622,7 +622,7 @@ public static class SoundManager{
 		if (!bEnableSfx)
 			return string.Empty;
 		
-		AudioInstance ai = AudioController.Play ("DialogueCRQ");
+		AudioObject ai = AudioController.Play ("DialogueCRQ");
 		return ai.audioID;
 	}
 	public static string PlaySfxDialogueZZX ()
@@ -630,7 +630,7 @@ public static class SoundManager{
 		if (!bEnableSfx)
 			return string.Empty;
 		
-		AudioInstance ai = AudioController.Play ("DialogueZZX");
+		AudioObject ai = AudioController.Play ("DialogueZZX");
 		return ai.audioID;
 	}
 	
@@ -639,7 +639,7 @@ public static class SoundManager{
 		if (!bEnableSfx)
 			return string.Empty;
 		
-		AudioInstance ai = AudioController.Play ("DialogueXDD");
+		AudioObject ai = AudioController.Play ("DialogueXDD");
 		return ai.audioID;
 	}
 	
@@ -648,7 +648,7 @@ public static class SoundManager{
 		if (!bEnableSfx)
 			return string.Empty;
 		
-		AudioInstance ai = AudioController.Play ("DialoguePanda");
+		AudioObject ai = AudioController.Play ("DialoguePanda");
 		return ai.audioID;
 	}
 	

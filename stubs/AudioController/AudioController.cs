@@ -1,4 +1,4 @@
-// Stand-in for the ClockStone Audio Toolkit (AudioController, AudioObject, AudioInstance): no audio device; records what is playing.
+// Stand-in for the ClockStone Audio Toolkit (AudioController, AudioObject): no audio device; records what is playing.
 using System.Collections.Generic;
 
 public class AudioObject
@@ -12,34 +12,28 @@ public class AudioObject
     public bool IsPlaying { get; internal set; }
 }
 
-// The return type the game's callers use for Play/PlayMusic.
-public class AudioInstance : AudioObject
-{
-    public AudioInstance(string audioID) : base(audioID) { }
-}
-
 public static class AudioController
 {
     // Sounds count as playing from Play until Stop (no clip lengths here).
-    private static readonly List<AudioInstance> playing = new List<AudioInstance>();
+    private static readonly List<AudioObject> playing = new List<AudioObject>();
 
     public static readonly List<string> History = new List<string>();   // every id passed to Play/PlayMusic
-    public static AudioInstance CurrentMusic { get; private set; }
+    public static AudioObject CurrentMusic { get; private set; }
     public static bool MusicEnabled { get; private set; } = true;
 
-    public static AudioInstance Play(string audioID)
+    public static AudioObject Play(string audioID)
     {
-        AudioInstance ai = new AudioInstance(audioID) { IsPlaying = true };
+        AudioObject ai = new AudioObject(audioID) { IsPlaying = true };
         playing.Add(ai);
         History.Add(audioID);
         return ai;
     }
 
     // Starts a music track, stopping the previous one.
-    public static AudioInstance PlayMusic(string audioID)
+    public static AudioObject PlayMusic(string audioID)
     {
         StopMusic();
-        AudioInstance ai = Play(audioID);
+        AudioObject ai = Play(audioID);
         ai.IsMusic = true;
         CurrentMusic = ai;
         return ai;
@@ -48,7 +42,7 @@ public static class AudioController
     public static bool IsPlaying(string audioID)
     {
         if (string.IsNullOrEmpty(audioID)) return false;
-        foreach (AudioInstance ai in playing)
+        foreach (AudioObject ai in playing)
             if (ai.audioID == audioID) return true;
         return false;
     }
@@ -71,7 +65,7 @@ public static class AudioController
     public static bool StopMusic()
     {
         if (CurrentMusic == null) return false;
-        AudioInstance music = CurrentMusic;
+        AudioObject music = CurrentMusic;
         CurrentMusic = null;
         music.IsPlaying = false;
         return playing.Remove(music);
@@ -79,7 +73,7 @@ public static class AudioController
 
     public static void StopAll()
     {
-        foreach (AudioInstance ai in playing) ai.IsPlaying = false;
+        foreach (AudioObject ai in playing) ai.IsPlaying = false;
         playing.Clear();
         CurrentMusic = null;
     }
