@@ -36,16 +36,16 @@ public class LoadLevelAsync : MonoBehaviour {
 	IEnumerator LoadLevel()
 	{
 
-		UnityEngine.Object objb = null;
+		UnityEngine.Object thumb = null;
 		// The upper bound is exclusive, so t is only ever 1 or 2, picking one of two background
 		// pictures.
 		int t = UnityEngine.Random.Range(1,3);
 		Debug.Log("t " + t);
 		String s = "loading_thumb"+t;
 		Debug.Log("s "+s);
-		objb = Resources.Load(s);
-		bg.mainTexture = (Texture2D)Instantiate(objb) as Texture2D;
-		objb=null;
+		thumb = Resources.Load(s);
+		bg.mainTexture = (Texture2D)Instantiate(thumb) as Texture2D;
+		thumb=null;
 
 		yield return new WaitForSeconds(0.5f);//手动增加0.5s提高切换图片效果
 

@@ -7,10 +7,10 @@ public class PropProducer : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // The max is excluded, so any index of objects can come up. An empty array throws here.
-        int rap = Random.Range(0, objects.Length);
+        int index = Random.Range(0, objects.Length);
 
         // The copy is parented under this transform at local zero.
-        GameObject obj = (GameObject)GameObject.Instantiate(objects[rap]);
+        GameObject obj = (GameObject)GameObject.Instantiate(objects[index]);
         Transform target = obj.transform;
         target.position = Vector3.zero;
         target.parent = transform;

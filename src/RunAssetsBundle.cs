@@ -149,8 +149,8 @@ public class RunAssetsBundle : MonoBehaviour
 	
 	public void ShowTipPopup(string s)
 	{
-		GameObject obj = GameObject.Find("UI Root");
-		tipPopup = NGUITools.AddChild(obj, (GameObject)Resources.Load("UI/Mainscene/Tip Popup Panel"));
+		GameObject uiRoot = GameObject.Find("UI Root");
+		tipPopup = NGUITools.AddChild(uiRoot, (GameObject)Resources.Load("UI/Mainscene/Tip Popup Panel"));
 		tipPopupContent =tipPopup.transform.FindChild("Panelbg").gameObject;
 		tipPopupConfirmBtn = tipPopupContent.transform.FindChild("Confirm Button").gameObject;
 		UIEventListener.Get(tipPopupConfirmBtn).onClick = OnTipConfirmBtnClick;		
