@@ -44,7 +44,7 @@ public class LoadLevelAsync : MonoBehaviour {
 		String s = "loading_thumb"+t;
 		Debug.Log("s "+s);
 		thumb = Resources.Load(s);
-		bg.mainTexture = (Texture2D)Instantiate(thumb) as Texture2D;
+		bg.mainTexture = (Texture2D)Instantiate(thumb);
 		thumb=null;
 
 		yield return new WaitForSeconds(0.5f);//手动增加0.5s提高切换图片效果

@@ -1507,7 +1507,7 @@ public class PlatformGenerator : MonoBehaviour
 		GameState.iCurrentGameScene = iCurrentGameScene;
 		SoundManager.PlayGameBgSound(iCurrentGameScene);
 		
-		gameLogic = ((GameObject)GameObject.Find("GameLogic")).GetComponent<GameLogic>();
+		gameLogic = GameObject.Find("GameLogic").GetComponent<GameLogic>();
 		
 		platformList.Add(go);
 		
