@@ -74,9 +74,7 @@ public class AdventureLevelData {
     /// stars.
     /// </summary>
     public static int LoadLevelStar(int level) {
-        int star = -1;
-        star = PlayerPrefs.GetInt(LEVELSTAR_PREFIX + level.ToString(), -1);
-        return star;
+        return PlayerPrefs.GetInt(LEVELSTAR_PREFIX + level.ToString(), -1);
     }
 
     /// <summary>

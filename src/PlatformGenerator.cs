@@ -1373,9 +1373,7 @@ public class PlatformGenerator : MonoBehaviour
 			int i = UnityEngine.Random.Range(0,1);
 			sceneName = strings[i];
 		}
-		string path = "scene bg/" + sceneName;
-			
-		return path;
+		return "scene bg/" + sceneName;
 	}
 	
 	/// <summary>
