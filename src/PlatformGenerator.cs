@@ -1382,7 +1382,7 @@ public class PlatformGenerator : MonoBehaviour
 	/// </summary>
 	public void OnGameStartState()
 	{
-		runner = GameObject.FindWithTag("runner");
+		runner = GameObject.FindWithTag(TagManager.Runner);
 		if(runner != null)
 		{
 			runnerClass = runner.GetComponent<Runner>();

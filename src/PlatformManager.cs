@@ -327,7 +327,7 @@ public class PlatformManager : MonoBehaviour {
     /// </summary>
     public void OnGameStartState()
     {
-        runner = GameObject.FindWithTag("runner");
+        runner = GameObject.FindWithTag(TagManager.Runner);
         if (runner != null)
         {
             runnerClass = runner.GetComponent<Runner>();
