@@ -113,12 +113,12 @@ public class PlatformManager : MonoBehaviour {
       
         for (int i = 0 ; i < platformList.Count ; i++)
         {
-			GameObject obj = platformList[i];
+			GameObject piece = platformList[i];
 			// A piece goes once its x is more than removeDistance behind the runner.
-			if (obj.transform.position.x + removeDistance < runnerPosition.x)
+			if (piece.transform.position.x + removeDistance < runnerPosition.x)
             {
 				platformList.RemoveAt(i--);
-				GameObject.DestroyObject(obj);
+				GameObject.DestroyObject(piece);
             }
         }
 	}
