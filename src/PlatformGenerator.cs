@@ -1373,9 +1373,7 @@ public class PlatformGenerator : MonoBehaviour
 			int i = UnityEngine.Random.Range(0,1);
 			sceneName = strings[i];
 		}
-		string path = "scene bg/" + sceneName;
-			
-		return path;
+		return "scene bg/" + sceneName;
 	}
 	
 	/// <summary>
@@ -1384,7 +1382,7 @@ public class PlatformGenerator : MonoBehaviour
 	/// </summary>
 	public void OnGameStartState()
 	{
-		runner = GameObject.FindWithTag("runner");
+		runner = GameObject.FindWithTag(TagManager.Runner);
 		if(runner != null)
 		{
 			runnerClass = runner.GetComponent<Runner>();
@@ -1507,7 +1505,7 @@ public class PlatformGenerator : MonoBehaviour
 		GameState.iCurrentGameScene = iCurrentGameScene;
 		SoundManager.PlayGameBgSound(iCurrentGameScene);
 		
-		gameLogic = ((GameObject)GameObject.Find("GameLogic")).GetComponent<GameLogic>();
+		gameLogic = GameObject.Find("GameLogic").GetComponent<GameLogic>();
 		
 		platformList.Add(go);
 		
